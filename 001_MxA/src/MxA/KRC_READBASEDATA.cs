@@ -1,0 +1,68 @@
+namespace MxA
+{
+	/// <summary>
+	/// Reads a base frame by number for one axis group.
+	/// </summary>
+	public class KRC_READBASEDATA
+	{
+		public short AXISGROUPIDX;
+		public bool EXECUTECMD;
+		public short BASENO;
+
+		public bool DONE { get; private set; }
+
+
+		public FRAME BASEDATA {
+			get { return _BASEDATA; }
+			private set { _BASEDATA.CopyFrom(value); }
+		}
+
+		public bool ERROR { get; private set; }
+		public int ERRORID { get; private set; }
+		public FRAME _BASEDATA = new FRAME();
+
+		private MXA_EXECUTECOMMAND MXA_EXECUTECOMMAND_1 = new MXA_EXECUTECOMMAND();
+
+
+		public void OnCycle()
+		{
+			ERRORID = 0;
+			// Index 506 is used before the axis group array is touched, and the flag stays set
+			// until a cycle with a valid index.
+			if(AXISGROUPIDX < 1 || AXISGROUPIDX > 5)
+			{
+				ERRORID = 506;
+				ERROR = true;
+				return;
+			}
+
+			MXA_EXECUTECOMMAND_1.AXISGROUPIDX = AXISGROUPIDX;
+			MXA_EXECUTECOMMAND_1.EXECUTE = EXECUTECMD;
+			MXA_EXECUTECOMMAND_1.CMDID = 22;
+			MXA_EXECUTECOMMAND_1.BUFFERMODE = 0;
+			MXA_EXECUTECOMMAND_1.COMMANDSIZE = 1;
+			MXA_EXECUTECOMMAND_1.ENABLEDIRECTEXE = true;
+			MXA_EXECUTECOMMAND_1.ENABLEQUEUEEXE = false;
+			MXA_EXECUTECOMMAND_1.IGNOREINIT = false;
+			MXA_EXECUTECOMMAND_1.OnCycle();
+			if(MXA_EXECUTECOMMAND_1.WRITECMDPAR)
+			{
+				GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].COMMAND.CMDPARINT[1] = GLOBAL.INT_TO_DINT(BASENO);
+			}
+			if(MXA_EXECUTECOMMAND_1.READCMDDATARET)
+			{
+				// Return slots 1..6 hold X, Y, Z, A, B, C in that order.
+				BASEDATA.X = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[1];
+				BASEDATA.Y = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[2];
+				BASEDATA.Z = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[3];
+				BASEDATA.A = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[4];
+				BASEDATA.B = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[5];
+				BASEDATA.C = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[6];
+			}
+			// DONE and ERROR mirror the command block of this cycle.
+			DONE = MXA_EXECUTECOMMAND_1.DONE;
+			ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
+			ERROR = ERRORID > 0;
+		}
+	}
+}

@@ -1,0 +1,121 @@
+using System;
+using System.Windows.Forms;
+
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Attributes;
+using Grasshopper.GUI.Canvas;
+
+using LorvaLin.PRC_Classes;
+using LorvaLin.PRC_Classes.StructureClasses;
+using LorvaLin.PRC_Classes.KinematicClasses;
+using JallaRia;
+using LorriLor.PRC_IOClasses;
+using GH_IO.Serialization;
+
+namespace LorriLor.PRC_Components.PRC_Robots
+{
+    /// <summary>
+    /// Represents the PRC_KR3060 component that creates the geometry of a KUKA KR30, KR60 robots.
+    /// </summary>
+    public class PRC_KR3060 : GH_Component
+    {
+        /// <summary>
+        /// Starts false, so the library's A06 limits apply until the menu toggle or a saved
+        /// document sets this. It is saved with the document.
+        /// </summary>
+        bool infiniterot;
+        /// <summary>
+        /// Initializes a new instance of the PRC_KR3060 class.
+        /// </summary>
+        public PRC_KR3060()
+          : base("KR30/60/HA Robot", "KR30-60",
+            "Kinematic robot model for the KUKA KR30, KR60, and HA variants.",
+            "KUKA|prc", "02 | Virtual Robot")
+        { }
+        public override void AppendAdditionalMenuItems(ToolStripDropDown menu)
+        {
+            // The last argument draws the check mark from the current flag, so the menu always
+            // shows the state that the next solve will use.
+            Menu_AppendItem(menu, "Toggle Infinite A06 Axis Range", Menu_InfiniteAxClicked, LorriLor.Properties.Resources.infiniterot, true, infiniterot);
+            Menu_AppendSeparator(menu);
+
+        }
+        private void Menu_InfiniteAxClicked(Object sender, EventArgs e)
+        {
+            // The flag is flipped before expiring so the recomputed solution sees the new value.
+            infiniterot = !infiniterot;
+            // Without this the output would keep the old limits until something else triggered a
+            // solve.
+            ExpireSolution(true);
+        }
+
+        /// <summary>
+        /// There are no inputs, so the output depends only on the library model and the A06 flag.
+        /// </summary>
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        { }
+
+        /// <summary>
+        /// Registers all the output parameters for this component.
+        /// </summary>
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddParameter(new GH_PRC_RobotData_param(), "KUKA KR30/60/HA Robot", "KR30-60", "KUKA|prc Robot", GH_ParamAccess.item);
+        }
+
+        /// <summary>
+        /// This is the method that actually does the work.
+        /// </summary>
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            // A fresh model is built on every solve, so turning the flag off brings back the
+            // library limits with no reset step.
+            PRC_RobotData robot = JallaRia.PRC_Robots.PRC_KR3060();
+            if (infiniterot)
+            {
+                // Both bounds are overwritten together and stay symmetric about zero. They replace
+                // whatever A06 range the library set.
+                robot.robotgeo.min_axlimit.a06_val = -3200000;
+                robot.robotgeo.max_axlimit.a06_val = 3200000;
+            }
+            // Index 0 is the single output registered above.
+            DA.SetData(0, new GH_PRC_RobotData(robot));
+        }
+        public override Grasshopper.Kernel.GH_Exposure Exposure
+        {
+            get { return Grasshopper.Kernel.GH_Exposure.primary; }
+        }
+        /// <summary>
+        /// Provides an Icon for every component that will be visible in the User Interface.
+        /// Icons need to be 24x24 pixels.
+        /// </summary>
+        protected override System.Drawing.Bitmap Icon
+        {
+            get { return LorriLor.Properties.Resources.KR3060_24px; }
+        }
+
+        /// <summary>
+        /// Each component must have a unique Guid to identify it. 
+        /// It is vital this Guid doesn't change otherwise old ghx files 
+        /// that use the old ID will partially fail during loading.
+        /// </summary>
+        public override Guid ComponentGuid
+        {
+            get { return new Guid("{568f1091-e969-406e-b85f-f6cd77e4e089}"); }
+        }
+        public override bool Write(GH_IWriter writer)
+        {
+            // The key must match the one read back in Read. The base data is written after it.
+            writer.SetBoolean("infiniterot", this.infiniterot);
+            return base.Write(writer);
+        }
+        public override bool Read(GH_IReader reader)
+        {
+            // Documents saved without this key make GetBoolean throw, so the flag falls back to
+            // false, the library limits.
+            try { infiniterot = reader.GetBoolean("infiniterot"); }
+            catch { infiniterot = false; }
+            return base.Read(reader);
+        }
+    }
+}
