@@ -1,21 +1,21 @@
-namespace CalriBex
+namespace MxA
 {
     //座標系
-    public class COORDSYS
+    public partial class COORDSYS
     {
         public short TOOL;
         public short BASE;
         public short IPO_MODE;
+        public uint uComplete;
 
-        /// <summary>
-        /// rhs must not be null; all three shorts are copied.
-        /// </summary>
-        public void CopyFrom(COORDSYS rhs)
-        {
-            TOOL = rhs.TOOL;
-            BASE = rhs.BASE;
-            IPO_MODE = rhs.IPO_MODE;
-        }
+        public COORDSYS() { }
     }
 
+    public partial class CoordinateSystem
+    {
+        public float X0, Y0, Z0, A0, B0, C0;
+        public uint uComplete;
+
+        public CoordinateSystem() { }
+    }
 }

@@ -71,12 +71,12 @@ namespace MxA
         /// <summary>
         /// Describes the position of the axes 1-3.
         /// </summary>
-        public int STATUS = 0;
+        public short STATUS = 0;
 
         /// <summary>
         /// Describes the position of axes 4-6.
         /// </summary>
-        public int TURN = 0;
+        public short TURN = 0;
 
         /// <summary>
         /// Not copied by CopyTo, CopyFrom or the copy constructor, so a clone always starts with 0

@@ -1,3 +1,4 @@
+using CalriBex;
 namespace MxA
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using KUKA.MXAutomation.Variables;
 
 namespace MxA
 {

@@ -1,4 +1,4 @@
-using KUKA.MXAutomation.Variables;
+using CalriBex;
 
 namespace MxA
 {

@@ -1,9 +1,7 @@
+using CalriBex;
 using System.Linq;
 using Newtonsoft.Json;
-using EhtnetElib;
-using KRCDatabase;
-using KUKAIEC;
-using static KUKAIEC.GLOBAL;
+using static MxA.GLOBAL;
 
 namespace MxA
 {

@@ -1,3 +1,4 @@
+using CalriBex;
 namespace MxA
 {
     public class KRC_WRITEAXISGROUP

@@ -1,3 +1,4 @@
+using CalriBex;
 using static MxA.GLOBAL;
 namespace MxA
 {

@@ -1,3 +1,4 @@
+using CalriBex;
 using System;
 namespace MxA
 {

@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// Relative direct move. Each OnCycle call maps the inputs onto a generic MC_MOVE and mirrors

@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// Absolute linear move. Each OnCycle call passes the inputs to a generic MC_MOVE and mirrors

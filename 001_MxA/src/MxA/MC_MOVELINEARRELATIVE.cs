@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// Relative linear move. DISTANCE is handed to MC_MOVE as its POSITION each cycle, and the

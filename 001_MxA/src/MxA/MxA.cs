@@ -1,7 +1,6 @@
 using System.Text;
 
 
-using KUKAprc;
 using Newtonsoft.Json;
 using StringBuilder = System.Text.StringBuilder;
 

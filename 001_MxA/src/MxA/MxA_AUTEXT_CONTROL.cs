@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// Control signals sent to the robot in external-automatic mode. CopyFrom copies each field in

@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// State signals read back in external-automatic mode. All fields are plain bools, so CopyFrom

@@ -1,8 +1,6 @@
 namespace MxA 
 {
 	using System;
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	public class MXA_CMD_PAR_INT
 	{

@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	public class MXA_CMD_SR_ARR
 	{

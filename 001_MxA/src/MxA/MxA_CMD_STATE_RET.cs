@@ -1,7 +1,5 @@
 namespace MxA 
 {
-	using LANDALIA=MxA.Landalia;
-	using static MxA.MiniMath;
 
 	/// <summary>
 	/// One status entry, an order id and a state, copied by value.
