@@ -10,7 +10,7 @@ using System.Text;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class AuxMethods
+    public static class AuxMethods
     {
         //Adjust axisvals relative to previous position
         public static double PRC_AdjustAxval(double currentaxval, double prevaxval, int type) //Adjust axis values to be consistent with the one previous
@@ -205,7 +205,7 @@ namespace LorvaLin.PRC_Methods
         }
 
         //Convert WPF axval display to CRL valid axvals
-        public static PRC_AxVals PRC_AxvalVirtualtoReal(PRC_AxVals axvals, PRC_RobotData robot)
+        public static PRC_AxVals PRC_AxvalVirtualtoReal(this PRC_AxVals axvals, PRC_RobotData robot)
         {
             PRC_AxVals ax_real = new PRC_AxVals(axvals); //Actual axis values that are in the real cell
             if (robot.externalaxes.Count > 0) //Check if the cell has an external positioner
@@ -1055,7 +1055,7 @@ namespace LorvaLin.PRC_Methods
         }
 
         //Convert axvals to list
-        public static List<double> PRC_AxValstoList(PRC_AxVals axvals)
+        public static List<double> PRC_AxValstoList(this PRC_AxVals axvals)
         {
             var returnlist = new List<double>();
             returnlist.Add(axvals.a01_val);
@@ -1086,7 +1086,7 @@ namespace LorvaLin.PRC_Methods
         }
 
         //Convert ioval to list of strings
-        public static List<string> PRC_IOValsToList(PRC_IOState ioval)
+        public static List<string> PRC_IOValsToList(this PRC_IOState ioval)
         {
             var ret = new List<string>();
             foreach (KeyValuePair<int, float> item in ioval.iodata)
@@ -1292,14 +1292,14 @@ namespace LorvaLin.PRC_Methods
 
                 if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP)
                 {
-                    cmd.LINPTPMove.cartesianvals = CodeGenMethods.PRC_PLNtoXYZABC(cmd.LINPTPMove.pln_tool);
+                    cmd.LINPTPMove.cartesianvals = CodeGenMethods.PRC_PLNtoXYZABC(cmd.LINPTPMove.pln_tool, false);
                 }
                 else if (cmd.cmdtype == PRC_CommandType.SPL || cmd.cmdtype == PRC_CommandType.CIR)
                 {
                     i = 0;
                     while (i < cmd.SPLCIRmove.cartesianvals.Count)
                     {
-                        cmd.SPLCIRmove.cartesianvals[i] = CodeGenMethods.PRC_PLNtoXYZABC(cmd.SPLCIRmove.pln_tool[i]);
+                        cmd.SPLCIRmove.cartesianvals[i] = CodeGenMethods.PRC_PLNtoXYZABC(cmd.SPLCIRmove.pln_tool[i], false);
                         i++;
                     }
                 }
@@ -1376,5 +1376,61 @@ namespace LorvaLin.PRC_Methods
 
             return iscompare;
         }
+
+        #region Kinematic helpers (KinematicMethods)
+        /// <summary>True when there are no axis values: null, or a NaN first axis.</summary>
+        public static bool PRC_CheckforNull(PRC_AxVals axvals) => axvals == null || double.IsNaN(axvals.a01_val);
+
+        /// <summary>
+        /// The plane of the first link: the robot base plane turned by a01 (degrees) about its Z
+        /// axis and raised by a01length.
+        /// </summary>
+        public static Plane PRC_AxisToPlane(PRC_AxVals axvals, PRC_RobotData robot, bool firstlink)
+        {
+            Plane pln = robot.robotbase != null ? PRC_CartToPLN(robot.robotbase) : Plane.WorldXY;
+            if (!firstlink) return pln;
+            pln.Rotate(axvals.a01_val * Math.PI / 180, pln.ZAxis, pln.Origin);
+            pln.Translate(pln.ZAxis * robot.robotgeo.a01length);
+            return pln;
+        }
+
+        /// <summary>The plane of link n (0: the base plane, from 1 on: the first link's plane).</summary>
+        public static Plane PRC_AxisToPlane(PRC_AxVals axvals, PRC_RobotData robot, int link) => PRC_AxisToPlane(axvals, robot, link >= 1);
+
+        public static double PRC_RadToDeg(double rad) => rad * 180 / Math.PI;
+
+        /// <summary>A copy with the angles the inverse kinematics gives in radians (a01, a03) in degrees.</summary>
+        public static PRC_AxVals PRC_RadToDeg(PRC_AxVals axvals)
+        {
+            var deg = new PRC_AxVals(axvals) { a07_val = axvals.a07_val, id = axvals.id };
+            deg.a01_val = PRC_RadToDeg(axvals.a01_val);
+            deg.a03_val = PRC_RadToDeg(axvals.a03_val);
+            return deg;
+        }
+
+        /// <summary>The point mirrored through the origin.</summary>
+        public static Point3d PRC_ReverseSignTest(Point3d pt) => new Point3d(-pt.X, -pt.Y, -pt.Z);
+
+        /// <summary>The point on the X axis below pt (Y and Z zero).</summary>
+        public static Point3d Point_NewX(Point3d pt) => new Point3d(pt.X, 0, 0);
+
+        /// <summary>A plane at the origin of pln with the world axes.</summary>
+        public static Plane PRC_CreateBasePlane(Plane pln) => new Plane(pln.Origin, Vector3d.XAxis, Vector3d.YAxis);
+
+        /// <summary>The rotation about center's origin that turns the axes of from onto those of to.</summary>
+        public static Transform PRC_OrientToRotation(Plane from, Plane to, Plane center)
+        {
+            var r = Transform.PlaneToPlane(new Plane(from) { Origin = Point3d.Origin }, new Plane(to) { Origin = Point3d.Origin });
+            return Transform.Translation((Vector3d)center.Origin) * r * Transform.Translation(-(Vector3d)center.Origin);
+        }
+
+        /// <summary>4x4 rotation about Z by z, then about X by x (radians).</summary>
+        public static MathNet.Numerics.LinearAlgebra.Matrix<double> RotateZX(double z, double x)
+        {
+            var rz = MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(new double[,] { { Math.Cos(z), -Math.Sin(z), 0, 0 }, { Math.Sin(z), Math.Cos(z), 0, 0 }, { 0, 0, 1, 0 }, { 0, 0, 0, 1 } });
+            var rx = MathNet.Numerics.LinearAlgebra.Matrix<double>.Build.DenseOfArray(new double[,] { { 1, 0, 0, 0 }, { 0, Math.Cos(x), -Math.Sin(x), 0 }, { 0, Math.Sin(x), Math.Cos(x), 0 }, { 0, 0, 0, 1 } });
+            return rx * rz;
+        }
+        #endregion
     }
 }

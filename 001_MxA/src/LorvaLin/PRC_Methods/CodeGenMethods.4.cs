@@ -48,7 +48,7 @@ namespace LorvaLin.PRC_Methods
                 // Deltas are only written after a previous joint move. Any other previous command
                 // gets the full pose from the else branch, so the line never relies on a position
                 // set by a different move type.
-                if (prevcmd.cmdtype == PRC_Command_Type.MoveJ && currentcmd.LINPTPMove.cartesianvals != prevcmd.LINPTPMove.cartesianvals)
+                if (prevcmd.cmdtype == PRC_CommandType.PTP && currentcmd.LINPTPMove.cartesianvals != prevcmd.LINPTPMove.cartesianvals)
                 {
                     if (currentcmd.LINPTPMove.cartesianvals.x_val != prevcmd.LINPTPMove.cartesianvals.x_val)
                     {

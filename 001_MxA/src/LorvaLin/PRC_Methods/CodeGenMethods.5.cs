@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LorvaLin.Exceptions;
 using LorvaLin.PRC_Classes;
 
 namespace LorvaLin.PRC_Methods

@@ -3,7 +3,7 @@ using LorvaLin.PRC_Classes;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class CodeGenMethods
+    public partial class CodeGenMethods
     {
         /// <summary>
         /// Writes one G0 line between #MCS ON and #MCS OFF. cncextax supplies the letter for each

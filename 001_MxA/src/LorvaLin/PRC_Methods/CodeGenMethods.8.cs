@@ -8,7 +8,7 @@ namespace LorvaLin.PRC_Methods
     /// Turns the difference between two consecutive commands into controller lines: a robot variant
     /// and a CNC variant.
     /// </summary>
-    public class CodeGenMethods
+    public partial class CodeGenMethods
     {
         /// <summary>
         /// Returns the robot lines for the current command, in order: optional tool data, tool

@@ -9,7 +9,7 @@ namespace LorvaLin.PRC_Methods
     /// Places a robot's external axes for a target: rotary axes by the GUI mode, and linear axes by
     /// the working distance to the target.
     /// </summary>
-    public class KinematicMethods
+    public partial class KinematicMethods
     {
         /// <summary>
         /// Resolves rotary axis axnum, where 0 to 3 select e01 to e04. Any other axnum changes

@@ -163,7 +163,7 @@ namespace LorvaLin.PRC_Methods
                             Vector3d planeX = Vector3d.CrossProduct(normal, vec);
 
                             Plane a07 = new Plane(target, normal, planeX);
-                            planeX = a01current.Normal();
+                            planeX = a01current.Normal;
                             a01current.ZAxis = planeX;
                             Plane robotbasepln = AuxMethods.PRC_CartToPLN(robot.robotbase);
                             Transform changebasis_t = Transform.PlaneToPlane(robotbasepln, a01current);
@@ -212,7 +212,7 @@ namespace LorvaLin.PRC_Methods
 
                                       Plane rotatedwl = new Plane(target, robotbasepln.XAxis, robotbasepln.YAxis);
                                       Vector3d vectora = new Vector3d(target.X, target.Y, target.Z);
-                                      Vector3d rotaxis = rotatedwl.Normal();
+                                      Vector3d rotaxis = rotatedwl.Normal;
                                       Vector3d axisCheck = rotaxis.CrossProduct(vectora);
 
                                       // A zero cross product means the normal and the target
@@ -402,6 +402,25 @@ namespace LorvaLin.PRC_Methods
 
 
          }
+        /// <summary>
+        /// The transform that carries the robot's root frame at point to the wrist: A1 (degrees)
+        /// about the root's Z axis, up a01length and out a01offset, A2 and A3 about the link's Y axis
+        /// with the arm lengths a02length and a03length between them, then A4 about the forearm.
+        /// </summary>
+        public static Transform PRC_CalculatePointFromAxes(PRC_RobotData robot, double a01, double a02, double a03, double a04, Point3d point)
+        {
+            const double deg = Math.PI / 180;
+            var g = robot.robotgeo;
+            return Transform.Translation((Vector3d)point)
+                * Transform.Rotation(-a01 * deg, Vector3d.ZAxis, Point3d.Origin)
+                * Transform.Translation(g.a01offset, 0, g.a01length)
+                * Transform.Rotation(a02 * deg, Vector3d.YAxis, Point3d.Origin)
+                * Transform.Translation(0, 0, g.a02length)
+                * Transform.Rotation(a03 * deg, Vector3d.YAxis, Point3d.Origin)
+                * Transform.Translation(g.a03length, 0, g.a03offset)
+                * Transform.Rotation(a04 * deg, Vector3d.XAxis, Point3d.Origin);
+        }
+
         public static string PRC_GetStatusfromAxis(PRC_RobotData robot, PRC_AxVals axisvalues, Point3d wristpt, Geometry.Plane a01plane)
         {
             string str = null;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class MainMethods
+    public partial class MainMethods
     {
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace LorvaLin.PRC_Methods
     /// Places the robot links, tool, external axes and cell for each pose by mapping meshes from
     /// world XY onto the computed planes in robotplnpos.
     /// </summary>
-    public class MainMethods
+    public partial class MainMethods
     {
 
         //For robot functions

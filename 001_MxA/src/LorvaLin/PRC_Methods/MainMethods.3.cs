@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using LorvaLin.Geometry;
 using LorvaLin.PRC_Classes;
-using LorvaLin.PRC_GeometryConversion;
 using LorvaLin.PRC_MathSharpDX;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class MainMethods
+    public partial class MainMethods
     {
         /// <summary>
         /// Evaluates every external axis for each command, in the order set by axann, and updates

@@ -4,7 +4,7 @@ using LorvaLin.PRC_Classes;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class MainMethods
+    public partial class MainMethods
     {
         /// <summary>
         /// Splits cmdin by command type, solves joint angles for PTP and LIN moves, and replaces
@@ -90,7 +90,7 @@ namespace LorvaLin.PRC_Methods
             
       
             // sort - based on id
-            cmdout = cmdout.OrderBy(x => x.hdr_id).ToList<PRC_CommandData>(); // sort the list
+            cmdout = cmdout.OrderBy(x => x.cmdid).ToList<PRC_CommandData>(); // sort the list
             
             // Rebinds the caller's reference. The list passed in is left unchanged.
             cmdin = cmdout;

@@ -6,7 +6,7 @@ using System.Linq;
 namespace LorvaLin.PRC_Methods
 
 {
-    public class MainMethods
+    public partial class MainMethods
     {
 
         // Méthode d'ajustement des cinématiques

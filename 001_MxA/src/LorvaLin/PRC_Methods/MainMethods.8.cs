@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class MainMethods
+    public partial class MainMethods
     {
         /// <summary>
         /// Builds one display entry per LIN, PTP, AXIS, SPL or CIR command in program order, and

@@ -5,7 +5,7 @@ using LorvaLin.Geometry;
 
 namespace LorvaLin.PRC_Methods
 {
-    public class MainMethods
+    public partial class MainMethods
     {
         /// <summary>
         /// Numbers the commands and, when external axes exist, converts their axis values from real
@@ -121,7 +121,7 @@ namespace LorvaLin.PRC_Methods
 
                     // A joint move (C_PTP) at PTPstartspeed brings the robot to the LIN's start
                     // pose.
-                    PRC_LINPTPmove linPTPmove = new PRC_LINPTPmove(circ: false, AuxMethods.PRC_ClonePLN(firstmove.LINPTPMove.pln_tool), prevstate, "", "C_PTP", settings.PTPstartspeed, firstmove.LINPTPMove.cartesianvals, firstmove.LINPTPMove.axisvals, firstmove.LINPTPMove.iostate, firstmove.LINPTPMove.toolstate);
+                    PRC_LINPTPmove linPTPmove = new PRC_LINPTPmove(isLIN: false, AuxMethods.PRC_ClonePLN(firstmove.LINPTPMove.pln_tool), prevstate, "", "C_PTP", settings.PTPstartspeed, firstmove.LINPTPMove.cartesianvals, firstmove.LINPTPMove.axisvals, firstmove.LINPTPMove.iostate, firstmove.LINPTPMove.toolstate);
                     PRC_CommandData linstartPTPmove = new PRC_CommandData(PRC_CommandType.PTP, linPTPmove, 0);
                     linstartPTPmove.additionaldata = PRC_AdditionalData.Clone(firstmove.additionaldata);
                     newdata.Add(linstartPTPmove);
@@ -157,7 +157,7 @@ namespace LorvaLin.PRC_Methods
 
                     // The start pose is the spline or circle's first point, and the move uses its
                     // own interpolation and first speed.
-                    PRC_LINPTPmove firstPTPmove = new PRC_LINPTPmove(circ: false, firstmove.SPLCIRmove.pln_tool[0], startstate, "", firstmove.SPLCIRmove.interpolation, firstmove.SPLCIRmove.speed[0], firstmove.SPLCIRmove.cartesianvals[0], firstmove.SPLCIRmove.axisvals[0], firstmove.SPLCIRmove.iostate, firstmove.SPLCIRmove.toolstate);
+                    PRC_LINPTPmove firstPTPmove = new PRC_LINPTPmove(isLIN: false, firstmove.SPLCIRmove.pln_tool[0], startstate, "", firstmove.SPLCIRmove.interpolation, firstmove.SPLCIRmove.speed[0], firstmove.SPLCIRmove.cartesianvals[0], firstmove.SPLCIRmove.axisvals[0], firstmove.SPLCIRmove.iostate, firstmove.SPLCIRmove.toolstate);
                     PRC_CommandData startPTPmove = new PRC_CommandData(PRC_CommandType.PTP, firstPTPmove, 0);
                     startPTPmove.additionaldata = PRC_AdditionalData.Clone(firstmove.additionaldata);
                     newdata.Add(startPTPmove);

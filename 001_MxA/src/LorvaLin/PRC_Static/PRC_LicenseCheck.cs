@@ -11,7 +11,7 @@ namespace LorvaLin.PRC_Static
         public static string usermessage { get; set; }
         static DateTime embedlimit = new DateTime();
         public static string username { get; set; }
-        public static string licensedatapath { get; set; }
+        public static string licensedatapath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LorvaLin", "license.json");
         public static string licensedate { get; set; }
         /// <summary>
         /// Each read either returns early from the expiry cutoff or the six-hour cache, or rereads
