@@ -63,9 +63,10 @@ namespace MxA
 		private int AfterReadInputs()
 		{
 			// Both blocks run before the new index and buffer are assigned, so each cycle works on
-			// the values set in the previous call.
-			_init.OnCycle();
+			// the values set in the previous call. The read block goes first: it sets READDONE,
+			// which the initialisation order needs in the same cycle.
 			_rag.OnCycle();
+			_init.OnCycle();
 
 			_init.AXISGROUPIDX = AXISGROUPIDX;
 			_rag.KRC4_INPUT = _inputBuffer;

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using LorvaLin.mxA.mxA_Classes;
+using LorvaLin.mxA.mxa_Methods;
+using LorvaLin.PRC_Classes;
+using MxA;
+
+namespace LorvaLin.mxA
+{
+    /// <summary>The queue of the live-control loop.</summary>
+    public class PRC_mxA_MainLoop
+    {
+        /// <summary>Controller orders not yet handed to the controller, in program order.</summary>
+        public List<PRC_mxA_Command> mxA_DatasetBuffer = new List<PRC_mxA_Command>();
+        /// <summary>How many orders have been handed to the controller since the start or the last reset.</summary>
+        public int mxA_cmdbufferidx;
+        /// <summary>Program override in percent, sent every cycle.</summary>
+        public int MX_PROGOVSPEED = 15;
+        /// <summary>The command tag (collector tag) of each order, keyed by order.</summary>
+        internal Dictionary<PRC_mxA_Command, string> tags = new Dictionary<PRC_mxA_Command, string>();
+    }
+
+    /// <summary>
+    /// Live control of a robot controller through the MxA function blocks. PRC_ControlmxA(run: true)
+    /// starts a background loop (task, cts) that cycles MxA.ROBOT: it waits for the controller's
+    /// input image on the settings' local port, cycles the automatic-external, override and
+    /// position blocks and the queued move and IO blocks, writes the output image to the
+    /// settings' IP address and robot port, and raises mxA_Updated with the controller's state.
+    /// Orders are handed over one at a time in program order (each block keeps EXECUTECMD set until
+    /// the controller reports it done). No answer for a second means OFFLINE.
+    /// </summary>
+    public class KUKAprc_mxA
+    {
+        public event EventHandler<PRC_mxA_UpdatedEventArgs> mxA_Updated;
+        public PRC_mxA_MainLoop mxA_MainLoop;
+        public Task task;
+        public CancellationTokenSource cts;
+
+        ROBOT robot;
+        PRC_mxA_Settings settings;
+        readonly object locker = new object();
+        readonly List<PRC_mxA_Command> inflight = new List<PRC_mxA_Command>();
+        readonly PRC_IOData outputs = new PRC_IOData();
+        readonly List<int> errors = new List<int>();
+        int done, total;
+        string programname = "";
+
+        /// <summary>
+        /// run = false ends the loop. Otherwise the loop is started if it is not running, reset
+        /// clears the queue and the PLC-side error ids, ov becomes the override, and cmds (collectors
+        /// are expanded, their tag naming the program) are appended to the queue.
+        /// </summary>
+        public void PRC_ControlmxA(bool run, bool reset, PRC_mxA_Settings settings, List<PRC_CommandData> cmds, short ov)
+        {
+            if (!run)
+            {
+                CleanUp();
+                return;
+            }
+            if (settings == null) return;
+            if (task == null || task.IsCompleted) Start(settings);
+            lock (locker)
+            {
+                if (reset)
+                {
+                    mxA_MainLoop.mxA_DatasetBuffer.Clear();
+                    mxA_MainLoop.tags.Clear();
+                    inflight.Clear();
+                    errors.Clear();
+                    done = total = mxA_MainLoop.mxA_cmdbufferidx = 0;
+                    var g = GLOBAL.KRC_AXISGROUPREFARR[(short)settings.robname];
+                    g.INTERRORID = 0;
+                    g.INTFBERRORID = 0;
+                }
+                mxA_MainLoop.MX_PROGOVSPEED = ov;
+                foreach (var cmd in cmds ?? new List<PRC_CommandData>())
+                {
+                    bool collector = cmd.cmdtype == PRC_CommandType.COLLECTOR;
+                    var flat = collector ? cmd.CMDCollector.cmds : new List<PRC_CommandData> { cmd };
+                    foreach (var order in mxA_Methods.PRC_to_mxACommands(flat, this.settings))
+                    {
+                        mxA_MainLoop.mxA_DatasetBuffer.Add(order);
+                        mxA_MainLoop.tags[order] = collector ? cmd.CMDCollector.tag : "";
+                        total++;
+                    }
+                }
+            }
+        }
+
+        void Start(PRC_mxA_Settings settings)
+        {
+            CleanUp();
+            this.settings = new PRC_mxA_Settings(settings);
+            mxA_MainLoop = new PRC_mxA_MainLoop();
+            robot = new ROBOT
+            {
+                AXISGROUPIDX = (short)settings.robname,
+                IpSendAddr = IPAddress.Parse(settings.ipaddress),
+                IpSendPort = (ushort)settings.robotport,
+                IpRecvPort = (ushort)settings.localport
+            };
+            // The constructor bound the receive socket before the port was known.
+            robot._rcvSocket.Dispose();
+            robot._rcvSocket = new UdpClient(settings.localport);
+            robot._sndSocket = new UdpClient();
+            robot.destination = new IPEndPoint(robot.IpSendAddr, robot.IpSendPort);
+            cts = new CancellationTokenSource();
+            var token = cts.Token;
+            task = Task.Run(() => Loop(token));
+        }
+
+        /// <summary>Ends the loop and frees the sockets.</summary>
+        public void CleanUp()
+        {
+            if (cts != null && !cts.IsCancellationRequested) cts.Cancel();
+            try { task?.Wait(2000); } catch (AggregateException) { }
+            robot?._rcvSocket?.Dispose();
+            robot?._sndSocket?.Dispose();
+            robot = null;
+        }
+
+        async Task Loop(CancellationToken ct)
+        {
+            short grp = (short)settings.robname;
+            var aut = new KRC_AUTOMATICEXTERNAL { AXISGROUPIDX = grp, MOVE_ENABLE = true, CONF_MESS = true, DRIVES_ON = true, ENABLE_T1 = true, ENABLE_T2 = true, ENABLE_AUT = true, ENABLE_EXT = true };
+            var ovr = new KRC_SETOVERRIDE { AXISGROUPIDX = grp };
+            var pos = new KRC_READACTUALPOSITION { AXISGROUPIDX = grp };
+            var axpos = new KRC_READACTUALAXISPOSITION { AXISGROUPIDX = grp };
+            var din = new KRC_READDIGITALINPUT1TO8 { AXISGROUPIDX = grp };
+            DateTime lastread = DateTime.MinValue;
+            while (!ct.IsCancellationRequested)
+            {
+                var g = GLOBAL.KRC_AXISGROUPREFARR[grp];
+                using (var cycle = CancellationTokenSource.CreateLinkedTokenSource(ct))
+                {
+                    cycle.CancelAfter(250);
+                    await robot.OnCycleRead(cycle.Token);
+                }
+                if (ct.IsCancellationRequested) break;
+                if (g.READDONE)
+                {
+                    lastread = DateTime.Now;
+                    aut.EXT_START = g.INITIALIZED;
+                    aut.OnCycle();
+                    ovr.OVERRIDE = (short)Math.Max(0, Math.Min(100, mxA_MainLoop.MX_PROGOVSPEED));
+                    ovr.OnCycle();
+                    lock (locker) CycleOrders(g);
+                    await robot.OnCycleWrite();
+                }
+                pos.OnCycle();
+                axpos.OnCycle();
+                din.OnCycle();
+                bool online = g.ONLINE && (DateTime.Now - lastread).TotalSeconds < 1;
+                PRC_mxA_ReturnData data;
+                lock (locker) data = ReturnData(g, online, din);
+                mxA_Updated?.Invoke(this, new PRC_mxA_UpdatedEventArgs(data, null));
+            }
+        }
+
+        /// <summary>Cycles the orders on the controller, retires finished ones and hands over the next.</summary>
+        void CycleOrders(AXIS_GROUP_REF g)
+        {
+            foreach (var order in inflight.ToList())
+            {
+                var st = Cycle(order);
+                if (st.done || st.error != 0)
+                {
+                    inflight.Remove(order);
+                    done++;
+                    if (st.error != 0) errors.Add(st.error);
+                    else if (order.dout != null) outputs[order.dout.NUMBER] = order.dout.VALUE ? 1 : 0;
+                    else if (order.aout != null) outputs[-order.aout.NUMBER] = order.aout.VALUE;
+                }
+            }
+            // One order at a time waits for the controller to take it.
+            if (!g.INITIALIZED || inflight.Any(o => !Cycle(o, false).busy)) return;
+            while (mxA_MainLoop.mxA_DatasetBuffer.Count > 0)
+            {
+                var next = mxA_MainLoop.mxA_DatasetBuffer[0];
+                mxA_MainLoop.mxA_DatasetBuffer.RemoveAt(0);
+                mxA_MainLoop.mxA_cmdbufferidx++;
+                programname = mxA_MainLoop.tags.TryGetValue(next, out var tag) ? tag : "";
+                if (next.ptp == null && next.axis == null && next.lin == null && next.dout == null && next.aout == null && next.waitfor == null)
+                {
+                    done++;         // WAIT: nothing for the controller to do
+                    continue;
+                }
+                inflight.Add(next);
+                Cycle(next);
+                break;
+            }
+        }
+
+        /// <summary>Cycles the order's block (or only reads its outputs) and returns its state.</summary>
+        static (bool busy, bool done, int error) Cycle(PRC_mxA_Command o, bool run = true)
+        {
+            if (o.lin != null) { if (run) o.lin.OnCycle(); return (o.lin.BUSY, o.lin.DONE, o.lin.ERRORID); }
+            if (o.ptp != null) { if (run) o.ptp.OnCycle(); return (o.ptp.BUSY, o.ptp.DONE, o.ptp.ERRORID); }
+            if (o.axis != null) { if (run) o.axis.OnCycle(); return (o.axis.BUSY, o.axis.DONE, o.axis.ERRORID); }
+            if (o.dout != null) { if (run) o.dout.OnCycle(); return (o.dout.BUSY, o.dout.DONE, o.dout.ERRORID); }
+            if (o.aout != null) { if (run) o.aout.OnCycle(); return (o.aout.BUSY, o.aout.DONE, o.aout.ERRORID); }
+            if (run) o.waitfor.OnCycle();
+            return (o.waitfor.BUSY, o.waitfor.DONE, o.waitfor.ERRORID);
+        }
+
+        PRC_mxA_ReturnData ReturnData(AXIS_GROUP_REF g, bool online, KRC_READDIGITALINPUT1TO8 din)
+        {
+            var s = g.KRCSTATE;
+            var a = g.AUTEXTSTATE;
+            var data = new PRC_mxA_ReturnData
+            {
+                AxisPosition = new PRC_AxVals(s.AXISACT.A1, s.AXISACT.A2, s.AXISACT.A3, s.AXISACT.A4, s.AXISACT.A5, s.AXISACT.A6, s.AXISACT.E1, s.AXISACT.E2, s.AXISACT.E3, s.AXISACT.E4, 0),
+                CartesianPosition = new PRC_CartesianVals(s.POSACT.X, s.POSACT.Y, s.POSACT.Z, s.POSACT.A, s.POSACT.B, s.POSACT.C, s.BASEACT),
+                CurrentBase = new PRC_CartesianVals(0, 0, 0, 0, 0, 0, s.BASEACT),
+                CurrenTool = new PRC_CartesianVals(0, 0, 0, 0, 0, 0, s.TOOLACT),
+                OutputBuffer = new PRC_IOData(outputs),
+                ControllerState = !online ? PRC_mxA_ControllerState.OFFLINE
+                    : inflight.Count > 0 || mxA_MainLoop.mxA_DatasetBuffer.Count > 0 || s.GROUPSTATE == 1 ? PRC_mxA_ControllerState.ACTIVE
+                    : PRC_mxA_ControllerState.HALTED
+            };
+            if (settings.readdigital && din.VALID)
+            {
+                bool[] ins = { din.IN1, din.IN2, din.IN3, din.IN4, din.IN5, din.IN6, din.IN7, din.IN8 };
+                for (int i = 0; i < 8; i++) data.InputState[i + 1] = ins[i] ? 1 : 0;
+            }
+            var p = data.ProcessData;
+            p.SetBuffer(mxA_MainLoop.mxA_DatasetBuffer.Count);
+            p.SetQueue(s.QUEUECOUNT);
+            p.SetProgramName(programname);
+            p.SetProgress(done, total);
+            p.SetDebugData($"online {online}, initialized {g.INITIALIZED}, sent {mxA_MainLoop.mxA_cmdbufferidx}, on the controller {inflight.Count}, done {done}/{total}, errors {string.Join(" ", errors)}");
+            // The 15 status words mxA_GetErrorMessages reads: interpreter codes, then flags.
+            var flags = new[] { !online, !g.INITIALIZED, !a.EXT, !g.AUTEXTCONTROL.MOVE_ENABLE, !a.USER_SAFE, a.STOPMESS, !a.PERI_RDY, !a.PRO_ACT };
+            p.SetErrorCodes(new List<int> { s.ERRORID, s.ERRORIDSUB, s.ERRORIDPCOS, g.INTERRORID, g.INTFBERRORID, 0, 0 }.Concat(flags.Select(f => f ? 1 : 0)).ToList());
+            return data;
+        }
+    }
+}
