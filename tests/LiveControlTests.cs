@@ -79,7 +79,7 @@ namespace Tests
             mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { Lin(400, 0, 600) }, 10);
             Assert.True(WaitFor(() => states.Count >= 3, 5000));
             Assert.All(states.ToList(), s => Assert.Equal(PRC_mxA_ControllerState.OFFLINE, s));
-            Assert.Equal(1, mxa.mxA_MainLoop.mxA_DatasetBuffer.Count);     // nothing was handed over
+            Assert.Single(mxa.mxA_MainLoop.mxA_DatasetBuffer);     // nothing was handed over
             mxa.CleanUp();
             Assert.True(mxa.task.IsCompleted);
             Assert.False(mxa.task.IsFaulted);

@@ -988,7 +988,7 @@ namespace JallaRia
             PRC_AxVals tmp_minAx1 = new PRC_AxVals(-170, -120, -120, -170, -120, -175);
             PRC_AxVals tmp_maxAx1 = new PRC_AxVals(170, 120, 120, 170, 120, 175);
             // Seven speeds. The seventh (75) matches the speed given to the external axis below.
-            PRC_AxVals tmp_axVel1 = new PRC_AxVals(57, 57, 75, 144, 135, 135, 75);
+            PRC_AxVals tmp_axVel1 = new PRC_AxVals(57, 57, 75, 144, 135, 135, 75, 0, 0, 0, 0);
             int tmp_hash1 = GenerateHash.Next(Int16.MaxValue);
             List<PRC_MeshCollection> tmp_meshcollection = new List<PRC_MeshCollection>();
             tmp_meshcollection = LorvaLin.PRC_Methods.AuxMethods.PRC_DeserializeMeshCollectionList(JallaRia.Properties.Resources.LBR14R820);
@@ -1043,7 +1043,7 @@ namespace JallaRia
             // Attached before robtype is set. The robot then carries one external axis, while the
             // arm count passed earlier stays at 6.
             tmp_robotData.AttachExternalAxis(tmp_extaxdata);
-            tmp_robotData.robtype = PRC_KinematicType.WristPartitioned;
+            tmp_robotData.robtype = PRC_KinematicType.robot7dof;
 
             return tmp_robotData;
         }
@@ -1076,7 +1076,7 @@ namespace JallaRia
             PRC_AxVals tmp_minAx1 = new PRC_AxVals(-170, -120, -120, -170, -120, -175);
             PRC_AxVals tmp_maxAx1 = new PRC_AxVals(170, 120, 120, 170, 120, 175);
             // The seventh speed (90) matches the external axis speed below.
-            PRC_AxVals tmp_axVel1 = new PRC_AxVals(75, 75, 90, 144, 135, 135, 90);
+            PRC_AxVals tmp_axVel1 = new PRC_AxVals(75, 75, 90, 144, 135, 135, 90, 0, 0, 0, 0);
             int tmp_hash1 = GenerateHash.Next(Int16.MaxValue);
             List<PRC_MeshCollection> tmp_meshcollection = new List<PRC_MeshCollection>();
             tmp_meshcollection = LorvaLin.PRC_Methods.AuxMethods.PRC_DeserializeMeshCollectionList(JallaRia.Properties.Resources.LBR7R800);
@@ -1122,7 +1122,7 @@ namespace JallaRia
 
             tmp_robotData.AttachExternalAxis(tmp_extaxdata);
             // Set after the external axis is attached.
-            tmp_robotData.robtype = PRC_KinematicType.WristPartitioned;
+            tmp_robotData.robtype = PRC_KinematicType.robot7dof;
 
             return tmp_robotData;
         }
@@ -1161,7 +1161,7 @@ namespace JallaRia
             PRC_RobotGeo tmp_robotgeo = new PRC_RobotGeo(tmp_meshcollection, 149, 0, 238, 289, 0, 122, tmp_maxAx1, tmp_minAx1, tmp_axVel1);
             PRC_RobotData tmp_robotData = new PRC_RobotData(null, 6, tmp_robotgeo, "Igus ReBel", new List<PRC_ExtAxData>(), Plane.WorldXY, tmp_hash1);
             // Overrides the kinematic type left by the constructor, as the LBR iiwa presets do.
-            tmp_robotData.robtype = PRC_KinematicType.WristPartitioned;
+            tmp_robotData.robtype = PRC_KinematicType.robot7dof;
             return tmp_robotData;
         }
     }

@@ -16,7 +16,7 @@ namespace JallaRia
     /// <summary>
     /// Utilities Class for Libary
     /// </summary>
-    public class PRC_Utilities
+    public partial class PRC_Utilities
     {
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace JallaRia
 
             for (int cmd_i = 0; cmd_i < cmdsin.Count; cmd_i++)
             {
-                if (cmdsin[cmd_i].cmdtype == PRC_CommandType.CMDCOL)
+                if (cmdsin[cmd_i].cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     // Only one level is flattened. A collector nested inside a collector stays as
                     // a single CMDCOL entry and is not searched for motions.
@@ -94,7 +94,7 @@ namespace JallaRia
 
                 // These four types are the motions whose tool plane can be offset. Every other
                 // command type is ignored when looking for the first and last motion.
-                if (cmd.cmdtype == PRC_CommandType.LINPTP || cmd.cmdtype == PRC_CommandType.ABSACC || cmd.cmdtype == PRC_CommandType.CIRC || cmd.cmdtype == PRC_CommandType.SPLCIR)
+                if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     geo_tp_index.Add(cmd_tp_counter);
                     tempcmds.Add(cmd);
@@ -117,13 +117,13 @@ namespace JallaRia
                 {
                     PRC_CommandData cmdlast = tempcmds[tempcmds.Count - 1];
 
-                    if (cmdlast.cmdtype == PRC_CommandType.ABSACC || cmdlast.cmdtype == PRC_CommandType.LINPTP)
+                    if (cmdlast.cmdtype == PRC_CommandType.PTP || cmdlast.cmdtype == PRC_CommandType.LIN)
                     {
                         toolplane_last = cmdlast.LINPTPMove.pln_tool;
                         axval_last = new PRC_AxVals(cmdlast.LINPTPMove.axisvals);
                         iostate_last = cmdlast.LINPTPMove.iostate;
                     }
-                    else if (cmdlast.cmdtype == PRC_CommandType.SPLCIR || cmdlast.cmdtype == PRC_CommandType.CIRC)
+                    else if (cmdlast.cmdtype == PRC_CommandType.SPL || cmdlast.cmdtype == PRC_CommandType.CIR)
                     {
                         // A spline or circular command holds one plane per point. The retreat
                         // starts from its final point, and its final axis values are used as well.
@@ -146,7 +146,7 @@ namespace JallaRia
                 PRC_LINPTPmove ptpm_final = new PRC_LINPTPmove(true, pln_end, "", "", "", offsetspeed[2], xyzabc_end, axval_last, iostate_last, null);
                 // The new move is tagged -1024 instead of an index from the input, which keeps it
                 // apart from the commands that came in.
-                outCommands.Add(new PRC_CommandData(PRC_CommandType.LINPTP, ptpm_final, -1024));
+                outCommands.Add(new PRC_CommandData(PRC_CommandType.LIN, ptpm_final, -1024));
             }
 
             if (startbool)
@@ -157,7 +157,7 @@ namespace JallaRia
 
                 if (tempcmds.Count > 0)
                 {
-                    if (tempcmds[0].cmdtype == PRC_CommandType.ABSACC || tempcmds[0].cmdtype == PRC_CommandType.LINPTP)
+                    if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
                         // This sets the speed on the first motion object even when offsetspeed[1]
                         // is -1. It is the same object held in outCommands, so a -1 here replaces
@@ -167,7 +167,7 @@ namespace JallaRia
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;
                     }
-                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPLCIR || tempcmds[0].cmdtype == PRC_CommandType.CIRC)
+                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPL || tempcmds[0].cmdtype == PRC_CommandType.CIR)
                     {
                         // For a spline or circular command, the approach is built from the first
                         // point's plane and axis values.
@@ -189,11 +189,11 @@ namespace JallaRia
                 {
                     // geo_tp_index is empty when the input has no motions, so indexing it here
                     // fails if a speed was given.
-                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LINPTP || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.ABSACC)
+                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LIN || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.PTP)
                     {
                         outCommands[geo_tp_index[0]].LINPTPMove.speed = offsetspeed[1];
                     }
-                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPLCIR || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIRC)
+                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPL || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIR)
                     {
                         outCommands[geo_tp_index[0]].SPLCIRmove.speed[0] = offsetspeed[1];
                     }
@@ -201,7 +201,7 @@ namespace JallaRia
 
                 // Inserting at the front shifts every original command up by one. This is why the
                 // override above must run before the insert.
-                outCommands.Insert(0, new PRC_CommandData(PRC_CommandType.LINPTP, ptps_f, -1024));
+                outCommands.Insert(0, new PRC_CommandData(PRC_CommandType.LIN, ptps_f, -1024));
             }
 
             return outCommands;
@@ -229,7 +229,7 @@ namespace JallaRia
 
             for (int cmd_i = 0; cmd_i < cmdsin.Count; cmd_i++)
             {
-                if (cmdsin[cmd_i].cmdtype == PRC_CommandType.CMDCOL)
+                if (cmdsin[cmd_i].cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     newcmds.AddRange(cmdsin[cmd_i].CMDCollector.cmds);
                 }
@@ -249,7 +249,7 @@ namespace JallaRia
             {
                 PRC_CommandData cmd = newcmds[cmd_tp_counter];
 
-                if (cmd.cmdtype == PRC_CommandType.LINPTP || cmd.cmdtype == PRC_CommandType.ABSACC || cmd.cmdtype == PRC_CommandType.CIRC || cmd.cmdtype == PRC_CommandType.SPLCIR)
+                if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     geo_tp_index.Add(cmd_tp_counter);
                     tempcmds.Add(cmd);
@@ -266,13 +266,13 @@ namespace JallaRia
                 {
                     PRC_CommandData cmdlast = tempcmds[tempcmds.Count - 1];
 
-                    if (cmdlast.cmdtype == PRC_CommandType.ABSACC || cmdlast.cmdtype == PRC_CommandType.LINPTP)
+                    if (cmdlast.cmdtype == PRC_CommandType.PTP || cmdlast.cmdtype == PRC_CommandType.LIN)
                     {
                         toolplane_last = cmdlast.LINPTPMove.pln_tool;
                         axval_last = new PRC_AxVals(cmdlast.LINPTPMove.axisvals);
                         iostate_last = cmdlast.LINPTPMove.iostate;
                     }
-                    else if (cmdlast.cmdtype == PRC_CommandType.SPLCIR || cmdlast.cmdtype == PRC_CommandType.CIRC)
+                    else if (cmdlast.cmdtype == PRC_CommandType.SPL || cmdlast.cmdtype == PRC_CommandType.CIR)
                     {
                         toolplane_last = cmdlast.SPLCIRmove.pln_tool[cmdlast.SPLCIRmove.pln_tool.Count - 1];
                         axval_last = new PRC_AxVals(cmdlast.SPLCIRmove.axisvals[cmdlast.SPLCIRmove.axisvals.Count - 1]);
@@ -287,7 +287,7 @@ namespace JallaRia
                 PRC_CartesianVals xyzabc_end = CodeGenMethods.PRC_PLNtoXYZABC(toolplane_first_l_end, true);
 
                 PRC_LINPTPmove ptpm_final = new PRC_LINPTPmove(true, toolplane_first_l_end, "", "", "", offsetspeed, xyzabc_end, axval_last, iostate_last, null);
-                outCommands.Add(new PRC_CommandData(PRC_CommandType.LINPTP, ptpm_final, -1024));
+                outCommands.Add(new PRC_CommandData(PRC_CommandType.LIN, ptpm_final, -1024));
             }
 
             if (startbool)
@@ -298,7 +298,7 @@ namespace JallaRia
 
                 if (tempcmds.Count > 0)
                 {
-                    if (tempcmds[0].cmdtype == PRC_CommandType.ABSACC || tempcmds[0].cmdtype == PRC_CommandType.LINPTP)
+                    if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
                         // Even when offsetspeed is -1, that value is written onto the first
                         // LIN/PTP motion.
@@ -307,7 +307,7 @@ namespace JallaRia
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;
                     }
-                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPLCIR || tempcmds[0].cmdtype == PRC_CommandType.CIRC)
+                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPL || tempcmds[0].cmdtype == PRC_CommandType.CIR)
                     {
                         toolplane_first = tempcmds[0].SPLCIRmove.pln_tool[0];
                         axval_first = new PRC_AxVals(tempcmds[0].SPLCIRmove.axisvals[0]);
@@ -324,18 +324,18 @@ namespace JallaRia
                 // still lines up with outCommands.
                 if (offsetspeed != -1)
                 {
-                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LINPTP || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.ABSACC)
+                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LIN || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.PTP)
                     {
                         outCommands[geo_tp_index[0]].LINPTPMove.speed = offsetspeed;
                     }
-                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPLCIR || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIRC)
+                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPL || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIR)
                     {
                         outCommands[geo_tp_index[0]].SPLCIRmove.speed[0] = offsetspeed;
                     }
                 }
 
                 PRC_LINPTPmove ptps_f = new PRC_LINPTPmove(true, toolplane_first_l, "", "", "", offsetspeed, xyzabc_final, axval_first, iostate_first, null);
-                outCommands.Insert(0, new PRC_CommandData(PRC_CommandType.LINPTP, ptps_f, -1024));
+                outCommands.Insert(0, new PRC_CommandData(PRC_CommandType.LIN, ptps_f, -1024));
             }
 
             return outCommands;

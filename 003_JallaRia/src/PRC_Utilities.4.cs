@@ -13,7 +13,7 @@ namespace JallaRia
     /// Adds a LIN approach move before the commands and a LIN retract move after them, each on the
     /// safe plane above the first or last motion.
     /// </summary>
-    public class PRC_Utilities
+    public partial class PRC_Utilities
     {
         //Tool Operations
         public static List<PRC_CommandData> PRC_OffsetSafePlane(List<PRC_CommandData> cmdsin, Plane safepln, bool startbool = true, bool endbool = true, List<double> offsetspeed = null)
@@ -45,7 +45,7 @@ namespace JallaRia
             foreach (PRC_CommandData cmd in cmdsin)
             {
                 //Splitting the collected commands into single commands
-                if (cmd.cmdtype == PRC_CommandType.GRIPSTATE) splitactions.AddRange(cmd.CMDCollector.cmds);
+                if (cmd.cmdtype == PRC_CommandType.COLLECTOR) splitactions.AddRange(cmd.CMDCollector.cmds);
                 else splitactions.Add(cmd);
                 newcmds.Add(cmd);
             }
@@ -55,7 +55,7 @@ namespace JallaRia
             {
                 PRC_CommandData movecmd = splitactions[cnt];
                 //Checking if it's LIN, PTP, CIRC or SPLCIR to extract the points
-                if (movecmd.cmdtype == PRC_CommandType.LIN | movecmd.cmdtype == PRC_CommandType.PTP | movecmd.cmdtype == PRC_CommandType.SPLCIR | movecmd.cmdtype == PRC_CommandType.CIRC)
+                if (movecmd.cmdtype == PRC_CommandType.LIN | movecmd.cmdtype == PRC_CommandType.PTP | movecmd.cmdtype == PRC_CommandType.SPL | movecmd.cmdtype == PRC_CommandType.CIR)
                 {
                     // Motion indices are gathered here but are not read later in this method.
                     ints.Add(cnt);
@@ -79,7 +79,7 @@ namespace JallaRia
                         lastax = new PRC_AxVals(offsetmoves[offsetmoves.Count - 1].LINPTPMove.axisvals);
                         lastio = offsetmoves[offsetmoves.Count - 1].LINPTPMove.iostate;
                     }
-                    else if (offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.CIRC | offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.SPLCIR)
+                    else if (offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.CIR | offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.SPL)
                     {
                         // The retract is placed above the last tool plane of the arc, but it takes
                         // axis values from entry 0.
@@ -96,7 +96,7 @@ namespace JallaRia
                 lastoffsetpln.Origin = lastsafept;
                 //Create the command and move
                 PRC_CartesianVals lastsafevalue = CodeGenMethods.PRC_PLNtoXYZABC(lastoffsetpln, true);
-                PRC_LINPTPmove lastoffset = new PRC_LINPTPmove(true, lastoffsetpln, "", "", "", offsetspeed[2], lastsafevalue, lastax, lastio);
+                PRC_LINPTPmove lastoffset = new PRC_LINPTPmove(true, lastoffsetpln, "", "", "", offsetspeed[2], lastsafevalue, lastax, lastio, null);
                 //Add the Safe Move at the end
                 newcmds.Add(new PRC_CommandData(PRC_CommandType.LIN, lastoffset));
             }
@@ -118,7 +118,7 @@ namespace JallaRia
                         firstax = new PRC_AxVals(offsetmoves[0].LINPTPMove.axisvals);
                         firstio = offsetmoves[0].LINPTPMove.iostate;
                     }
-                    else if(offsetmoves[0].cmdtype == PRC_CommandType.CIRC | offsetmoves[0].cmdtype == PRC_CommandType.SPLCIR)
+                    else if(offsetmoves[0].cmdtype == PRC_CommandType.CIR | offsetmoves[0].cmdtype == PRC_CommandType.SPL)
                     {
                         // For an arc, the approach is placed above its first tool plane.
                         firstpln = offsetmoves[0].SPLCIRmove.pln_tool[0];
@@ -133,7 +133,7 @@ namespace JallaRia
                 //Create the command and move
                 PRC_CartesianVals safevalue = CodeGenMethods.PRC_PLNtoXYZABC(offsetpln, true);
                 GenerateHash.Next(32767);
-                PRC_LINPTPmove firstoffset = new PRC_LINPTPmove(true, offsetpln, "", "", "",offsetspeed[0], safevalue, firstax, firstio);
+                PRC_LINPTPmove firstoffset = new PRC_LINPTPmove(true, offsetpln, "", "", "",offsetspeed[0], safevalue, firstax, firstio, null);
 
                 //Set the speed of the first move after the Safe Move
                 if (offsetspeed[1] != -1)
@@ -145,7 +145,7 @@ namespace JallaRia
                     {
                         firstmove.LINPTPMove.speed = offsetspeed[1];
                     }
-                    else if (firstmove.cmdtype == PRC_CommandType.CIRC | firstmove.cmdtype == PRC_CommandType.SPLCIR)
+                    else if (firstmove.cmdtype == PRC_CommandType.CIR | firstmove.cmdtype == PRC_CommandType.SPL)
                     {
                         // Only the first speed entry of a CIRC/SPLCIR move is set; any further
                         // entries keep their values.

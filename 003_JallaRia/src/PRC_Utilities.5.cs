@@ -9,7 +9,7 @@ using LorvaLin.PRC_Static;
 
 namespace JallaRia
 {
-    public class PRC_Utilities
+    public partial class PRC_Utilities
     {
         /// <summary>
         /// Adds tangentially offset LIN movements before the first and after the last LIN/PTP/SPL/CIR motion.
@@ -29,7 +29,7 @@ namespace JallaRia
             // this flattened list.
             for (int x = 0; x < cmdsin.Count; x++)
             {
-                if (cmdsin[x].cmdtype == PRC_CommandType.CMDCollector)
+                if (cmdsin[x].cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     cmds.AddRange(cmdsin[x].CMDCollector.cmds);
                 }

@@ -10,7 +10,7 @@ using Newtonsoft.Json.Linq;
 
 namespace JallaRia
 {
-    public class PRC_Utilities
+    public partial class PRC_Utilities
     {
         public static List<PRC_CommandData> PRC_OffsetToolAxis(List<PRC_CommandData> cmdsin, double toolaxval = 50, bool startbool = true, bool endbool = true, List<double> offsetspeed = null)
         {
@@ -42,7 +42,7 @@ namespace JallaRia
                 // Dynamic commands are expanded into their inner commands so that the first and
                 // last real moves can be found. The returned list still holds the unexpanded
                 // inputs.
-                if (cmdsin[i].cmdtype == PRC_CommandType.Dynamic)
+                if (cmdsin[i].cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     outcmds.AddRange(cmdsin[i].CMDCollector.cmds);
                 }
@@ -56,7 +56,7 @@ namespace JallaRia
             for (int j = 0; j < outcmds.Count; j++)
             {
                 PRC_CommandData cmd = outcmds[j];
-                if ((cmd.cmdtype == PRC_CommandType.LINMove || cmd.cmdtype == PRC_CommandType.PTPMove || cmd.cmdtype == PRC_CommandType.SPLINEMove || cmd.cmdtype == PRC_CommandType.CIRMove))
+                if ((cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.SPL || cmd.cmdtype == PRC_CommandType.CIR))
                 {
                     flatlist.Add(cmd);
                     lineararray.Add(j);
@@ -73,13 +73,13 @@ namespace JallaRia
             // values.
             if (flatlist.Count > 0)
             {
-                if (flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.PTPMove || flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.LINMove)
+                if (flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.PTP || flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.LIN)
                 {
                     holdPln = flatlist[flatlist.Count - 1].LINPTPMove.pln_tool;
                     holdAxes = new PRC_AxVals(flatlist[flatlist.Count - 1].LINPTPMove.axisvals);
                     holdIO = flatlist[flatlist.Count - 1].LINPTPMove.iostate;
                 }
-                if (flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.CIRMove || flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.SPLINEMove)
+                if (flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.CIR || flatlist[flatlist.Count - 1].cmdtype == PRC_CommandType.SPL)
                 {
                     // For circular and spline moves, the retract starts from the last plane and
                     // axis set of the move.
@@ -109,7 +109,7 @@ namespace JallaRia
 
             if (flatlist.Count > 0)
             {
-                if (flatlist[0].cmdtype == PRC_CommandType.PTPMove || flatlist[0].cmdtype == PRC_CommandType.LINMove)
+                if (flatlist[0].cmdtype == PRC_CommandType.PTP || flatlist[0].cmdtype == PRC_CommandType.LIN)
                 {
                     firPln = flatlist[0].LINPTPMove.pln_tool;
                     firAxes = new PRC_AxVals(flatlist[0].LINPTPMove.axisvals);
@@ -118,7 +118,7 @@ namespace JallaRia
                     flatlist[0].LINPTPMove.speed = offsetspeed[1];
                     firIO = flatlist[0].LINPTPMove.iostate;
                 }
-                if (flatlist[0].cmdtype == PRC_CommandType.CIRMove || flatlist[0].cmdtype == PRC_CommandType.SPLINEMove)
+                if (flatlist[0].cmdtype == PRC_CommandType.CIR || flatlist[0].cmdtype == PRC_CommandType.SPL)
                 {
                     firPln = flatlist[0].SPLCIRmove.pln_tool[0];
                     firAxes = new PRC_AxVals(flatlist[0].SPLCIRmove.axisvals[0]);
@@ -143,11 +143,11 @@ namespace JallaRia
                 // Only applies when a speed override was given. The index is taken from the
                 // flattened command list and used against the returned list.
                 PRC_CommandData cmd = returnlist[lineararray[0]];
-                if (cmd.cmdtype == PRC_CommandType.LINMove || cmd.cmdtype == PRC_CommandType.PTPMove)
+                if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP)
                 {
                     cmd.LINPTPMove.speed = offsetspeed[1];
                 }
-                if (cmd.cmdtype == PRC_CommandType.CIRMove || cmd.cmdtype == PRC_CommandType.SPLINEMove)
+                if (cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     cmd.SPLCIRmove.speed[0] = offsetspeed[1];
                 }
@@ -157,12 +157,12 @@ namespace JallaRia
             {
                 // The retract is appended after all input commands, and the approach is inserted
                 // in front of them. Each is added as a LIN move with hash -1024.
-                returnlist.Add(new PRC_CommandData(PRC_CommandType.LINMove, holdmoveObj, -1024));
+                returnlist.Add(new PRC_CommandData(PRC_CommandType.LIN, holdmoveObj, -1024));
             }
 
             if (startbool)
             {
-                returnlist.Insert(0, new PRC_CommandData(PRC_CommandType.LINMove, normalPlnMoveObj, -1024));
+                returnlist.Insert(0, new PRC_CommandData(PRC_CommandType.LIN, normalPlnMoveObj, -1024));
             }
 
             return returnlist;
@@ -189,7 +189,7 @@ namespace JallaRia
             List<Point3d> pts = new List<Point3d>();
             foreach (PRC_CommandData x in cmds)
             {
-                if (x.cmdtype == PRC_CommandType.LINMove)
+                if (x.cmdtype == PRC_CommandType.LIN)
                 {
                     Point3d xptn = new Point3d(x.LINPTPMove.cartesianvals.x_val, x.LINPTPMove.cartesianvals.y_val, x.LINPTPMove.cartesianvals.z_val);
                     pts.Add(xptn);
@@ -281,21 +281,21 @@ namespace JallaRia
                 // types whose axes are not touched here.
                 cmd.hash = GenerateHash.Next(32767);
 
-                if (cmd.cmdtype == PRC_CommandType.PTPAxisMove)
+                if (cmd.cmdtype == PRC_CommandType.AXIS)
                 {
                     cmd.PTPAxisMove.axisvals.e01_val = e01;
                     cmd.PTPAxisMove.axisvals.e02_val = e02;
                     cmd.PTPAxisMove.axisvals.e03_val = e03;
                     cmd.PTPAxisMove.axisvals.e04_val = e04;
                 }
-                else if (cmd.cmdtype == PRC_CommandType.LINMove || cmd.cmdtype == PRC_CommandType.PTPMove)
+                else if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP)
                 {
                     cmd.LINPTPMove.axisvals.e01_val = e01;
                     cmd.LINPTPMove.axisvals.e02_val = e02;
                     cmd.LINPTPMove.axisvals.e03_val = e03;
                     cmd.LINPTPMove.axisvals.e04_val = e04;
                 }
-                else if (cmd.cmdtype == PRC_CommandType.CIRMove || cmd.cmdtype == PRC_CommandType.SPLINEMove)
+                else if (cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     for (int i = 0; i < cmd.SPLCIRmove.axisvals.Count; i++)
                     {

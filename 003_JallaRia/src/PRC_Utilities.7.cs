@@ -10,7 +10,7 @@ namespace JallaRia
     /// <summary>
     /// Static helpers for building synchronization commands and transforming toolpaths.
     /// </summary>
-    public class PRC_Utilities
+    public partial class PRC_Utilities
     {
         
         /// <summary>
@@ -61,9 +61,9 @@ namespace JallaRia
         {
             // The same value in 0..32766 is stored on both the team command and the command data,
             // so they share one hash.
-            int randomhash = PRC_Static.GenerateHash.Next(32767);
+            int randomhash = LorvaLin.PRC_Static.GenerateHash.Next(32767);
             PRC_CommandData rc = new PRC_CommandData();
-            rc.cmdtype = PRC_CommandType.SYNC;
+            rc.cmdtype = PRC_CommandType.ROBOTEAM;
 
             PRC_RTCMD rtcmd = new PRC_RTCMD(mode, "", 0, randomhash);
             rc.RoboTeamCMD = rtcmd;
@@ -86,7 +86,7 @@ namespace JallaRia
 
             for(int i = 0; i < cmds.Count; i++)
             {
-                if (cmds[i].cmdtype == PRC_CommandType.COLLECTION)
+                if (cmds[i].cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     deconstructedtoolpath.AddRange(cmds[i].CMDCollector.cmds);
 
@@ -134,7 +134,7 @@ namespace JallaRia
                 // Each command is copied and given a new hash in 0..32766, so the input toolpath
                 // is left unchanged.
                 tmpcmd = new PRC_CommandData(deconstructedtoolpath[i]);
-                tmpcmd.hash = PRC_Static.GenerateHash.Next(32767);
+                tmpcmd.hash = LorvaLin.PRC_Static.GenerateHash.Next(32767);
                 if((tmpcmd.cmdtype == PRC_CommandType.LIN || tmpcmd.cmdtype == PRC_CommandType.PTP))
                 {
                     // A mismatched frame count skips the move rather than failing, so it is absent
@@ -206,7 +206,7 @@ namespace JallaRia
                     }
 
                 }
-                else if (tmpcmd.cmdtype != PRC_CommandType.COLLECTION)
+                else if (tmpcmd.cmdtype != PRC_CommandType.COLLECTOR)
                 {
                     rc.Add(tmpcmd);
                 }   

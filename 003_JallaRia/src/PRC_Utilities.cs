@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.IO;
-using LorvaLin.AssetManager;
 using LorvaLin.PRC_Classes;
 using LorvaLin.Geometry;
-using LorvaLin.PRC_Analyze;
 using LorvaLin.PRC_Methods;
 
 
@@ -180,7 +178,7 @@ namespace JallaRia
                             }
                             // The value -1024 is passed the same way for every command this method
                             // builds.
-                            output.Add(new PRC_CommandData(PRC_CommandType.LinearMove, LINmove, -1024));
+                            output.Add(new PRC_CommandData(PRC_CommandType.LIN, LINmove, -1024));
                         }
                         else if (parameters.Count > 1 && parameters[0] == "$VEL.CP")
                         {
@@ -304,7 +302,7 @@ namespace JallaRia
                                 PTPtarget.isLIN = false;
                                 // The PTP path speed is not read here, so "$VEL.CP" affects only
                                 // LIN moves.
-                                output.Add(new PRC_CommandData(PRC_CommandType.JointMove, PTPtarget, -1024));
+                                output.Add(new PRC_CommandData(PRC_CommandType.PTP, PTPtarget, -1024));
                             }
                             else if (parameters[1] == "E6AXIS" || parameters[1][0] == 'A')
                             {
@@ -505,7 +503,7 @@ namespace JallaRia
                             // DAT positions are always emitted as joint moves, even though the LIN
                             // target holds them.
                             LINtarget.isLIN = false;
-                            output.Add(new PRC_CommandData(PRC_CommandType.JointMove, LINtarget, -1024));
+                            output.Add(new PRC_CommandData(PRC_CommandType.PTP, LINtarget, -1024));
                         }
                         //Reading and saving the position of axis in DAT file 
                         else if (declaration[0] == "DECL" && declaration[1] == "E6AXIS")

@@ -6,7 +6,6 @@ using LorvaLin.Geometry;
 using LorvaLin.PRC_Classes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using LorvaLin.RobotLib;
 
 namespace JallaRia.PRC_Extensions
 {
@@ -49,31 +48,31 @@ namespace JallaRia.PRC_Extensions
             // input.
             foreach (PRC_CommandData cmd in cmds)
             {
-                if (cmd.cmdtype == PRC_CommandType.LIN_Move)
+                if (cmd.cmdtype == PRC_CommandType.LIN)
                 {
                     cmdstoserialize.Add(new PRC_External_LIN(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.PTP_move)
+                else if (cmd.cmdtype == PRC_CommandType.PTP)
                 {
                     cmdstoserialize.Add(new PRC_External_PTP(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.SPL_Move)
+                else if (cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     cmdstoserialize.Add(new PRC_External_SPL(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.CIR_MOVE)
+                else if (cmd.cmdtype == PRC_CommandType.CIR)
                 {
                     cmdstoserialize.Add(new PRC_External_CIR(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.Axis_move)
+                else if (cmd.cmdtype == PRC_CommandType.AXIS)
                 {
                     cmdstoserialize.Add(new PRC_External_AXIS(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.DigitalOut)
+                else if (cmd.cmdtype == PRC_CommandType.DIGIO)
                 {
                     cmdstoserialize.Add(new PRC_External_DigOut(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.Waittime)
+                else if (cmd.cmdtype == PRC_CommandType.WAIT)
                 {
                     cmdstoserialize.Add(new PRC_External_Wait(cmd));
                 }
@@ -103,31 +102,31 @@ namespace JallaRia.PRC_Extensions
             // is added.
             foreach (PRC_CommandData cmd in cmds)
             {
-                if (cmd.cmdtype == PRC_CommandType.LIN_Move)
+                if (cmd.cmdtype == PRC_CommandType.LIN)
                 {
                     externalcmds.Add(new PRC_External_LIN(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.PTP_move)
+                else if (cmd.cmdtype == PRC_CommandType.PTP)
                 {
                     externalcmds.Add(new PRC_External_PTP(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.SPL_Move)
+                else if (cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     externalcmds.Add(new PRC_External_SPL(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.CIR_MOVE)
+                else if (cmd.cmdtype == PRC_CommandType.CIR)
                 {
                     externalcmds.Add(new PRC_External_CIR(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.Axis_move)
+                else if (cmd.cmdtype == PRC_CommandType.AXIS)
                 {
                     externalcmds.Add(new PRC_External_AXIS(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.DigitalOut)
+                else if (cmd.cmdtype == PRC_CommandType.DIGIO)
                 {
                     externalcmds.Add(new PRC_External_DigOut(cmd));
                 }
-                else if (cmd.cmdtype == PRC_CommandType.Waittime)
+                else if (cmd.cmdtype == PRC_CommandType.WAIT)
                 {
                     externalcmds.Add(new PRC_External_Wait(cmd));
                 }
@@ -205,7 +204,7 @@ namespace JallaRia.PRC_Extensions
             CommandType = "PTP";
 
             // A command of another type leaves every field at its default instead of throwing.
-            if (cmd.cmdtype == PRC_CommandType.PTP_move)
+            if (cmd.cmdtype == PRC_CommandType.PTP)
             {
                 Toolplane = cmd.LINPTPMove.pln_tool;
                 Status = cmd.LINPTPMove.statusbit;
@@ -272,7 +271,7 @@ namespace JallaRia.PRC_Extensions
             CommandType = "LIN";
 
             // A command of another type leaves the defaults in place.
-            if (cmd.cmdtype == PRC_CommandType.LIN_Move)
+            if (cmd.cmdtype == PRC_CommandType.LIN)
             {
                 Toolplane = cmd.LINPTPMove.pln_tool;
                 Interpolation = cmd.LINPTPMove.interpolation;
@@ -339,7 +338,7 @@ namespace JallaRia.PRC_Extensions
         {
             CommandType = "AXIS";
 
-            if (cmd.cmdtype == PRC_CommandType.Axis_move)
+            if (cmd.cmdtype == PRC_CommandType.AXIS)
             {
                 Interpolation = cmd.PTPAxisMove.interpolation;
                 // The same rounding to an integer applies as for PTP: 7.5 gives 8.
@@ -408,7 +407,7 @@ namespace JallaRia.PRC_Extensions
         {
             CommandType = "CIR";
 
-            if (cmd.cmdtype == PRC_CommandType.CIR_MOVE)
+            if (cmd.cmdtype == PRC_CommandType.CIR)
             {
                 // Both lists are assigned by reference, so this object shares them with the source
                 // command.
@@ -469,7 +468,7 @@ namespace JallaRia.PRC_Extensions
         {
             CommandType = "SPL";
 
-            if (cmd.cmdtype == PRC_CommandType.SPL_Move)
+            if (cmd.cmdtype == PRC_CommandType.SPL)
             {
                 // The lists are shared with the source command, not copied.
                 Toolplanes = cmd.SPLCIRmove.pln_tool;
@@ -565,7 +564,7 @@ namespace JallaRia.PRC_Extensions
         {
             CommandType = "DigOut";
 
-            if (cmd.cmdtype == PRC_CommandType.DigitalOut)
+            if (cmd.cmdtype == PRC_CommandType.DIGIO)
             {
                 // With no entries in iodata, num and state keep their defaults of 1 and false.
                 if (cmd.iovals.iostate.iodata.Keys.Count > 0)
@@ -609,7 +608,7 @@ namespace JallaRia.PRC_Extensions
         {
             CommandType = "Wait";
 
-            if (cmd.cmdtype == PRC_CommandType.Waittime)
+            if (cmd.cmdtype == PRC_CommandType.WAIT)
             {
                 // The command's timestamp is carried over as the wait value.
                 wait = cmd.timestamp;

@@ -161,7 +161,7 @@ namespace JallaRia.PRC_Extensions
         public string Debug = "";
         public int Buffer = 0;
         public int Queue = 0;
-        public PRC_mxA_ControllerState ControllerState = PRC_mxA_ControllerState.Halted;
+        public PRC_mxA_ControllerState ControllerState = PRC_mxA_ControllerState.HALTED;
         public string Programname = "";
         public double Progress = 0;
 
@@ -228,6 +228,8 @@ namespace JallaRia.PRC_Extensions
             // rounds half to even, so 0.425 gives 42.
             processData.SetProgress(Convert.ToInt32(100.0 * Progress), 100);
             processData.SetQueue(Queue);
+            processData.SetBuffer(Buffer);
+            data.ProcessData = processData;
             return data;
         }
     }
@@ -289,6 +291,10 @@ namespace JallaRia.PRC_Extensions
                     return JsonConvert.DeserializeObject<PRC_External_LIN>(jo.ToString(), SpecifiedSubclassConversion);
                 case "KRL":
                     return JsonConvert.DeserializeObject<PRC_External_KRL>(jo.ToString(), SpecifiedSubclassConversion);
+                case "CIR":
+                    return JsonConvert.DeserializeObject<PRC_External_CIR>(jo.ToString(), SpecifiedSubclassConversion);
+                case "SPL":
+                    return JsonConvert.DeserializeObject<PRC_External_SPL>(jo.ToString(), SpecifiedSubclassConversion);
             }
             // Any CommandType not listed above throws, so no object is returned for unknown
             // commands.

@@ -89,12 +89,12 @@ namespace LorvaLin.PRC_Classes
         public List<PRC_MeshCollection> robomesh;
         public PRC_MeshCollection robotcell;
         public double a01length, a01offset, a02length, a03length, a03offset, a04length;
-        public PRC_AxVals max_axlimit;
         public PRC_AxVals min_axlimit;
+        public PRC_AxVals max_axlimit;
         public PRC_AxVals axvel;
 
         [JsonConstructor]
-        public PRC_RobotGeo(List<PRC_MeshCollection> robomesh, double a01length, double a01offset, double a02length, double a03length, double a03offset, double a04length, PRC_AxVals max_axlimit, PRC_AxVals min_axlimit, PRC_AxVals axvel)
+        public PRC_RobotGeo(List<PRC_MeshCollection> robomesh, double a01length, double a01offset, double a02length, double a03length, double a03offset, double a04length, PRC_AxVals min_axlimit, PRC_AxVals max_axlimit, PRC_AxVals axvel)
         {
             this.robomesh = robomesh;
             this.a01length = a01length;
