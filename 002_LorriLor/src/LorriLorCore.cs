@@ -12,7 +12,6 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Special;
 using Rhino;
 using Rhino.Display;
 using Rhino.Geometry;
@@ -37,7 +36,7 @@ namespace LorriLor
         LorriLor.PRC_GH_Methods.PRC_GH_HostCustomization PRC_GHCustomization = new PRC_GH_Methods.PRC_GH_HostCustomization();
 
         //2.: Not exposed type: Variables that are defined here as GH-independent objects and set via the GUI (not exposed to GH)
-        private LorvaLin.LorvaLin = new LorvaLin.KUKAprc();
+        private LorvaLin.KUKAprc CORE = new LorvaLin.KUKAprc();
 
         //Buffer variables for supporting mutability and other neccessary things
         private int meshhashbuffer = 0;

@@ -15,7 +15,6 @@ using Grasshopper;
 using Grasshopper.Kernel;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
-using Grasshopper.GUI.Gradient;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 
@@ -37,7 +36,7 @@ namespace LorriLor
         /// <summary>
         /// This is the management class for all control and simulation operations. One way operation.
         /// </summary>
-        LorvaLin.LorvaLin = new LorvaLin.KUKAprc();
+        LorvaLin.KUKAprc CORE = new LorvaLin.KUKAprc();
 
         /// <summary>
         /// Settings class for the current instance.

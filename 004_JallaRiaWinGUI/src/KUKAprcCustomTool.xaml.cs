@@ -33,6 +33,8 @@ namespace JallaRia.Win.GUI
         public double toolc = 0.0;
         public int toolid = 0;
         public bool isExternal = false;
+        /// <summary>Raised by OK with the values the dialog collected.</summary>
+        public event EventHandler<PRC_ToolUpdatedEventArgs> tool_Updated;
         #endregion
 
         /// <summary>
@@ -105,6 +107,7 @@ namespace JallaRia.Win.GUI
             // This runs even after the reset in catch, so OK always closes the dialog with true,
             // including after invalid input.
             toolid = toolnrint.SelectedIndex;
+            tool_Updated?.Invoke(this, new PRC_ToolUpdatedEventArgs { toolVals = new PRC_CartesianVals(toolx, tooly, toolz, toola, toolb, toolc, toolid), configdat = configdat, isExternal = isExternal });
             if (this.Visibility == Visibility.Visible)
             {
                 this.DialogResult = true;

@@ -18,7 +18,6 @@ using JallaRia.Win.Properties;
 using LorvaLin.PRC_Classes;
 using LorvaLin.PRC_Methods;
 using LorvaLin.PRC_Static;
-using JallaRia.PRC_Resources;
 using OxyPlot.Wpf;
 using OxyPlot;
 using OxyPlot.Series;
@@ -72,7 +71,7 @@ END";
                     speevallable.Content = "Slower: Analysis Output Enabled";
                     // Analysis output is only switched on with a valid license. The other display
                     // options are set regardless.
-                    if (PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.LicenseOK)
+                    if (PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.member)
                     {
                         this.outputanalysis.IsChecked = true;
                     }

@@ -41,10 +41,10 @@ namespace JallaRia.Win.GUI
                     // If reading, converting or writing fails, the same read-error message is
                     // shown. A failed conversion leaves the existing license data unwritten.
                     var result = await LorvaLin.PRC_Methods.LicensingMethods.PRC_ConvertLicense(File.ReadAllText(openFileDialog1.FileName));
-                    File.WriteAllText(PRC_Static.PRC_LicenseCheck.licensedatapath, result);
+                    File.WriteAllText(LorvaLin.PRC_Static.PRC_LicenseCheck.licensedatapath, result);
                     // Sets the last license check to a fixed past time, since the newly written
                     // license data has not been checked yet.
-                    PRC_Static.PRC_LastChecked.time = new DateTime(1986, 1, 23, 15, 0, 0);
+                    LorvaLin.PRC_Static.PRC_LastChecked.time = new DateTime(1986, 1, 23, 15, 0, 0);
                     MessageBox.Show("The license file has been copied. You may need to restart your base software for it to take effect.");
                 }
                 catch (Exception Ex)

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 
 using LorvaLin.PRC_Classes;
-using LorvaLin.PRC_Tests;
 
 namespace JallaRia.Win.GUI
 {

@@ -4,7 +4,6 @@ using LorvaLin.mxA.mxA_Classes;
 using LorvaLin.PRC_Classes;
 using LorvaLin.PRC_Methods;
 using LorvaLin.PRC_Static;
-using JallaRia.Win.MATVIEW.PRC_2DPlot;
 using MxA;
 using System;
 using System.Diagnostics;
@@ -115,11 +114,11 @@ namespace JallaRia.Win.GUI
                 s.readdigital         = Convert.ToBoolean(readdigital.IsChecked);
                 s.readpos             = Convert.ToBoolean(readpos.IsChecked);
                 // If no radio button is checked, mode keeps the PRC_mxA_Settings default.
-                if (mode_default.IsChecked == true)    { s.mode = PRC_mxA_Mode.default_iterative; }
-                else if (mode_adaptive.IsChecked == true) { s.mode = PRC_mxA_Mode.adaptive; }
-                else if (mode_iterative.IsChecked == true) { s.mode = PRC_mxA_Mode.iterative; }
-                else if (mode_queue.IsChecked == true) { s.mode = PRC_mxA_Mode.queue; }
-                else if (mode_jog.IsChecked == true) { s.mode = PRC_mxA_Mode.jog; }
+                if (mode_default.IsChecked == true)    { s.mode = PRC_mxA_Mode.DEFAULT_ITERATIVE; }
+                else if (mode_adaptive.IsChecked == true) { s.mode = PRC_mxA_Mode.ADAPTIVE; }
+                else if (mode_iterative.IsChecked == true) { s.mode = PRC_mxA_Mode.ITERATIVE; }
+                else if (mode_queue.IsChecked == true) { s.mode = PRC_mxA_Mode.QUEUE; }
+                else if (mode_jog.IsChecked == true) { s.mode = PRC_mxA_Mode.JOG; }
                 PRC_AxVals start_ax = new PRC_AxVals();
                 start_ax.a01_val = Convert.ToDouble(startax_a01.Text);
                 start_ax.a02_val = Convert.ToDouble(startax_a02.Text);
@@ -202,7 +201,7 @@ namespace JallaRia.Win.GUI
                 s.refreshdata = Convert.ToInt32(refreshdata.Text);
                 s.refresh3d = Convert.ToInt32(refresh3d.Text);
                 // A new hash is drawn on every apply, even when no field changed.
-                s.hash = PRC_Static.GenerateHash.Next(32767);
+                s.hash = LorvaLin.PRC_Static.GenerateHash.Next(32767);
             }
             catch
             {
@@ -231,19 +230,19 @@ namespace JallaRia.Win.GUI
             // An unlisted mode leaves the radio buttons as they are.
             switch (mxA_GUIdata.mode)
             {
-                case PRC_mxA_Mode.default_iterative:
+                case PRC_mxA_Mode.DEFAULT_ITERATIVE:
                     mode_default.IsChecked = true;
                     break;
-                case PRC_mxA_Mode.adaptive:
+                case PRC_mxA_Mode.ADAPTIVE:
                     mode_adaptive.IsChecked = true;
                     break;
-                case PRC_mxA_Mode.iterative:
+                case PRC_mxA_Mode.ITERATIVE:
                     mode_iterative.IsChecked = true;
                     break;
-                case PRC_mxA_Mode.queue:
+                case PRC_mxA_Mode.QUEUE:
                     mode_queue.IsChecked = true;
                     break;
-                case PRC_mxA_Mode.jog:
+                case PRC_mxA_Mode.JOG:
                     mode_jog.IsChecked = true;
                     break;
                 default:

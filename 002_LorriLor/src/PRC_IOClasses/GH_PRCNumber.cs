@@ -1,9 +1,7 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Parameters;
-using Grasshopper.Kernel.Parameters.Hints;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Kernel.Types.Raw;
 using Rhino;
 using Rhino.Geometry;
 using Rhino.Input;

@@ -282,6 +282,7 @@ namespace LorvaLin.PRC_Classes
 
     //license class
     public class PRC_LicenseData{
-        public string name, date, serial;   
+        public string name, date, serial;
+        public string id, institution, email;   
     }
 }

@@ -70,6 +70,11 @@ namespace LorvaLin.PRC_Classes
         public double lininterpolationres = 10;
         public bool highlighterror = true;
         public bool checkallcolls;
+        public double speedslider = 1;
+        public bool relativegraph;
+        public double singularityCheckFactor = 1;
+        /// <summary>The controller's $config.dat text that tool and base values were loaded from.</summary>
+        public string configdat = "";
 
         // linear axis strategy
         public bool linax_dynamic;

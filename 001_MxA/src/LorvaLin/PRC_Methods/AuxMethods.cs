@@ -526,7 +526,7 @@ namespace LorvaLin.PRC_Methods
         }
 
         //Convert WPF string to double
-        public static double ConvertFromWPFString(string str)
+        public static double ConvertFromWPFString(this string str)
         {
             double returnvalue = 0;
             if (str == "")
@@ -539,7 +539,7 @@ namespace LorvaLin.PRC_Methods
         }
 
         //Convert double to WPF display string
-        public static string ConvertToWPFDisplay(double dbl)
+        public static string ConvertToWPFDisplay(this double dbl)
         {
             string returnstring = "";
             if (!double.IsNaN(dbl))

@@ -6,7 +6,6 @@ using Grasshopper.Kernel;
 using Rhino.Geometry;
 using LorriLor.PRC_IOClasses;
 using System.Drawing;
-using LorvaLin.PRC_Enums;
 using Grasshopper.Kernel.Parameters;
 using LorvaLin.PRC_Static;
 using System.Windows.Forms;

@@ -10,7 +10,6 @@ using Grasshopper;
 
 using LorvaLin.PRC_Classes;
 using JallaRia;
-using JallaRia.PRC_Master_Classes;
 
 namespace LorriLor.PRC_Components.PRC_Commands
 {

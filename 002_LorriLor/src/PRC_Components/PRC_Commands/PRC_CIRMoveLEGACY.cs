@@ -13,7 +13,6 @@ using Grasshopper;
 using LorvaLin.PRC_Classes;
 
 using JallaRia;
-using JallaRia.PRC_Master_Classes;
 
 using LorriLor.PRC_GH_Methods;
 

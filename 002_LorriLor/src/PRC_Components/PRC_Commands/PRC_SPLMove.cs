@@ -9,7 +9,6 @@ using Grasshopper.Kernel.Parameters;
 using Rhino.Geometry;
 using LorriLor.Properties;
 using LorriLor.PRC_IOClasses;
-using LorriLor.PRC_CommandComponents;
 using JallaRia;
 using LorvaLin.PRC_Classes;
 using LorvaLin.Geometry;

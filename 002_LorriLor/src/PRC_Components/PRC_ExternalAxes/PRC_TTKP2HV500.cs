@@ -9,7 +9,6 @@ using Grasshopper.GUI;
 using Grasshopper.Kernel.Types;
 using LorriLor.PRC_IOClasses;
 using LorriLor.Properties;
-using System.Windows.Documents;
 using LorriLor.PRC_GH_Methods;
 using LorvaLin.PRC_Classes;
 using LorvaLin;

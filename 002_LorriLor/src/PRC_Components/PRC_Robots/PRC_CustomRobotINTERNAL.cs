@@ -10,7 +10,6 @@ using LorvaLin.PRC_Methods;
 
 using JallaRia;
 
-using LorriLor.PRC_Types;
 using LorriLor.PRC_IOClasses;
 using LorriLor.PRC_GH_Methods;
 

@@ -6,8 +6,6 @@ using Grasshopper.Kernel.Attributes;
 using Grasshopper.GUI.Canvas;
 
 using LorvaLin.PRC_Classes;
-using LorvaLin.PRC_Classes.StructureClasses;
-using LorvaLin.PRC_Classes.KinematicClasses;
 using JallaRia;
 using LorriLor.PRC_IOClasses;
 using GH_IO.Serialization;

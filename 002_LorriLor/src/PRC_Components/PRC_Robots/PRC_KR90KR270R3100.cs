@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Grasshopper.Kernel;
-using LorvaLin.Exceptions;
 
 namespace LorriLor.PRC_Components.PRC_Robots
 {

@@ -3,7 +3,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Grasshopper.Kernel;
 using LorriLor.PRC_GH_Methods;
-using LorvaLin.Exceptions;
 using Rhino;
 
 namespace LorriLor.PRC_Components.PRC_Robots

@@ -2,9 +2,7 @@ using System.Windows.Forms;
 
 using LorvaLin;
 
-using JallaRia.Setting;
 
-using JallaRia.Target;
 
 using Grasshopper;
 
@@ -12,7 +10,6 @@ using Grasshopper.Kernel;
 
 using Grasshopper.Kernel.Attributes;
 
-using Grasshopper.Kernel.Special;
 
 using Rhino.Geometry;
 
@@ -26,7 +23,6 @@ using Rhino.Geometry;
 
 using Rhino.Geometry.Collections;
 
-using Rhino.Collections;
 
 using System.Diagnostics.Tracing;
 
@@ -50,9 +46,7 @@ using Grasshopper.Kernel.Parameters;
 
 using Grasshopper.GUI;
 
-using Grasshopper.Kernel.Graphs;
 
-using Grasshopper.Kernel.Expressions;
 
 using Rhino;
 
@@ -62,7 +56,6 @@ using GH_IO.Serialization;
 
 using System.Drawing.Drawing2D;
 
-using LorriLor.PRC_Components.PRC_Path;
 
 namespace LorriLor.PRC_Components.PRC_Utilities
 {

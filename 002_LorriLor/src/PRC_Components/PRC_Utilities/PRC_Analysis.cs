@@ -7,11 +7,9 @@ using LorvaLin.PRC_Classes;
 using LorriLor.PRC_IOClasses;
 using LorriLor.PRC_GH_Methods;
 using Grasshopper.Kernel.Types;
-using Grasshopper.Getters;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Attributes;
 using Grasshopper.Kernel.Data;
-using Grasshopper.Kernel.Special;
 using System.Linq;
 using Newtonsoft.Json;
 using Rhino;
@@ -21,9 +19,6 @@ using System.Runtime;
 using System.Windows.Forms;
 using JallaRia;
 using System.Security.Policy;
-using System.Windows.Media.Animation;
-using static LorvaLin.PRC_Classes.PRC_MotionType;
-using JallaRia.WIN;
 using System.Data;
 
 

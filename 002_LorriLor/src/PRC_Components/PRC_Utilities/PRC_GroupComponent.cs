@@ -6,7 +6,6 @@ using LorriLor.PRC_IOClasses;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Data;
 using Newtonsoft.Json;
-using GH_IO.Types;
 using System.Linq;
 using LorvaLin.PRC_Classes;
 

@@ -7,7 +7,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 using LorriLor.PRC_GH_Methods;
-using LorriLor.PRC_Classes;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 

@@ -8,7 +8,6 @@ using Grasshopper.Kernel.Types;
 using Grasshopper.Kernel.Parameters;
 using Rhino.Geometry;
 using LorriLor.PRC_GH_Methods;
-using LorriLor.PRC_Classes;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
