@@ -404,7 +404,7 @@ namespace LorriLor
             LorvaLin.PRC_Classes.PRC_RobotData robot = new LorvaLin.PRC_Classes.PRC_RobotData();
             robot = inputrobot.getKUKAprcRobot();
             //Enforce restrictions for non-members for external axes
-            if ((LorvaLin.PRC_Static.PRC_LicenseCheck.CheckLicense != LorvaLin.PRC_Classes.PRC_LicenseStatus.Valid) && robot.externalaxes.Count > 0)
+            if ((LorvaLin.PRC_Static.PRC_LicenseCheck.CheckLicense != LorvaLin.PRC_Classes.PRC_LicenseStatus.member) && robot.externalaxes.Count > 0)
             {
                 this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "You are trying to use advanced functionality (e.g. external axes) without having a valid member license (license is either missing or expired). Please contact support@vendor.example if you get this message despite having an active license installed.");
                 return;
@@ -654,7 +654,7 @@ namespace LorriLor
         /// </summary>
         public static GH_Exposure PRC_GH_SetComponentExposure(GH_Exposure baseexposure, LorvaLin.PRC_Classes.PRC_LicenseStatus licensestatus)
         {
-            if (licensestatus == LorvaLin.PRC_Classes.PRC_LicenseStatus.Valid)
+            if (licensestatus == LorvaLin.PRC_Classes.PRC_LicenseStatus.member)
                 return baseexposure;
             else
                 return GH_Exposure.hidden;
@@ -820,7 +820,7 @@ namespace LorriLor
                 if (viscurve.Count > 1)
                 {
                     //Polylines without known values are skipped
-                    if (!float.IsNaN(viscurve[0].X))
+                    if (!double.IsNaN(viscurve[0].X))
                     {
                         var temppolyline = new GH_Curve(PRC_GH_Methods.PRC_GH_Methods.PRC_PRCtoRH_Polyline(viscurve).ToNurbsCurve());
                         polylinegoo.Add(temppolyline);

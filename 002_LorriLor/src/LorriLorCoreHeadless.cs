@@ -184,7 +184,7 @@ namespace LorriLor
 
                 // External axes are rejected unless the core reports a valid license. The check
                 // runs before any command data is handed to the core.
-                if((LorvaLin.PRC_Static.PRC_LicenseCheck.CheckLicense != LorvaLin.PRC_Classes.PRC_LicenseStatus.valid) & primerobot.externalaxes.Count > 0)
+                if((LorvaLin.PRC_Static.PRC_LicenseCheck.CheckLicense != LorvaLin.PRC_Classes.PRC_LicenseStatus.member) & primerobot.externalaxes.Count > 0)
                 {
                     this.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "You are trying to use advanced functionality (e.g. external axes) without having a valid member license (license is either missing or expired). Please contact support@prc-vendor.example if you get this message despite having an active license installed.");
                     return;
@@ -539,7 +539,7 @@ namespace LorriLor
                     var SetPointCount = i[0];
                     // A NaN X on the first point marks a dynamic polyline that has nothing to
                     // show, so the polyline is skipped.
-                    if (!float.IsNaN(SetPointCount.X))
+                    if (!double.IsNaN(SetPointCount.X))
                     {
                         var converted = new GH_Curve(PRC_GH_Methods.PRC_GH_Methods.PRC_PRCtoRH_Polyline(i).ToNurbsCurve());
                         curveoutlist.Add(converted);

@@ -253,10 +253,15 @@ namespace JallaRia
                     // A point counts as kept by the polyline reduction only if it lies within
                     // 0.0001 of a reduced vertex. Start and end points of the reduced polyline
                     // always match, so they are always added.
-                    if (xptn.DistanceTo(toleranceptns[closeidx]) >= 0.0001) // 0.0001 is the value to be sure to always add start and end points of the cartesian remapped polyline
+                    if (xptn.DistanceTo(toleranceptns[closeidx]) < 0.0001) // 0.0001 is the value to be sure to always add start and end points of the cartesian remapped polyline
                     {
                         addhit += 1;
                     }
+                }
+                else
+                {
+                    // Without a position tolerance every position stays.
+                    addhit += 1;
                 }
 
                 if (addhit > 0)

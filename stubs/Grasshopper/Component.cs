@@ -124,7 +124,8 @@ namespace Grasshopper.Kernel
         public GH_ParameterSide ParameterSide { get; }
     }
 
-    public class GH_ComponentParamServer
+    /// <summary>The inputs and outputs of a component; enumerating gives the inputs, then the outputs.</summary>
+    public class GH_ComponentParamServer : IEnumerable<IGH_Param>
     {
         readonly GH_Component owner;
         internal GH_ComponentParamServer(GH_Component owner) { this.owner = owner; }
@@ -155,6 +156,8 @@ namespace Grasshopper.Kernel
         public bool UnregisterOutputParameter(IGH_Param param) => Output.Remove(param);
         public void OnParametersChanged() { }
         public void Clear() { Input.Clear(); Output.Clear(); }
+        public IEnumerator<IGH_Param> GetEnumerator() => Input.Concat(Output).GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         internal void OnSourcesChanged(IGH_Param param) =>
             ParameterSourcesChanged?.Invoke(owner, new GH_ParamServerEventArgs(param, Input.IndexOf(param), GH_ParameterSide.Input));
     }

@@ -25,7 +25,7 @@ namespace LorriLor.PRC_GH_Methods
         public static PRC.Color PRC_RHtoPRC_Color(this Color c) => PRC.Color.FromArgb(c.A, c.R, c.G, c.B);
 
         /// <summary>The mesh's vertices and faces, in one colour.</summary>
-        public static PRC.Mesh PRC_RHtoPRC_Mesh(this Mesh mesh, PRC.Color color)
+        public static PRC.Mesh PRC_RHtoPRC_Mesh(this Mesh mesh, PRC.Color color = null)
         {
             var m = new PRC.Mesh { color = color };
             foreach (var v in mesh.Vertices) m.vertices.Add(new PRC.Point3d(v.X, v.Y, v.Z));

@@ -102,6 +102,8 @@ namespace LorvaLin.Geometry
             lowresmesh.Add(lowres);
         }
 
+        public void Add(Mesh mesh, bool isHighRes) => (isHighRes ? highresmesh : lowresmesh).Add(mesh);
+
         public List<Mesh> GetHighResMesh() => highresmesh;
         public List<Mesh> GetLowResMesh() => lowresmesh;
 

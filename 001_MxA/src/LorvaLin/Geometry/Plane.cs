@@ -94,8 +94,8 @@ namespace LorvaLin.Geometry
             return new Plane { Origin = r(Origin), XAxis = r(XAxis), YAxis = r(YAxis), ZAxis = r(ZAxis) };
         }
 
-        /// <summary>Unit quaternion (w, x, y, z) of the plane's rotation.</summary>
-        public double[] ToQuaternion()
+        /// <summary>Unit quaternion of the plane's rotation.</summary>
+        public Quaternion ToQuaternion()
         {
             double m00 = XAxis.X, m11 = YAxis.Y, m22 = ZAxis.Z, tr = m00 + m11 + m22;
             double w, x, y, z;
@@ -119,7 +119,7 @@ namespace LorvaLin.Geometry
                 double s = Math.Sqrt(1 + m22 - m00 - m11) * 2;
                 w = (XAxis.Y - YAxis.X) / s; x = (ZAxis.X + XAxis.Z) / s; y = (ZAxis.Y + YAxis.Z) / s; z = s / 4;
             }
-            return new[] { w, x, y, z };
+            return new Quaternion { W = w, X = x, Y = y, Z = z };
         }
 
         public bool Equals(Plane other) => !ReferenceEquals(other, null) && Origin == other.Origin && XAxis == other.XAxis && YAxis == other.YAxis && ZAxis == other.ZAxis;
@@ -128,5 +128,11 @@ namespace LorvaLin.Geometry
         public static bool operator ==(Plane a, Plane b) => ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
         public static bool operator !=(Plane a, Plane b) => !(a == b);
         public override string ToString() => $"O({Origin}) X({XAxis}) Y({YAxis})";
+    }
+
+    /// <summary>A rotation as unit quaternion W + Xi + Yj + Zk.</summary>
+    public struct Quaternion
+    {
+        public double W, X, Y, Z;
     }
 }

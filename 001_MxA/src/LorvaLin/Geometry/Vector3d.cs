@@ -11,6 +11,7 @@ namespace LorvaLin.Geometry
         public double Z;
 
         public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public Vector3d(Vector3d v) { X = v.X; Y = v.Y; Z = v.Z; }
         /// <summary>The translation part of a matrix.</summary>
         public Vector3d(Matrix m) { X = m.M41; Y = m.M42; Z = m.M43; }
 

@@ -623,6 +623,6 @@ namespace LorvaLin.PRC_Classes
         /// PTP output appends " | @" followed by statusbit and turnbit, while LIN output omits both
         /// bits.
         /// </summary>
-        public string AsString => !isLIN ? "PTP: " + AuxMethods.PRC_CartToString(cartesianvals, axisvals) + " | @" + statusbit + turnbit : "LIN: " + AuxMethods.PRC_CartToString(cartesianvals, axisvals);
+        public override string AsString => !isLIN ? "PTP: " + AuxMethods.PRC_CartToString(cartesianvals, axisvals) + " | @" + statusbit + turnbit : "LIN: " + AuxMethods.PRC_CartToString(cartesianvals, axisvals);
     }
 }

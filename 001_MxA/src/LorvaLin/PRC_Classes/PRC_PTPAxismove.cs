@@ -12,7 +12,7 @@ namespace LorvaLin.PRC_Classes
         public PRC_CartesianVals cartesianvals;
         public PRC_AxVals axisvals;
 
-        public string AsString
+        public override string AsString
         {
             get
             {

@@ -5,7 +5,11 @@ using Newtonsoft.Json;
 namespace LorvaLin.PRC_Classes
 {
     /// <summary>Base of every command payload; PRC_CommandData.cmdpayload holds one of them.</summary>
-    public abstract class PRC_CommandPayload { }
+    public abstract class PRC_CommandPayload
+    {
+        /// <summary>The command as one line of text.</summary>
+        public abstract string AsString { get; }
+    }
 
     /// <summary>Custom KRL text, inserted into the program as it is.</summary>
     public class PRC_KRL : PRC_CommandPayload
@@ -34,6 +38,7 @@ namespace LorvaLin.PRC_Classes
         }
 
         public int PRC_KRLHash() => (krlcmd + id.ToString()).GetHashCode();
+        public override string AsString => "KRL: " + krlcmd;
     }
 
     /// <summary>Digital and analog output values.</summary>
@@ -47,6 +52,7 @@ namespace LorvaLin.PRC_Classes
 
         public int PRC_IOHash() => iostate == null || iostate.iodata == null ? 0
             : string.Join(";", iostate.iodata.Select(kv => kv.Key + "=" + kv.Value)).GetHashCode() ^ iostate.iodata.cont.GetHashCode();
+        public override string AsString => "IO: " + (iostate?.iodata == null ? "" : string.Join(", ", iostate.iodata.Select(kv => (kv.Key > 0 ? "OUT " : "ANOUT ") + System.Math.Abs(kv.Key) + "=" + kv.Value)));
     }
 
     /// <summary>Changes the active tool (tool null: only the tool state changes).</summary>
@@ -62,6 +68,8 @@ namespace LorvaLin.PRC_Classes
             tool = ToClone.tool == null ? null : new PRC_ToolData(ToClone.tool);
             state = ToClone.state;
         }
+
+        public override string AsString => "TOOL: " + (tool?.toolname ?? "state") + " | " + state;
     }
 
     /// <summary>A team synchronisation point between two robots.</summary>
@@ -84,6 +92,7 @@ namespace LorvaLin.PRC_Classes
         public PRC_RTCMD(PRC_RTCMD ToClone) : this(ToClone.synctype, ToClone.RTID, ToClone.thisrob, ToClone.otherrob) { }
 
         public int PRC_RTCMDHash() => (synctype.ToString() + RTID + thisrob + "/" + otherrob).GetHashCode();
+        public override string AsString => "SYNC: " + synctype + " " + RTID;
     }
 
     /// <summary>A group of commands that RunPRC expands in place.</summary>
@@ -104,6 +113,8 @@ namespace LorvaLin.PRC_Classes
             cmds = ToClone.cmds?.Select(c => new PRC_CommandData(c)).ToList();
             tag = ToClone.tag;
         }
+
+        public override string AsString => "GROUP: " + tag + " | " + (cmds?.Count ?? 0) + " commands";
 
         public int PRC_CMDCollectorHash()
         {

@@ -20,7 +20,7 @@ namespace LorvaLin.PRC_Classes
         /// Needs non-empty cartesianvals and axisvals, because the last entry of each describes the
         /// end point.
         /// </summary>
-        public string AsString
+        public override string AsString
         {
             get
             {

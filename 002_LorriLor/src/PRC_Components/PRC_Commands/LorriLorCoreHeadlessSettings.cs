@@ -131,7 +131,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
 
             // Only a PTP axis move is accepted as the start position. Any other command type, or
             // no input, falls back to axes 0, -90, 90, 0, 0, 0.
-            if (PROJstart != null && PROJstart.Value.cmdtype == PRC_CommandType.PTPAxisMove)
+            if (PROJstart != null && PROJstart.Value.cmdtype == PRC_CommandType.AXIS)
             { GUISettings.robot_startax = PROJstart.Value.PTPAxisMove.axisvals; }
             else
             {
@@ -155,7 +155,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
 
             // Same rule as the start position: a non-PTP-axis command or no input gives the
             // default axes 0, -90, 90, 0, 0, 0.
-            if (PROJend != null && PROJend.Value.cmdtype == PRC_CommandType.PTPAxisMove)
+            if (PROJend != null && PROJend.Value.cmdtype == PRC_CommandType.AXIS)
             { GUISettings.robot_endax = PROJend.Value.PTPAxisMove.axisvals; }
             else
             {

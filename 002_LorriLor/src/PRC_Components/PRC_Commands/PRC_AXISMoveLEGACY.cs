@@ -295,7 +295,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
             {
                 // External axis values are read only when the toggle is on and the license check
                 // reports pro. Otherwise the four lists stay empty and are padded with NaN below.
-                if (extaxenabled & PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.pro)
+                if (extaxenabled & PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.member)
                 {
                     DA.GetDataList<double>(7, exa1);
                     DA.GetDataList<double>(8, exa2);
@@ -307,7 +307,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
             {
                 // If reading inputs 7 to 10 throws while external axes are enabled, the four
                 // external axis inputs are registered again and a new solution is requested.
-                if (extaxenabled & PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.pro)
+                if (extaxenabled & PRC_LicenseCheck.CheckLicense == PRC_LicenseStatus.member)
                 {
                     Params.RegisterInputParam(e01param);
                     Params.RegisterInputParam(e02param);

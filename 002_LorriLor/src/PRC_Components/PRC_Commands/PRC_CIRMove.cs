@@ -282,7 +282,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
                     List<LorvaLin.Geometry.Plane> arcplanestp = new List<LorvaLin.Geometry.Plane>();
                     foreach (Plane pln in arcplanes)
                     {
-                        arcplanestp.Add(PRC_RHtoPRC_Plane(pln));
+                        arcplanestp.Add(pln.PRC_RHtoPRC_Plane());
                     }
                     //Check if external axis support is enabled
                     if ((extax1list.Count + extax2list.Count + extax3list.Count + extax4list.Count) == 0)

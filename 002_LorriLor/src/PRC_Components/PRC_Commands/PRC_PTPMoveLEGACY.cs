@@ -171,7 +171,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
             {
                 // External-axis inputs are read only when they are enabled and the license is
                 // valid. Otherwise the lists stay empty and become NaN further down.
-                if (extaxenabled==true & PRC_LicenseCheck.CheckLicense == LorvaLin.PRC_Classes.PRC_LicenseStatus.Valid)
+                if (extaxenabled==true & PRC_LicenseCheck.CheckLicense == LorvaLin.PRC_Classes.PRC_LicenseStatus.member)
                 {
                     DA.GetDataList(3, extaxes1);
                     DA.GetDataList(4, extaxes2);
@@ -183,7 +183,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
             {
                 // If reading indices 3 to 6 fails while enabled, the four inputs are registered
                 // again and the solution is expired so it runs once more.
-                if (extaxenabled==true & PRC_LicenseCheck.CheckLicense == LorvaLin.PRC_Classes.PRC_LicenseStatus.Valid)
+                if (extaxenabled==true & PRC_LicenseCheck.CheckLicense == LorvaLin.PRC_Classes.PRC_LicenseStatus.member)
                 {
                     Params.RegisterInputParam(e01param);
                     Params.RegisterInputParam(e02param);

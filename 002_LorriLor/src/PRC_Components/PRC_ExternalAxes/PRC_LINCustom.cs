@@ -15,6 +15,10 @@ using LorvaLin.PRC_Classes;
 using LorvaLin;
 using JallaRia;
 using LorvaLin.Geometry;
+using Vector3d = Rhino.Geometry.Vector3d;
+using Point3d = Rhino.Geometry.Point3d;
+using Plane = Rhino.Geometry.Plane;
+using Mesh = Rhino.Geometry.Mesh;
 
 namespace LorriLor.PRC_Components.PRC_ExternalAxes
 {

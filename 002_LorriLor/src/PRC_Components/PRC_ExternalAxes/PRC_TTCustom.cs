@@ -20,6 +20,8 @@ using LorriLor.PRC_IOClasses;
 
 //PRC General Methods
 using LorriLor.PRC_GH_Methods;
+using Vector3d = Rhino.Geometry.Vector3d;
+using Mesh = Rhino.Geometry.Mesh;
 
 
 

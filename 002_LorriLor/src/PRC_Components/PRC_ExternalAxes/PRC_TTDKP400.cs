@@ -182,7 +182,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
             // The count of axes already on the robot is passed so the new axes are numbered after
             // them; it must be read before the two attach calls below change it.
-            var axes = JallaRia.PRC_ExternalAxes.PRC_TTDKP400(frame, switchedes, infiniterot, PRC_RHtoPRC_Mesh(modelgeometry), robot.externalaxes.Count);
+            var axes = JallaRia.PRC_ExternalAxes.PRC_TTDKP400(frame, switchedes, infiniterot, modelgeometry.PRC_RHtoPRC_Mesh(), robot.externalaxes.Count);
 
             // The library returns two axes, which are attached in the order they are returned;
             // switchedes is what swaps E1 and E2, not this order.

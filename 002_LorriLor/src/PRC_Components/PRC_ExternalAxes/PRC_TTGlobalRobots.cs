@@ -20,6 +20,7 @@ using LorriLor.PRC_IOClasses;
 
 //PRC General Methods
 using LorriLor.PRC_GH_Methods;
+using Mesh = Rhino.Geometry.Mesh;
 
 
 

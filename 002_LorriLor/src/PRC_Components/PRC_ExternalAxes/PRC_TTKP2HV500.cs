@@ -15,6 +15,7 @@ using LorvaLin;
 using JallaRia;
 using LorvaLin.Geometry;
 using Rhino.Geometry;
+using Mesh = Rhino.Geometry.Mesh;
 
 namespace LorriLor.PRC_Components.PRC_ExternalAxes
 {

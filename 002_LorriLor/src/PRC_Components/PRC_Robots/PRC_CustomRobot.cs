@@ -11,6 +11,7 @@ using LorriLor.PRC_IOClasses;
 
 
 using JallaRia;
+using Plane = Rhino.Geometry.Plane;
 
 // <Custom using> 
 

@@ -64,7 +64,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            var robot = PRC_Robots.PRC_KR60L30();
+            var robot = JallaRia.PRC_Robots.PRC_KR60L30();
 
             /// infinite range for a06 axis
             if (infiniterot)

@@ -69,7 +69,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            var robot = PRC_Robots.PRC_KR60L45KS();
+            var robot = JallaRia.PRC_Robots.PRC_KR60L45KS();
 
             /// infinite range for a06 axis
             if (infiniterot)

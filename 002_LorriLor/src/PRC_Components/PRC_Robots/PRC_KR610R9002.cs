@@ -68,7 +68,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            var robot = PRC_Robots.PRC_KR610R9002();
+            var robot = JallaRia.PRC_Robots.PRC_KR610R9002();
 
             /// infinite range for a06 axis
             if (infiniterot)

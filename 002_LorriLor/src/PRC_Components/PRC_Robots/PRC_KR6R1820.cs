@@ -68,7 +68,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            var robot = PRC_Robots.PRC_KR6R1820();
+            var robot = JallaRia.PRC_Robots.PRC_KR6R1820();
 
             /// infinite range for a06 axis
             if (infiniterot)

@@ -41,7 +41,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
             {
                 // Exposure is routed through a helper rather than fixed at primary, so visibility
                 // on the toolbar depends on that helper.
-                return PRC_GH_Methods.PRC_GH_SetInternalComponentExposure(GH_Exposure.primary);
+                return PRC_GH_Methods.PRC_GH_Methods.PRC_GH_SetInternalComponentExposure(GH_Exposure.primary);
             }
         }
         protected override Bitmap Icon

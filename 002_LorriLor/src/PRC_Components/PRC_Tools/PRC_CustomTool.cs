@@ -16,6 +16,7 @@ using LorvaLin.PRC_Classes;
 using JallaRia.Win;
 using JallaRia;
 using JallaRia.Win.GUI;
+using Mesh = Rhino.Geometry.Mesh;
 
 namespace LorriLor.PRC_Components.PRC_Tools
 {

@@ -52,14 +52,14 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             for (int i = 0; i <= inCommands.Count - 1; i++)
             {
                 LorvaLin.PRC_Classes.PRC_CommandData inCMD = inCommands[i].getKUKAprcCommand();
-                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.SetToolKin)
+                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.UPDTOOL)
                 {
                     // A SetToolKin wrapper is unwrapped only when it holds exactly two commands
                     // and the second is a spline move; that inner move then takes the
                     // spline/circular path below.
                     if (inCMD.CMDCollector.cmds.Count == 2)
                     {
-                        if (inCMD.CMDCollector.cmds[1].cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.SPLMovement)
+                        if (inCMD.CMDCollector.cmds[1].cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.SPL)
                         {
                             inCMD = inCMD.CMDCollector.cmds[1];
                         }
@@ -67,7 +67,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 }
                 // Non-short-circuit '|' on two bools still gives a logical OR; both comparisons
                 // are cheap and have no side effects.
-                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.LINMovement | inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.PTPMovement)
+                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.LIN | inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.PTP)
                 {
                     // LIN and PTP moves yield one plane, one axis-value list and one speed per
                     // command.
@@ -78,7 +78,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 }
                 else
                 // ptp axis values
-                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.ptpAxis)
+                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.AXIS)
                 {
                     // Axis-only PTP moves have no plane, so this index gets an axis branch and a
                     // speed branch but no plane branch, and the trees may have different branch
@@ -89,7 +89,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 }
                 else
                 // spline and circ axis values
-                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.SPLMovement | inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.CIRMovement)
+                if (inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.SPL | inCMD.cmdtype == LorvaLin.PRC_Classes.PRC_CommandType.CIR)
                 {
                     // Spline and circular moves can carry several planes and axis sets, which all
                     // go into the same branch i.

@@ -58,7 +58,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 
                 // j counts group commands in the input. Any count above zero switches the whole
                 // solve to ungrouping.
-                if (cmds[i].Value.cmdtype == PRC_CommandType.prc_commandGroup)
+                if (cmds[i].Value.cmdtype == PRC_CommandType.COLLECTOR)
                 {
                     j++;
                 }
@@ -77,7 +77,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 {
                     // When ungrouping, commands that are not groups are skipped and do not appear
                     // in the output.
-                    if (prc_cmds[k].cmdtype != PRC_CommandType.prc_commandGroup)
+                    if (prc_cmds[k].cmdtype != PRC_CommandType.COLLECTOR)
                     {
                         continue;
                     }

@@ -205,7 +205,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 {
                     visPointListAxis.Add(cmd.LINPTPMove.pln_tool.Origin);
                 }
-                else if (cmd.cmdtype == PRC_CommandType.SPLCIR)
+                else if (cmd.cmdtype == PRC_CommandType.SPL)
                 {
                     visPointListAxis.AddRange(cmd.SPLCIRmove.spline);
                 }

@@ -153,7 +153,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             foreach (PRC_CommandData cmd in listofPRCmoves)
             {
                 if(cmd.cmdtype == PRC_CommandType.LIN) points.Add(cmd.LINPTPMove.pln_tool.Origin);
-                if (cmd.cmdtype == PRC_CommandType.SPLCIR) points.AddRange(cmd.SPLCIRmove.spline);
+                if (cmd.cmdtype == PRC_CommandType.SPL) points.AddRange(cmd.SPLCIRmove.spline);
                 GH_Commands.Add(new GH_PRC_CommandData(cmd));
             }
 

@@ -55,7 +55,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             {
                 // A non-linear command raises an error but is still added, so the whole list,
                 // including that command, is still passed on to the reduction.
-                if(cmd.Value.cmdtype != LorvaLin.PRC_Classes.PRC_CommandType.LINMovement)
+                if(cmd.Value.cmdtype != LorvaLin.PRC_Classes.PRC_CommandType.LIN)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Only insert LINear movements!");
                 }

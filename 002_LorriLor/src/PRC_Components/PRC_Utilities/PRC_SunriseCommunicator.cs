@@ -332,13 +332,13 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         val = "PTP," + cmd.LINPTPMove.cartesianvals.x_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.cartesianvals.y_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.cartesianvals.z_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.cartesianvals.a_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.cartesianvals.b_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.cartesianvals.c_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.speed.ToString(cultureInfo) + "," + cmd.LINPTPMove.axisvals.e01_val.ToString(cultureInfo) + "," + cmd.LINPTPMove.interpolation + "," + Convert.ToInt32(cmd.LINPTPMove.statusbit, 2).ToString(cultureInfo);
                     }
                 }
-                else if (cmd.cmdtype == PRC_CommandType.ANOUT)
+                else if (cmd.cmdtype == PRC_CommandType.ANIO)
                 {
                     // Only the first entry of the IO data is sent: the output number, its value
                     // and the cont flag.
                     val = "ANOUT," + cmd.iovals.iostate.iodata.Keys.First().ToString(cultureInfo) + "," + cmd.iovals.iostate.iodata.Values.First().ToString(cultureInfo) + "," + cmd.iovals.iostate.iodata.cont.ToString(cultureInfo);
                 }
-                else if (cmd.cmdtype == PRC_CommandType.DIGOUT)
+                else if (cmd.cmdtype == PRC_CommandType.DIGIO)
                 {
                     bool state = false;
                     // A digital output is true only for an exact value of 1.0. Any other value
@@ -393,7 +393,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 PRC_SunriseFeedbackData pRC_SunriseFeedbackData = new PRC_SunriseFeedbackData();
                 // The argument order moves E1 (v[3]) after A6 because the robot sends it third,
                 // matching the AXIS layout that UDPSend writes.
-                pRC_SunriseFeedbackData.axispos = PRC_Commands.PRC_AXISMove(v[1], v[2], v[4], v[5], v[6], v[7], v[3], double.NaN, double.NaN, double.NaN, -1, "C_PTP");
+                pRC_SunriseFeedbackData.axispos = JallaRia.PRC_Commands.PRC_AXISMove(v[1], v[2], v[4], v[5], v[6], v[7], v[3], double.NaN, double.NaN, double.NaN, -1, "C_PTP");
                 PRC_CartesianVals cart = new PRC_CartesianVals(v[8], v[9], v[10], v[11], v[12], v[13], 0);
                 pRC_SunriseFeedbackData.cartpos = AuxMethods.PRC_CartToPLN(cart);
                 Point3d origin = new Point3d(v[8], v[9], v[10]);

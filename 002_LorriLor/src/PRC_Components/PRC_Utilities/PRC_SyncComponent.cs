@@ -67,19 +67,19 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             switch (syncmode)
             {
                 case 0:
-                    syncparam = PRC_RTSyncType.Prog;
+                    syncparam = PRC_RTSyncType.PROG;
                     break;
 
                 case 1:
-                    syncparam = PRC_RTSyncType.Move;
+                    syncparam = PRC_RTSyncType.MOVE;
                     break;
 
                 case 2:
-                    syncparam = PRC_RTSyncType.Fake;
+                    syncparam = PRC_RTSyncType.FAKE;
                     break;
 
                 default:
-                    syncparam = PRC_RTSyncType.NoWait;
+                    syncparam = PRC_RTSyncType.NOSYNC;
                     break;
             }
 
