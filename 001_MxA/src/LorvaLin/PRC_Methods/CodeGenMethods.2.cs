@@ -230,10 +230,10 @@ namespace LorvaLin.PRC_Methods
                         {
                             // w holds the last PTP speed written, so BAS(#VEL_PTP) is emitted only
                             // when the speed changes.
-                            if (e[i].PTPAxisMove.speed != w)
+                            if (e[i].LINPTPMove.speed != w)
                             {
-                                string speedclptp = "BAS(#VEL_PTP," + e[i].PTPAxisMove.speed.ToString() + ")";
-                                w = e[i].PTPAxisMove.speed;
+                                string speedclptp = "BAS(#VEL_PTP," + e[i].LINPTPMove.speed.ToString() + ")";
+                                w = e[i].LINPTPMove.speed;
                                 commands.Add(speedclptp);
                             }
                             commands.AddRange(PRC_CompareToolValsIOVals(e[i], e[i - 1], settings));
@@ -241,10 +241,10 @@ namespace LorvaLin.PRC_Methods
                         }
                         else if (e[i].cmdtype == PRC_CommandType.AXIS)
                         {
-                            if (e[i].LINPTPMove.speed != w)
+                            if (e[i].PTPAxisMove.speed != w)
                             {
-                                string speedclaxis = "BAS(#VEL_PTP," + e[i].LINPTPMove.speed.ToString() + ")";
-                                w = e[i].LINPTPMove.speed;
+                                string speedclaxis = "BAS(#VEL_PTP," + e[i].PTPAxisMove.speed.ToString() + ")";
+                                w = e[i].PTPAxisMove.speed;
                                 commands.Add(speedclaxis);
                             }
                             commands.AddRange(PRC_CompareToolValsIOVals(e[i], e[i - 1], settings));
@@ -522,10 +522,10 @@ namespace LorvaLin.PRC_Methods
                             }
                             else
                             {
-                                if (e[i].PTPAxisMove.speed != w)
+                                if (e[i].LINPTPMove.speed != w)
                                 {
-                                    string speedclptp = "BAS(#VEL_PTP," + e[i].PTPAxisMove.speed.ToString() + ")";
-                                    w = e[i].PTPAxisMove.speed;
+                                    string speedclptp = "BAS(#VEL_PTP," + e[i].LINPTPMove.speed.ToString() + ")";
+                                    w = e[i].LINPTPMove.speed;
                                     commands.Add(speedclptp);
                                 }
                                 commands.AddRange(PRC_CompareToolValsIOVals(e[i], e[i - 1], settings));
@@ -573,10 +573,10 @@ namespace LorvaLin.PRC_Methods
                             }
                             else
                             {
-                                if (e[i].LINPTPMove.speed != w)
+                                if (e[i].PTPAxisMove.speed != w)
                                 {
-                                    string speedclaxis = "BAS(#VEL_PTP," + e[i].LINPTPMove.speed.ToString() + ")";
-                                    w = e[i].LINPTPMove.speed;
+                                    string speedclaxis = "BAS(#VEL_PTP," + e[i].PTPAxisMove.speed.ToString() + ")";
+                                    w = e[i].PTPAxisMove.speed;
                                     commands.Add(speedclaxis);
                                 }
                                 commands.AddRange(PRC_CompareToolValsIOVals(e[i], e[i - 1], settings));
@@ -831,10 +831,10 @@ namespace LorvaLin.PRC_Methods
                     }
                     else if (e[i].cmdtype == PRC_CommandType.AXIS)
                     {
-                        if (e[i].LINPTPMove.speed != ptpspeed)
+                        if (e[i].PTPAxisMove.speed != ptpspeed)
                         {
-                            string move = "G129=" + e[i].LINPTPMove.speed.ToString();
-                            ptpspeed = e[i].LINPTPMove.speed;
+                            string move = "G129=" + e[i].PTPAxisMove.speed.ToString();
+                            ptpspeed = e[i].PTPAxisMove.speed;
                             cncprog.Add(move);
                         }
                         cncprog.AddRange(PRC_CompareCNCToolVals(e[i], e[i - 1], settings));
@@ -861,10 +861,10 @@ namespace LorvaLin.PRC_Methods
                     }
                     else if (e[i].cmdtype == PRC_CommandType.PTP)
                     {
-                        if (e[i].PTPAxisMove.speed != ptpspeed)
+                        if (e[i].LINPTPMove.speed != ptpspeed)
                         {
-                            string move = "G129=" + e[i].PTPAxisMove.speed.ToString();
-                            ptpspeed = e[i].PTPAxisMove.speed;
+                            string move = "G129=" + e[i].LINPTPMove.speed.ToString();
+                            ptpspeed = e[i].LINPTPMove.speed;
                             cncprog.Add(move);
                         }
                         cncprog.AddRange(PRC_CompareCNCToolVals(e[i], e[i - 1], settings));

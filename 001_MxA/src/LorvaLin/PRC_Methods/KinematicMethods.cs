@@ -314,7 +314,7 @@ namespace LorvaLin.PRC_Methods
             // result does not follow the input order.
             Parallel.For(0, num_cmds, i =>
             {
-                PRC_CommandData cmddata = new PRC_CommandData();
+                PRC_CommandData cmddata = commanddata[i];
                 PRC_CommandData commanddatum = commanddata[i];
                 PRC_AxVals currvals = commanddatum.current_AxisValues;
 

@@ -16,9 +16,9 @@ namespace LorvaLin.PRC_Methods
 			}
 
 			int rtCount = 0;
-			// Republish our timeline only when the other robot's stored otherhash differs from our
-			// hash. Every command gets an entry so that indices match the command list.
-			if (otherData != null && ownData.ownhash != otherData.otherhash)
+			// Publish our timeline while the other robot is missing or its stored otherhash differs
+			// from our hash. Every command gets an entry so that indices match the command list.
+			if (otherData == null || ownData.ownhash != otherData.otherhash)
 			{
 				List<LorvaLin.PRC_Classes.PRC_RTSyncObject> syncObjects = new List<LorvaLin.PRC_Classes.PRC_RTSyncObject>();
 				for (int i = 0; i < cmds.Count; i++)

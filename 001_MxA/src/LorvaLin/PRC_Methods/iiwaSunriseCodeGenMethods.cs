@@ -211,7 +211,7 @@ namespace LorvaLin.PRC_Methods
 
                 csharpheader.Add(csharpcmdlist);
 
-                var csharpfilepath = settings.savedir + @"\" + settings.projectname + ".xml";
+                var csharpfilepath = CodeGenMethods.PRC_ConstructPathXPlattform(settings.savedir, settings.projectname, ".xml");
                 // FileMode.Create overwrites an existing file of the same name. Both output modes
                 // write to the same path.
                 using (var csharpstream = new FileStream(csharpfilepath, FileMode.Create))
@@ -247,7 +247,7 @@ namespace LorvaLin.PRC_Methods
 
                 framefilexml.Add(framefilexmlfile);
 
-                var filepath = settings.savedir + @"\" + settings.projectname + ".xml";
+                var filepath = CodeGenMethods.PRC_ConstructPathXPlattform(settings.savedir, settings.projectname, ".xml");
                 using (var framestream = new FileStream(filepath, FileMode.Create))
                 {
                     framefilexml.Save(framestream);
