@@ -126,18 +126,20 @@ namespace JallaRia
         /// (m/s), feed moves at F (mm/min) or at feedoverride when that is positive, external axis
         /// E1 at externalaxis, then reduced with the point and angle (radians) tolerances.
         /// </summary>
-        public static List<PRC_CommandData> PRC_ImportFusionNC(string path, Point3d orient, double feedoverride, double reducept, double reduceang, double rapid, double externalaxis)
-        {
-            var cmds = PRC_ReadGCode(path, out _).Select(m => PRC_Commands.PRC_LINMove(PRC_NCPlane(m, orient), externalaxis, double.NaN, double.NaN, double.NaN,
-                m.type == "G0" ? rapid : feedoverride > 0 ? feedoverride : m.feedrate > 0 ? m.feedrate / 60000 : -1, "C_DIS")).ToList();
-            return cmds.Count == 0 ? cmds : PRC_ReduceToolpath(cmds, reducept, reduceang * 180 / Math.PI);
-        }
+        public static List<PRC_CommandData> PRC_ImportFusionNC(string path, Point3d orient, double feedoverride, double reducept, double reduceang, double rapid, double externalaxis) =>
+            PRC_ImportNC(path, orient, m => m.type == "G0" ? rapid : PRC_NCFeed(m, feedoverride), reducept, reduceang, externalaxis);
 
         /// <summary>As PRC_ImportFusionNC, rapid moves included at their F (or the override).</summary>
-        public static List<PRC_CommandData> PRC_ImportGenericNC(string path, Point3d orient, double feedoverride, double reducept, double reduceang, double externalaxis)
+        public static List<PRC_CommandData> PRC_ImportGenericNC(string path, Point3d orient, double feedoverride, double reducept, double reduceang, double externalaxis) =>
+            PRC_ImportNC(path, orient, m => PRC_NCFeed(m, feedoverride), reducept, reduceang, externalaxis);
+
+        /// <summary>The feed of a move: the override when positive, else its F (mm/min) in m/s, else -1.</summary>
+        static double PRC_NCFeed(movementCollector m, double feedoverride) =>
+            feedoverride > 0 ? feedoverride : m.feedrate > 0 ? m.feedrate / 60000 : -1;
+
+        static List<PRC_CommandData> PRC_ImportNC(string path, Point3d orient, Func<movementCollector, double> speed, double reducept, double reduceang, double externalaxis)
         {
-            var cmds = PRC_ReadGCode(path, out _).Select(m => PRC_Commands.PRC_LINMove(PRC_NCPlane(m, orient), externalaxis, double.NaN, double.NaN, double.NaN,
-                feedoverride > 0 ? feedoverride : m.feedrate > 0 ? m.feedrate / 60000 : -1, "C_DIS")).ToList();
+            var cmds = PRC_ReadGCode(path, out _).Select(m => PRC_Commands.PRC_LINMove(PRC_NCPlane(m, orient), externalaxis, double.NaN, double.NaN, double.NaN, speed(m), "C_DIS")).ToList();
             return cmds.Count == 0 ? cmds : PRC_ReduceToolpath(cmds, reducept, reduceang * 180 / Math.PI);
         }
     }

@@ -23,30 +23,25 @@ namespace LorvaLin.PRC_Methods
                     cmd.SPLCIRmove?.axisvals != null ? cmd.SPLCIRmove.axisvals.Where(a => a != null) :
                     Enumerable.Empty<PRC_AxVals>();
                 foreach (var ax in positions)
-                    FlagOutOfRange(ax, robot, flags);
+                    flags = AuxMethods.PRC_CombineCollOOR(flags, OutOfRange(ax, robot));
                 cmd.isoutofrange = flags;
                 if (cmd.iscollision == null) cmd.iscollision = new PRC_AxVals();
             }
         }
 
-        static void FlagOutOfRange(PRC_AxVals ax, PRC_RobotData robot, PRC_AxVals flags)
+        /// <summary>1 for each axis of one position that is NaN or outside its limits, index_val 1 when any is.</summary>
+        static PRC_AxVals OutOfRange(PRC_AxVals ax, PRC_RobotData robot)
         {
             PRC_AxVals min = robot.robotgeo.min_axlimit, max = robot.robotgeo.max_axlimit;
-            double[] v = { ax.a01_val, ax.a02_val, ax.a03_val, ax.a04_val, ax.a05_val, ax.a06_val };
-            double[] lo = { min.a01_val, min.a02_val, min.a03_val, min.a04_val, min.a05_val, min.a06_val };
-            double[] hi = { max.a01_val, max.a02_val, max.a03_val, max.a04_val, max.a05_val, max.a06_val };
-            var f = new double[10];
-            for (int i = 0; i < 6; i++)
-                if (double.IsNaN(v[i]) || v[i] < lo[i] || v[i] > hi[i]) f[i] = 1;
-            double[] e = { ax.e01_val, ax.e02_val, ax.e03_val, ax.e04_val };
-            for (int i = 0; i < 4 && i < robot.externalaxes.Count; i++)
-                if (double.IsNaN(e[i]) || e[i] < robot.externalaxes[i].rangemin || e[i] > robot.externalaxes[i].rangemax) f[6 + i] = 1;
-            flags.a01_val = System.Math.Max(flags.a01_val, f[0]); flags.a02_val = System.Math.Max(flags.a02_val, f[1]);
-            flags.a03_val = System.Math.Max(flags.a03_val, f[2]); flags.a04_val = System.Math.Max(flags.a04_val, f[3]);
-            flags.a05_val = System.Math.Max(flags.a05_val, f[4]); flags.a06_val = System.Math.Max(flags.a06_val, f[5]);
-            flags.e01_val = System.Math.Max(flags.e01_val, f[6]); flags.e02_val = System.Math.Max(flags.e02_val, f[7]);
-            flags.e03_val = System.Math.Max(flags.e03_val, f[8]); flags.e04_val = System.Math.Max(flags.e04_val, f[9]);
-            if (f.Any(x => x > 0)) flags.index_val = 1;
+            double Out(double v, double lo, double hi) => double.IsNaN(v) || v < lo || v > hi ? 1 : 0;
+            double Ext(double v, int i) => i < robot.externalaxes.Count ? Out(v, robot.externalaxes[i].rangemin, robot.externalaxes[i].rangemax) : 0;
+            double[] f =
+            {
+                Out(ax.a01_val, min.a01_val, max.a01_val), Out(ax.a02_val, min.a02_val, max.a02_val), Out(ax.a03_val, min.a03_val, max.a03_val),
+                Out(ax.a04_val, min.a04_val, max.a04_val), Out(ax.a05_val, min.a05_val, max.a05_val), Out(ax.a06_val, min.a06_val, max.a06_val),
+                Ext(ax.e01_val, 0), Ext(ax.e02_val, 1), Ext(ax.e03_val, 2), Ext(ax.e04_val, 3),
+            };
+            return new PRC_AxVals(f[0], f[1], f[2], f[3], f[4], f[5], f[6], f[7], f[8], f[9], f.Any(x => x > 0) ? 1 : 0);
         }
     }
 }

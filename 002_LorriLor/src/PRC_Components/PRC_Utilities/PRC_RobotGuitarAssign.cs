@@ -14,6 +14,9 @@ using Newtonsoft.Json;
 
 namespace LorriLor.PRC_Components.PRC_Utilities
 {
+    // PRC_Commands alone would name the component namespace LorriLor.PRC_Components.PRC_Commands.
+    using PRC_Commands = JallaRia.PRC_Commands;
+    using PRC_Tools = JallaRia.PRC_Tools;
     /// <summary>
     /// Grasshopper node that turns two text sequences into command lists for two robots. The finger
     /// robot frets and fires the solenoids. The plectrum robot replays grouped movement blocks. The
@@ -226,14 +229,14 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                     plectrumwait.Insert(1, sync);
                     if (plectrumdataset.wait > 0)
                     {
-                        PRC_CommandData wait = JallaRia.PRC_Commands.PRC_Wait(plectrumdataset.wait);
+                        PRC_CommandData wait = PRC_Commands.PRC_Wait(plectrumdataset.wait);
                         plectrumwait.Add(wait);
                     }
                     plectrumwait.Add(sync);
                 }
                 else if (plectrumdataset.wait > 0)
                 {
-                    PRC_CommandData wait = JallaRia.PRC_Commands.PRC_Wait(plectrumdataset.wait);
+                    PRC_CommandData wait = PRC_Commands.PRC_Wait(plectrumdataset.wait);
                     plectrumwait.Add(wait);
                 }
                 movecmds.AddRange(plectrumwait);
@@ -258,7 +261,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             cmdtype_gp += "TOKR180GUITAR = 0" + Environment.NewLine;
             cmdtype_gp += "TOGUITARSLAVE = 0" + Environment.NewLine;
             cmdtype_gp += "HALT" + Environment.NewLine;
-            commandlist.Add(JallaRia.PRC_Commands.PRC_KRL(cmdtype_gp));
+            commandlist.Add(PRC_Commands.PRC_KRL(cmdtype_gp));
             // ci tracks the index of the current entry, so the branches can look at the previous
             // and next entries to decide which approach and retract moves to skip.
             int ci = 0;
@@ -286,8 +289,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         xy = new Plane(loc, noteThickness, rightNormal);
                         up = new Plane(new Point3d(loc.X, loc.Y, loc.Z + finger_dis), noteThickness, rightNormal);
                         down = new Plane(new Point3d(loc.X, loc.Y, loc.Z + (finger_dis * 4)), noteThickness, rightNormal);
-                        PRC_CommandData above = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                        PRC_CommandData pick = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData above = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData pick = PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci > 0)
                         {
                             // Skip the approach when the finger is already on this position. That
@@ -304,7 +307,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(above);
                             commandlist.Add(pick);
                         }
-                        PRC_CommandData press = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData press = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(press);
                         if (fingerdataset.link)
                         {
@@ -327,7 +330,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(sync);
                             synch += 1;
                         }
-                        PRC_CommandData back = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData back = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         // Retract rule for the next entry. Before a slide the finger stays on the
                         // string. Before a General note at the same pos it also stays down. Before
                         // a Long entry it goes up and then to the high clearance. Otherwise, or at
@@ -344,7 +347,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             }
                             else if (fingerdata[ci + 1].type.Equals("Long"))
                             {
-                                PRC_CommandData last = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData last = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                 commandlist.Add(back);
                                 commandlist.Add(last);
                             }
@@ -374,8 +377,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         middle_point.Z = middle_point.Z + 0.7;
                         // Slides run at the Slide Vel input instead of the fixed 100 used for the
                         // other moves.
-                        PRC_CommandData first = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(middle_point, noteThickness, rightNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
-                        PRC_CommandData pickSlide = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                        PRC_CommandData first = PRC_Commands.PRC_PTPMove(new Plane(middle_point, noteThickness, rightNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                        PRC_CommandData pickSlide = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
                         // On a slide the opening sync comes before the move, so the slide itself
                         // starts on the shared beat.
                         if (fingerdataset.link)
@@ -396,7 +399,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(sync);
                             synch += 1;
                         }
-                        PRC_CommandData last = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData last = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci + 1 < fingerdata.Count)
                         {
                             // After a slide, the finger stays down if the next entry is a slide or
@@ -407,7 +410,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             }
                             else if (fingerdata[ci + 1].type.Equals("Long"))
                             {
-                                PRC_CommandData lastdown = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData lastdown = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                 commandlist.Add(last);
                                 commandlist.Add(lastdown);
                             }
@@ -428,11 +431,11 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         xy = new Plane(loc, noteThickness, rightNormal);
                         up = new Plane(new Point3d(loc.X, loc.Y, loc.Z + finger_dis), noteThickness, rightNormal);
                         down = new Plane(new Point3d(loc.X, loc.Y, loc.Z + (finger_dis * 4)), noteThickness, rightNormal);
-                        PRC_CommandData pick = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                        PRC_CommandData above = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData pick = PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData above = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(above);
                         commandlist.Add(pick);
-                        PRC_CommandData press = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData press = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(press);
                         if (fingerdataset.link)
                         {
@@ -455,7 +458,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         cmds += "LIN_REL {X " + vibrato_range + "}" + Environment.NewLine;
                         cmds += "LIN_REL {X " + (vibrato_range * -1) + "}" + Environment.NewLine;
                         cmds += "ENDWHILE";
-                        commandlist.Add(JallaRia.PRC_Commands.PRC_KRL(cmds));
+                        commandlist.Add(PRC_Commands.PRC_KRL(cmds));
                         if (fingerdataset.solenoid >= 0)
                         {
                             commandlist.Add(GuitarSolenoid(fingerdataset.solenoid, solenoiddown));
@@ -466,7 +469,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(sync);
                             synch += 1;
                         }
-                        PRC_CommandData last = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData last = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci + 1 < fingerdata.Count)
                         {
                             // After a Vibrato the finger only stays down before a slide. A
@@ -477,7 +480,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             }
                             else if (fingerdata[ci + 1].type.Equals("Long"))
                             {
-                                PRC_CommandData lastdown = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData lastdown = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                 commandlist.Add(last);
                                 commandlist.Add(lastdown);
                             }
@@ -502,8 +505,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         Vector3d finger_difference = Point3d.Subtract(xy.Origin, prev);
                         Point3d middle_point = prev + (finger_difference / 2);
                         middle_point.Z = middle_point.Z + 0.7;
-                        PRC_CommandData first = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(middle_point, noteThickness, rightNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
-                        PRC_CommandData pickSlide = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                        PRC_CommandData first = PRC_Commands.PRC_PTPMove(new Plane(middle_point, noteThickness, rightNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                        PRC_CommandData pickSlide = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
                         if (fingerdataset.link)
                         {
                             PRC_CommandData sync = JallaRia.PRC_Utilities.PRC_Sync(LorvaLin.PRC_Classes.PRC_RTSyncType.PROG);
@@ -525,14 +528,14 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         cmds += "LIN_REL {X " + vibrato_range + "}" + Environment.NewLine;
                         cmds += "LIN_REL {X " + (vibrato_range * -1) + "}" + Environment.NewLine;
                         cmds += "ENDWHILE";
-                        commandlist.Add(JallaRia.PRC_Commands.PRC_KRL(cmds));
+                        commandlist.Add(PRC_Commands.PRC_KRL(cmds));
                         if (fingerdataset.link)
                         {
                             PRC_CommandData sync = JallaRia.PRC_Utilities.PRC_Sync(LorvaLin.PRC_Classes.PRC_RTSyncType.PROG);
                             commandlist.Add(sync);
                             synch += 1;
                         }
-                        PRC_CommandData last = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData last = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci + 1 < fingerdata.Count)
                         {
                             if (fingerdata[ci + 1].type.Equals("Slide") | fingerdata[ci + 1].type.Equals("VibratoSlide") | (fingerdata[ci + 1].type.Equals("General") && fingerdataset.pos == fingerdata[ci + 1].pos))
@@ -541,7 +544,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             }
                             else if (fingerdata[ci + 1].type.Equals("Long"))
                             {
-                                PRC_CommandData lastdown = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData lastdown = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                 commandlist.Add(last);
                                 commandlist.Add(lastdown);
                             }
@@ -567,11 +570,11 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         down = new Plane(new Point3d(loc.X, loc.Y, loc.Z + (finger_dis * 4)), noteThickness, rightNormal);
                         Plane below = new Plane(coordinates, noteThickness, rightNormal);
                         Plane belowup = new Plane(new Point3d(coordinates.X, coordinates.Y, coordinates.Z + finger_dis), noteThickness, rightNormal);
-                        PRC_CommandData pick = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                        PRC_CommandData getReady = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData pick = PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), noteThickness, rightNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData getReady = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(getReady);
                         commandlist.Add(pick);
-                        PRC_CommandData commence_down = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData commence_down = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(commence_down);
 
                         if (fingerdataset.link)
@@ -583,9 +586,9 @@ namespace LorriLor.PRC_Components.PRC_Utilities
 
                         // The bend moves linearly at speed 2 to the bend point and back to the
                         // note, while the string stays pressed between the syncs.
-                        PRC_CommandData tilt_action = JallaRia.PRC_Commands.PRC_LINMove(below.PRC_RHtoPRC_Plane(), 2, "");
+                        PRC_CommandData tilt_action = PRC_Commands.PRC_LINMove(below.PRC_RHtoPRC_Plane(), 2, "");
                         commandlist.Add(tilt_action);
-                        PRC_CommandData tilt_undo = JallaRia.PRC_Commands.PRC_LINMove(xy.PRC_RHtoPRC_Plane(), 2, "");
+                        PRC_CommandData tilt_undo = PRC_Commands.PRC_LINMove(xy.PRC_RHtoPRC_Plane(), 2, "");
                         commandlist.Add(tilt_undo);
                         if (fingerdataset.solenoid >= 0)
                         {
@@ -599,7 +602,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             synch += 1;
                         }
                         // The release lifts above the bend point, not above the note.
-                        PRC_CommandData release = JallaRia.PRC_Commands.PRC_PTPMove(belowup.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData release = PRC_Commands.PRC_PTPMove(belowup.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci + 1 < fingerdata.Count)
                         {
                             if (fingerdata[ci + 1].type.Equals("Slide") | fingerdata[ci + 1].type.Equals("VibratoSlide"))
@@ -610,7 +613,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             }
                             else if (fingerdata[ci + 1].type.Equals("Long"))
                             {
-                                PRC_CommandData lastdown = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData lastdown = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                 commandlist.Add(release);
                                 commandlist.Add(lastdown);
                             }
@@ -631,25 +634,25 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         xy = new Plane(loc, leftNormal, frontNormal);
                         up = new Plane(new Point3d(loc.X, loc.Y, loc.Z + finger_dis), leftNormal, frontNormal);
                         down = new Plane(new Point3d(loc.X, loc.Y, loc.Z + (finger_dis * 4)), leftNormal, frontNormal);
-                        PRC_CommandData pick = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), leftNormal, frontNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData pick = PRC_Commands.PRC_PTPMove(new Plane(new Point3d(loc.X, loc.Y, loc.Z + halffingerdis), leftNormal, frontNormal).PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         // On entering a run of Long or LongSlide entries, the node switches to the
                         // capo tool and then moves to the high clearance pose. Consecutive Long
                         // and LongSlide entries keep the capo tool.
                         if (ci == 0)
                         {
-                            PRC_CommandData pickBeforeSlide = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                            PRC_CommandData change_toolraise = JallaRia.PRC_Tools.PRC_ChangeTool(capo_tool);
+                            PRC_CommandData pickBeforeSlide = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                            PRC_CommandData change_toolraise = PRC_Tools.PRC_ChangeTool(capo_tool);
                             commandlist.Add(change_toolraise);
                             commandlist.Add(pickBeforeSlide);
                         }
                         else if (!fingerdata[ci - 1].type.Equals("Long") & !fingerdata[ci - 1].type.Equals("LongSlide"))
                         {
-                            PRC_CommandData pickBeforeSlide = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                            PRC_CommandData change_toolraise = JallaRia.PRC_Tools.PRC_ChangeTool(capo_tool);
+                            PRC_CommandData pickBeforeSlide = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                            PRC_CommandData change_toolraise = PRC_Tools.PRC_ChangeTool(capo_tool);
                             commandlist.Add(change_toolraise);
                             commandlist.Add(pickBeforeSlide);
                         }
-                        PRC_CommandData getReadyFixed = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData getReadyFixed = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci > 0)
                         {
                             // Skip the approach when the previous Long or LongSlide entry ended at
@@ -665,7 +668,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(getReadyFixed);
                             commandlist.Add(pick);
                         }
-                        PRC_CommandData commence = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData commence = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         commandlist.Add(commence);
                         if (fingerdataset.link)
                         {
@@ -684,7 +687,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(sync);
                             synch += 1;
                         }
-                        PRC_CommandData getReadyFixedCommence = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                        PRC_CommandData getReadyFixedCommence = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                         if (ci + 1 < fingerdata.Count)
                         {
                             // Lift to up unless the next entry is a LongSlide or a Long at the
@@ -697,8 +700,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             // clearance pose and then switches back to the finger tool.
                             if (!fingerdata[ci + 1].type.Equals("Long") && !fingerdata[ci + 1].type.Equals("LongSlide"))
                             {
-                                PRC_CommandData pickAfterSlide = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                                PRC_CommandData change_toollower = JallaRia.PRC_Tools.PRC_ChangeTool(finger_tool);
+                                PRC_CommandData pickAfterSlide = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                PRC_CommandData change_toollower = PRC_Tools.PRC_ChangeTool(finger_tool);
                                 commandlist.Add(pickAfterSlide);
                                 commandlist.Add(change_toollower);
                             }
@@ -726,8 +729,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             middle_point.Z = middle_point.Z + 0.7;
                             // The slide goes through the raised midpoint, as in Slide, but with
                             // the capo orientation.
-                            PRC_CommandData first = JallaRia.PRC_Commands.PRC_PTPMove(new Plane(middle_point, leftNormal, frontNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
-                            PRC_CommandData pick = JallaRia.PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                            PRC_CommandData first = PRC_Commands.PRC_PTPMove(new Plane(middle_point, leftNormal, frontNormal).PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
+                            PRC_CommandData pick = PRC_Commands.PRC_PTPMove(xy.PRC_RHtoPRC_Plane(), slidevelocity, Double.NaN, Double.NaN, Double.NaN, -1, "010", "C_PTP");
                             if (fingerdataset.link)
                             {
                                 PRC_CommandData sync = JallaRia.PRC_Utilities.PRC_Sync(LorvaLin.PRC_Classes.PRC_RTSyncType.PROG);
@@ -746,7 +749,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                                 commandlist.Add(sync);
                                 synch += 1;
                             }
-                            PRC_CommandData last = JallaRia.PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                            PRC_CommandData last = PRC_Commands.PRC_PTPMove(up.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                             if (ci + 1 < fingerdata.Count)
                             {
                                 if (!(fingerdata[ci + 1].type.Equals("LongSlide") || (fingerdata[ci + 1].type.Equals("Long") && fingerdata[ci].pos == fingerdata[ci + 1].pos)))
@@ -757,8 +760,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                                 // the move to the high clearance pose.
                                 if (!fingerdata[ci + 1].type.Equals("Long") && !fingerdata[ci + 1].type.Equals("LongSlide"))
                                 {
-                                    PRC_CommandData pickAfterSlide = JallaRia.PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
-                                    PRC_CommandData change_toollower = JallaRia.PRC_Tools.PRC_ChangeTool(finger_tool);
+                                    PRC_CommandData pickAfterSlide = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
+                                    PRC_CommandData change_toollower = PRC_Tools.PRC_ChangeTool(finger_tool);
                                     commandlist.Add(change_toollower);
                                     commandlist.Add(pickAfterSlide);
                                 }
@@ -774,7 +777,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 else
                 {
                     #region Additional commands
-                    commandlist.Add(JallaRia.PRC_Commands.PRC_KRL("TOKR180GUITAR = " + fingerdataset.quantec.ToString()));
+                    commandlist.Add(PRC_Commands.PRC_KRL("TOKR180GUITAR = " + fingerdataset.quantec.ToString()));
                     #endregion
                 }
 
@@ -826,7 +829,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             switch (a)
             {
                 case 0: 
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC "+up+Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC "+up+Environment.NewLine +
                         "$OUT[101] = TRUE"+Environment.NewLine +
                         "$OUT[102] = TRUE"+Environment.NewLine +
                         "$OUT[103] = TRUE"+Environment.NewLine +
@@ -842,7 +845,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 1:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = FALSE" + Environment.NewLine +
                         "$OUT[102] = TRUE" + Environment.NewLine +
                         "$OUT[103] = TRUE" + Environment.NewLine +
@@ -858,7 +861,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 2:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = TRUE" + Environment.NewLine +
                         "$OUT[102] = FALSE" + Environment.NewLine +
                         "$OUT[103] = TRUE" + Environment.NewLine +
@@ -874,7 +877,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 3:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = TRUE" + Environment.NewLine +
                         "$OUT[102] = TRUE" + Environment.NewLine +
                         "$OUT[103] = FALSE" + Environment.NewLine +
@@ -890,7 +893,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 4:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = TRUE" + Environment.NewLine +
                         "$OUT[102] = TRUE" + Environment.NewLine +
                         "$OUT[103] = TRUE" + Environment.NewLine +
@@ -906,7 +909,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 5:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = TRUE" + Environment.NewLine +
                         "$OUT[102] = TRUE" + Environment.NewLine +
                         "$OUT[103] = TRUE" + Environment.NewLine +
@@ -922,7 +925,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1;
                 case 6:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = TRUE" + Environment.NewLine +
                         "$OUT[102] = TRUE" + Environment.NewLine +
                         "$OUT[103] = TRUE" + Environment.NewLine +
@@ -938,7 +941,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[106] = TRUE");
                     return str1; 
                 case 7:
-                    str1 = JallaRia.PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
+                    str1 = PRC_Commands.PRC_KRL("WAIT SEC " + up + Environment.NewLine +
                         "$OUT[101] = FALSE" + Environment.NewLine +
                         "$OUT[102] = FALSE" + Environment.NewLine +
                         "$OUT[103] = FALSE" + Environment.NewLine +
