@@ -54,11 +54,18 @@ namespace Tests
             var target = new Plane(new Point3d(500, 100, 600), new Vector3d(0, 1, 0), new Vector3d(-1, 0, 0));
             var lin = new PRC_CommandData(PRC_CommandType.LIN, new PRC_LINPTPmove(true, target, "C_DIS", 0.25, new PRC_CartesianVals(500, 100, 600, 90, 0, 180, 0), new PRC_AxVals()));
             var krl = new PRC_CommandData(new PRC_KRL("$OUT[3]=TRUE", 2, 7));
-            string text = new List<PRC_CommandData> { lin, krl }.Serialize();
+            var a = new Plane(new Point3d(0, 0, 0), Vector3d.XAxis, Vector3d.YAxis);
+            var b = new Plane(new Point3d(100, 100, 0), Vector3d.XAxis, Vector3d.YAxis);
+            var cir = JallaRia.PRC_Commands.PRC_CIRMove(a, b, target, double.NaN, double.NaN, double.NaN, double.NaN, 0.1, "");
+            var group = JallaRia.PRC_Utilities.PRC_Group(new List<PRC_CommandData> { JallaRia.PRC_Commands.PRC_LINMove(b, 0.1, ""), JallaRia.PRC_Commands.PRC_KRL("HALT") });
+            string text = new List<PRC_CommandData> { lin, krl, cir, group }.Serialize();
             Assert.DoesNotContain("{", text);                        // packed, not plain JSON
 
             var back = text.Deserialize();
-            Assert.Equal(2, back.Count);
+            Assert.Equal(4, back.Count);
+            Assert.Equal(3, back[2].SPLCIRmove.pln_tool.Count);      // each list read once
+            Assert.Equal(2, back[3].CMDCollector.cmds.Count);
+            Assert.Equal(text, back.Serialize());
             Assert.Equal(PRC_CommandType.LIN, back[0].cmdtype);
             Assert.Equal(0.25, back[0].LINPTPMove.speed);
             Assert.Equal(600, back[0].LINPTPMove.pln_tool.Origin.Z);

@@ -43,10 +43,13 @@ namespace Tests
         {
             var program = new[]
             {
-                PRC_Commands.PRC_PTPMove(Down(450, 0, 300), 20, "010", "C_PTP"),
+                PRC_Commands.PRC_PTPMove(Down(450, 0, 300), 20, "010 010010", "C_PTP"),
                 PRC_Commands.PRC_LINMove(Down(450, 100, 300), 0.2, "C_DIS"),
                 PRC_Commands.PRC_LINMove(Down(500, 100, 300), 0.2, "C_DIS"),
                 PRC_Commands.PRC_LINMove(Down(500, 0, 300), 0.1, "C_DIS"),
+                PRC_Commands.PRC_PTPMove(Down(450, 0, 300), 20, "010", "C_PTP"),
+                PRC_Commands.PRC_DigOut(3, true, false, -1),
+                PRC_Commands.PRC_LINMove(Down(450, 50, 300), 0.15, "C_DIS"),
             };
             var krl = new PRC_GUISettings(true);
             Assert.Equal(new[] { "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), krl, program));
@@ -58,12 +61,15 @@ namespace Tests
             var plain = new PRC_GUISettings(true) { krlusespl = false, cncon = true };
             Assert.Equal(new[] { "job.nc", "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), plain, program));
             Assert.Contains("BAS(#VEL_PTP,20)", Read(plain, "job.src"));
+            Assert.Contains("S 'B010', T 'B010010'", Read(plain, "job.src"));
             Assert.Contains("$VEL.CP=0.1", Read(plain, "job.src"));
             Assert.Contains("G1 X450 Y100 Z300 A-180 B0 C180 F12000", Read(plain, "job.nc"));
 
             var camrob = new PRC_GUISettings(true) { camrobon = true };
             Assert.Equal(new[] { "CRjob0.csv", "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), camrob, program));
             Assert.Contains("CR_PROCESS_FILE(\"CRjob0.csv\"", Read(camrob, "job.src"));
+            Assert.Contains("$OUT[3]=TRUE", Read(camrob, "job.src"));        // the lone LIN is an ordinary LIN
+            Assert.Contains("$VEL.CP=0.15", Read(camrob, "job.src"));
             Assert.Equal(3, File.ReadAllLines(Path.Combine(camrob.savedir, "CRjob0.csv")).Count(l => l.Length > 0));
 
             var sunrise = new PRC_GUISettings(true) { krlon = false, sunriseon = true };

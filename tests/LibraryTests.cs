@@ -48,6 +48,7 @@ namespace Tests
             Assert.Null(PRC_Tools.PRC_MultiStateCustomTool(new List<PRC_ToolData>()));
             var multi = PRC_Tools.PRC_MultiStateCustomTool(new List<PRC_ToolData> { tool, PRC_Tools.PRC_ELTELegacy(50, 2) });
             Assert.Equal(2, multi.toolgeo.Count);
+            Assert.Equal(3, multi.toolid);                        // the first tool's number
             Assert.Equal(200, multi.toolvals.z_val, 6);
         }
 
@@ -84,9 +85,11 @@ namespace Tests
             Assert.Equal(600, lin.LINPTPMove.cartesianvals.x_val, 6);
             Assert.Equal(10, lin.LINPTPMove.axisvals.e01_val);
 
-            var ptp = PRC_Commands.PRC_PTPMove(Target, 50, "110", "C_PTP");
+            var ptp = PRC_Commands.PRC_PTPMove(Target, 50, "110 010010", "C_PTP");
             Assert.Equal(PRC_CommandType.PTP, ptp.cmdtype);
             Assert.Equal("110", ptp.LINPTPMove.statusbit);
+            Assert.Equal("010010", ptp.LINPTPMove.turnbit);
+            Assert.Equal("", PRC_Commands.PRC_PTPMove(Target, 50, "110", "").LINPTPMove.turnbit);
             Assert.Equal(50, ptp.LINPTPMove.speed);
 
             var axis = PRC_Commands.PRC_AXISMove(10, -80, 100, 0, 30, 45, 20, "");

@@ -123,11 +123,18 @@ namespace Tests
             var oriented = PRC_Utilities.PRC_OrientPlane(new Plane(new Point3d(100, 0, 0), Vector3d.ZAxis), new Point3d(100, 500, 0));
             Assert.True((oriented.XAxis + new Vector3d(0, 1, 0)).Length < 1e-9, oriented.XAxis.ToString());
 
-            var tagged = PRC_Utilities.PRC_SetMetadata(Path3()[0], "weld");
-            Assert.Equal("weld", tagged.additionaldata["tag"]);
-            var soft = PRC_Utilities.PRC_SunriseCompliance(Path3()[0], new Vector3d(500, 500, 100), Vector3d.Zero);
-            Assert.Equal("100", soft.additionaldata["sunrisestiffnessZ"]);
+            var bare = Path3()[0];
+            bare.additionaldata = null;
+            Assert.Equal("weld", PRC_Utilities.PRC_SetMetadata(bare, "weld").additionaldata["tag"]);
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            var soft = PRC_Utilities.PRC_SunriseCompliance(Path3()[0], new Vector3d(500, 500, 100.5), Vector3d.Zero);
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            Assert.Equal("100.5", soft.additionaldata["sunrisestiffnessZ"]);
             Assert.Equal("0", soft.additionaldata["sunriseaddforceX"]);
+            var tagged = PRC_Utilities.PRC_SetMetadata(soft, "approach");       // keeps the compliance
+            Assert.Equal("approach", tagged.additionaldata["tag"]);
+            Assert.Equal("500", tagged.additionaldata["sunrisestiffnessX"]);
 
             var sync = PRC_Utilities.PRC_Sync(PRC_RTSyncType.MOVE);
             Assert.Equal(PRC_CommandType.ROBOTEAM, sync.cmdtype);

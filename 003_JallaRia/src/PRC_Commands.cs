@@ -20,7 +20,8 @@ namespace JallaRia
 
         static PRC_CommandData Move(bool isLIN, Plane target, double e01, double e02, double e03, double e04, double speed, string status, string interpolation)
         {
-            var move = new PRC_LINPTPmove(isLIN, target, status, "", interpolation, speed, CodeGenMethods.PRC_PLNtoXYZABC(target, true), ExtAxes(e01, e02, e03, e04), new PRC_IOState(), new PRC_ToolState());
+            string[] statusturn = status.Split(new[] { ' ' }, 2);
+            var move = new PRC_LINPTPmove(isLIN, target, statusturn[0], statusturn.Length > 1 ? statusturn[1] : "", interpolation, speed, CodeGenMethods.PRC_PLNtoXYZABC(target, true), ExtAxes(e01, e02, e03, e04), new PRC_IOState(), new PRC_ToolState());
             return new PRC_CommandData(isLIN ? PRC_CommandType.LIN : PRC_CommandType.PTP, move);
         }
 
@@ -30,7 +31,7 @@ namespace JallaRia
         public static PRC_CommandData PRC_LINMove(Plane target, double speed, string interpolation) =>
             PRC_LINMove(target, double.NaN, double.NaN, double.NaN, double.NaN, speed, interpolation);
 
-        /// <summary>status: the KRL status bits, e.g. "010".</summary>
+        /// <summary>status: the KRL status bits, e.g. "010", optionally followed by a space and the turn bits, e.g. "110 010010".</summary>
         public static PRC_CommandData PRC_PTPMove(Plane target, double e01, double e02, double e03, double e04, int speed, string status, string interpolation) =>
             Move(false, target, e01, e02, e03, e04, speed, status, interpolation);
 

@@ -268,7 +268,7 @@ namespace JallaRia
 
             // TCP, index and external flag all come from the first tool; the TCPs of the other
             // tools are not used, which is why all tools should be oriented the same.
-            return new PRC_ToolData("Custom Tool", tools[0].toolvals, tools[0].toolvals.index_val, mesh, tools[0].isExternal, GenerateHash.Next(32767));
+            return new PRC_ToolData("Custom Tool", tools[0].toolvals, tools[0].toolid, mesh, tools[0].isExternal, GenerateHash.Next(32767));
         }
     }
 }

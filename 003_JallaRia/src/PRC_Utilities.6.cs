@@ -317,7 +317,7 @@ namespace JallaRia
 
         public static PRC_CommandData PRC_SetMetadata(PRC_CommandData cmd, string value, string key = "tag")
         {
-            if (cmd.additionaldata != null)
+            if (cmd.additionaldata == null)
             {
                 cmd.additionaldata = new PRC_AdditionalData();
             }
@@ -332,7 +332,7 @@ namespace JallaRia
         // Utilities for SUNRISE only
         public static PRC_CommandData PRC_SunriseCompliance(PRC_CommandData cmd, Vector3d stiffness, Vector3d addforce)
         {
-            if (cmd.additionaldata != null) {
+            if (cmd.additionaldata == null) {
                 cmd.additionaldata = new PRC_AdditionalData();
             }
             cmd.additionaldata.Add("sunrisestiffnessX", "0");
@@ -343,15 +343,15 @@ namespace JallaRia
             cmd.additionaldata.Add("sunriseaddforceZ", "0");
             if (stiffness != Vector3d.Zero)
             {
-                cmd.additionaldata["sunrisestiffnessX"] = stiffness.X.ToString();
-                cmd.additionaldata["sunrisestiffnessY"] = stiffness.Y.ToString();
-                cmd.additionaldata["sunrisestiffnessZ"] = stiffness.Z.ToString();
+                cmd.additionaldata["sunrisestiffnessX"] = stiffness.X.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                cmd.additionaldata["sunrisestiffnessY"] = stiffness.Y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                cmd.additionaldata["sunrisestiffnessZ"] = stiffness.Z.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             if (addforce != Vector3d.Zero)
             {
-                cmd.additionaldata["sunriseaddforceX"] = addforce.X.ToString();
-                cmd.additionaldata["sunriseaddforceY"] = addforce.Y.ToString();
-                cmd.additionaldata["sunriseaddforceZ"] = addforce.Z.ToString();
+                cmd.additionaldata["sunriseaddforceX"] = addforce.X.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                cmd.additionaldata["sunriseaddforceY"] = addforce.Y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                cmd.additionaldata["sunriseaddforceZ"] = addforce.Z.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             // The hash is replaced outright with a random value, not combined with the old one.
             int newhash = GenerateHash.Next(32767);

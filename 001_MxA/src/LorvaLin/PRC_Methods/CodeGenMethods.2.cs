@@ -215,6 +215,12 @@ namespace LorvaLin.PRC_Methods
                             }
                             else
                             {
+                                if (e[i].LINPTPMove.speed != v)
+                                {
+                                    commands.Add("$VEL.CP=" + e[i].LINPTPMove.speed.ToString("0.########"));
+                                    v = e[i].LINPTPMove.speed;
+                                }
+                                commands.AddRange(PRC_CompareToolValsIOVals(e[i], e[i - 1], settings));
                                 commands.AddRange(PRC_FormatLIN(e[i], e[i - 1], settings.krlsavespace, settings.writetag, robot));
                             }
                         }
