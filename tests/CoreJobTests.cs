@@ -123,5 +123,150 @@ namespace Tests
             Sync(103, 104, Timeline(0, -1, 2, -2, 3), 33, out done);
             Assert.False(done);                                  // RunPRC logs the sync error then
         }
+
+        /// <summary>
+        /// RunPRC's steps after its licence check, in its order, on a program without collectors:
+        /// the program it buffers and the data it returns.
+        /// </summary>
+        internal static PRC_ReturnData Simulate(PRC_RobotData robot, PRC_ToolData tool, PRC_GUISettings settings, double slider, List<Mesh> collision,
+            out List<PRC_CommandData> cmds, params PRC_CommandData[] program)
+        {
+            robot.robotbase = settings.base_cart;
+            cmds = MainMethods.PRC_PreprocessData(program.Select(c => new PRC_CommandData(c)).ToList(), settings, robot);
+            MainMethods.PRC_SetExternalAxes(ref cmds, robot, tool, settings);
+            MainMethods.PRC_AssignToolStatusIO(ref cmds, robot, tool, settings);
+            MainMethods.PRC_CalcKin(ref cmds, robot);
+            MainMethods.PRC_EqualizeKinematics(ref cmds, robot, true);
+            RoboTeamMethods.PRC_RemoveRTCommands(ref cmds);
+            if (settings.lininterpolation) MainMethods.PRC_InterpolateCmds(ref cmds, robot, settings);
+            MainMethods.PRC_SetTimecode(ref cmds, robot, settings);
+            MainMethods.PRC_CheckReachability(ref cmds, robot, settings);
+            cmds = new PRC_HostCustomizationMethods().PRC_CheckCollisions(cmds, robot, settings, collision);
+            var toolpath = new PRC_ToolPathBuffer();
+            var frames = new PRC_FrameCollector();
+            var previs = MainMethods.PRC_PrepareVisual(ref cmds, slider, robot, settings, ref toolpath, 1);
+            var gui = MainMethods.PRC_PrepareGUI(previs, tool, robot, program.Length);
+            var visual = MainMethods.PRC_CreateVisualizationData(ref frames, ref toolpath, previs, robot, settings, true);
+            return new PRC_ReturnData
+            {
+                GraphData = gui, VisualizationData = visual, Robot = robot, RanToCompletion = true,
+                AnalysisData = MainMethods.PRC_CreateAnalysisOutput(previs, settings, visual.robovis, robot, ""),
+            };
+        }
+
+        /// <summary>Each position of a move put through the forward kinematics, against its target.</summary>
+        static void LandsOnItsTargets(PRC_CommandData cmd, PRC_RobotData robot)
+        {
+            var targets = cmd.LINPTPMove != null ? new List<Plane> { cmd.LINPTPMove.pln_tool } : cmd.SPLCIRmove.pln_tool;
+            var axes = cmd.LINPTPMove != null ? new List<PRC_AxVals> { cmd.LINPTPMove.axisvals } : cmd.SPLCIRmove.axisvals;
+            var toolstate = cmd.LINPTPMove?.toolstate ?? cmd.SPLCIRmove.toolstate;
+            for (int i = 0; i < targets.Count; i++)
+            {
+                var axis = new PRC_CommandData(new PRC_PTPAxismove(axes[i], "", 20, new PRC_IOState(), toolstate), 0) { additionaldata = cmd.additionaldata };
+                var fk = (robot.robtype == PRC_KinematicType.robot7dof ? iiwaSunriseMethods.PRC_iiwa_ForwardKinematic(new List<PRC_CommandData> { axis }, robot)
+                    : KinematicMethods.PRC_ForwardKinematic(new List<PRC_CommandData> { axis }, robot))[0].PTPAxisMove.pln_tool;
+                Assert.True(fk.Origin.DistanceTo(targets[i].Origin) < 1, $"{robot.robotname} {cmd.cmdtype}: {fk} for {targets[i]}");
+                Assert.True(Vector3d.VectorAngle(fk.XAxis, targets[i].XAxis) < 0.1 * Math.PI / 180 && Vector3d.VectorAngle(fk.YAxis, targets[i].YAxis) < 0.1 * Math.PI / 180, $"{robot.robotname} {cmd.cmdtype}: {fk} for {targets[i]}");
+            }
+        }
+
+        [Fact]
+        public void SimulationSolvesEachMoveOfBothArmKinds()
+        {
+            foreach (var robot in new[] { PRC_Robots.PRC_KR6R700(), PRC_Robots.PRC_LBR14R820("iiwa_mfel") })
+            {
+                var tool = PRC_Tools.PRC_CustomTool(new List<PRC_MeshCollection>(), new PRC_CartesianVals(0, 0, 100, 0, 90, 0, 1), false);
+                var result = Simulate(robot, tool, new PRC_GUISettings(true), 0.5, null, out var cmds,
+                    PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 0, 0, 20, ""),
+                    PRC_Commands.PRC_PTPMove(Down(700, 0, 500), 20, "110", "C_PTP"),
+                    PRC_Commands.PRC_LINMove(Down(700, 150, 500), 0.2, "C_DIS"),
+                    PRC_Commands.PRC_CIRMove(Down(700, 150, 500), Down(680, 100, 480), Down(650, 150, 450), double.NaN, double.NaN, double.NaN, double.NaN, 0.2, "C_DIS"),
+                    PRC_Commands.PRC_LINMove(Down(680, 0, 480), 0.2, "C_DIS"));
+                Assert.All(cmds, c => Assert.Equal(0, c.isoutofrange.index_val));
+                var moves = cmds.Where(c => c.LINPTPMove != null || c.SPLCIRmove != null).ToList();
+                Assert.Equal(4, moves.Count);
+                moves.ForEach(m => LandsOnItsTargets(m, robot));
+                Assert.Contains(result.AnalysisData.axisvallist, a => Math.Abs(a[1] - moves[1].LINPTPMove.axisvals.a02_val) < 1e-9);
+                Assert.Contains(result.GraphData, g => g.axvals.a03_val == moves[3].LINPTPMove.axisvals.a03_val);
+                // the slider (0.5) shows the command half way through the program
+                var shown = Assert.Single(result.VisualizationData.robovis).axisposition;
+                var half = cmds[Convert.ToInt32((cmds.Count - 1) * 0.5)];
+                Assert.Equal((half.LINPTPMove?.axisvals ?? half.SPLCIRmove?.axisvals[0] ?? half.PTPAxisMove.axisvals).a02_val, shown.a02_val);
+
+                // the other wrist status for the PTP's target: another solution on the same target
+                var flipped = new PRC_CommandData(moves[0]);
+                flipped.LINPTPMove.statusbit = "010";
+                var other = robot.robtype == PRC_KinematicType.robot7dof ? iiwaSunriseMethods.PRC_iiwa_InverseKinematic(new List<PRC_CommandData> { flipped }, robot)[0]
+                    : KinematicMethods.PRC_InverseKinematic(new List<PRC_CommandData> { flipped }, robot)[0];
+                Assert.True(Math.Abs(other.a04_val - moves[0].LINPTPMove.axisvals.a04_val) > 90, other.ToString());
+                flipped.LINPTPMove.axisvals = other;
+                LandsOnItsTargets(flipped, robot);
+            }
+        }
+
+        /// <summary>A closed box of the given half size around a point.</summary>
+        static Mesh Box(Point3d c, double h)
+        {
+            var box = new Mesh();
+            for (int i = 0; i < 8; i++)
+                box.vertices.Add(new Point3d(c.X + ((i & 1) == 0 ? -h : h), c.Y + ((i & 2) == 0 ? -h : h), c.Z + ((i & 4) == 0 ? -h : h)));
+            box.faces.AddRange(new[] { new[] { 0, 1, 3, 2 }, new[] { 4, 5, 7, 6 }, new[] { 0, 1, 5, 4 }, new[] { 2, 3, 7, 6 }, new[] { 0, 2, 6, 4 }, new[] { 1, 3, 7, 5 } });
+            return box;
+        }
+
+        [Fact]
+        public void SixAxisHomeReachAndCollisions()
+        {
+            var robot = PRC_Robots.PRC_KR6R700();
+            robot.robotbase = new PRC_GUISettings(true).base_cart;
+            var home = PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 0, 0, 20, "");
+            home.PTPAxisMove.toolstate = new PRC_ToolState(PRC_Tools.PRC_Flange());
+            var flange = KinematicMethods.PRC_ForwardKinematic(new List<PRC_CommandData> { home }, robot)[0].PTPAxisMove;
+            Assert.True(flange.pln_tool.Origin.DistanceTo(new Point3d(470, 0, 750)) < 1e-9, flange.pln_tool.ToString());
+            Assert.Equal("010", flange.statusbit);
+
+            // a tool with a face through its tip, a box around the second target
+            var face = Mesh.SingleFace(40);
+            face.Transform(Transform.Translation(0, 0, 100));
+            var tool = PRC_Tools.PRC_CustomTool(new List<PRC_MeshCollection> { new PRC_MeshCollection(face) }, new PRC_CartesianVals(0, 0, 100, 0, 90, 0, 1), false);
+            Simulate(robot, tool, new PRC_GUISettings(true) { checkallcolls = true }, 0, new List<Mesh> { Box(new Point3d(700, 150, 500), 10) }, out var cmds,
+                PRC_Commands.PRC_PTPMove(Down(700, 0, 500), 20, "110", "C_PTP"),
+                PRC_Commands.PRC_LINMove(Down(700, 150, 500), 0.2, "C_DIS"),
+                PRC_Commands.PRC_LINMove(Down(1500, 0, 500), 0.2, "C_DIS"),
+                PRC_Commands.PRC_LINMove(Down(700, 0, 500), 0.2, "C_DIS"));
+            var moves = cmds.Where(c => c.LINPTPMove != null).ToList();
+            Assert.Equal(new[] { 0, 1, 0, 0 }, moves.Select(c => c.iscollision.index_val));
+            Assert.Equal(new[] { 0, 0, 1, 0 }, moves.Select(c => c.isoutofrange.index_val));     // beyond reach
+            Assert.True(double.IsNaN(moves[2].LINPTPMove.axisvals.a03_val));
+            LandsOnItsTargets(moves[3], robot);
+        }
+
+        [Fact]
+        public void FastSinglePositionPosesOneAxisPosition()
+        {
+            // RunPRC_FastSinglePos's steps after its check, for one AXIS position
+            var robot = PRC_Robots.PRC_KR6R700();
+            var settings = new PRC_GUISettings(true) { showallpos = false, smoothsim = false };
+            robot.robotbase = settings.base_cart;
+            var tool = PRC_Tools.PRC_CustomTool(new List<PRC_MeshCollection>(), new PRC_CartesianVals(0, 0, 100, 0, 0, 0, 1), false);
+            var cmds = new List<PRC_CommandData> { new PRC_CommandData(PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 90, 0, 20, "")) };
+            cmds[0].PTPAxisMove.axisvals = AuxMethods.PRC_AxvalRealtoVirtual(cmds[0].PTPAxisMove.axisvals, robot);
+            MainMethods.PRC_AssignToolStatusIO(ref cmds, robot, tool, settings);
+            MainMethods.PRC_CheckReachability(ref cmds, robot, settings);
+            var toolpath = new PRC_ToolPathBuffer();
+            var frames = new PRC_FrameCollector();
+            var previs = MainMethods.PRC_PrepareVisual(ref cmds, 0.5, robot, settings, ref toolpath, 1);
+            var visual = MainMethods.PRC_CreateVisualizationData(ref frames, ref toolpath, previs, robot, settings, true);
+
+            // A5 at 90 turns the flange down: the tool tip 100 below the flange centre (390, 0, 670)
+            var pose = cmds[0].PTPAxisMove.pln_tool;
+            Assert.True(pose.Origin.DistanceTo(new Point3d(390, 0, 570)) < 1e-9, pose.ToString());
+            Assert.True((pose.XAxis - new Vector3d(0, 0, -1)).Length < 1e-9, pose.ToString());
+            var vis = Assert.Single(visual.robovis);
+            Assert.Equal(8, vis.robotplnpos.Count);                  // base, six links, tool
+            Assert.True(vis.robotplnpos[7].Origin.DistanceTo(pose.Origin) < 1e-9);
+            Assert.True((vis.robotplnpos[5].ZAxis - new Vector3d(1, 0, 0)).Length < 1e-9);   // A5 turned the wrist's Z to X
+            Assert.Equal(3, vis.robotskeleton[2].Count);
+        }
     }
 }

@@ -81,12 +81,6 @@ namespace LorvaLin.Geometry
 
         public Point3d ClosestPoint(Point3d p) => p - ZAxis * DistanceTo(p);
 
-        /// <summary>This plane with its origin dropped onto other; the axes stay.</summary>
-        public Plane Project(Plane other) => new Plane(this) { Origin = other.ClosestPoint(Origin) };
-
-        /// <summary>Angle between the normals, in degrees when degrees is true, else in radians.</summary>
-        public double AngleTo(Plane other, bool degrees) => ZAxis.Angle(other.ZAxis, degrees);
-
         /// <summary>A copy with origin and axes rounded to the given number of decimals.</summary>
         public Plane Round(int decimals)
         {

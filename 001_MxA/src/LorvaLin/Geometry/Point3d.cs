@@ -44,21 +44,6 @@ namespace LorvaLin.Geometry
             return best;
         }
 
-        public double Dot(Vector3d v) => X * v.X + Y * v.Y + Z * v.Z;
-        public Vector3d Cross(Vector3d v) => Vector3d.CrossProduct((Vector3d)this, v);
-
-        /// <summary>The point dropped onto the world XY plane (Z = 0).</summary>
-        public Point3d To_Plane() => new Point3d(X, Y, 0);
-
-        /// <summary>
-        /// Maps a point given in the coordinates that xf changed into back to world coordinates (the
-        /// inverse of xf). The frames and offsets are those the caller used to build xf.
-        /// </summary>
-        public Point3d World_XZ(ref Transform xf, Plane root, Plane current, double offset, double length, double currentval)
-        {
-            return Transform(xf.Inverse());
-        }
-
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator +(Point3d p, Point3d q) => new Point3d(p.X + q.X, p.Y + q.Y, p.Z + q.Z);
         public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);

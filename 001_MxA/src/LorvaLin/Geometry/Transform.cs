@@ -1,11 +1,10 @@
 using System;
-using LorvaLin.PRC_MathSharpDX;
 
 namespace LorvaLin.Geometry
 {
     /// <summary>
     /// A 4x4 matrix acting on column vectors (Mrc: row r, column c). A reference type; a new
-    /// Transform is all zero, Identity gives the unit matrix.
+    /// Transform is all zero.
     /// </summary>
     public class Transform
     {
@@ -13,8 +12,6 @@ namespace LorvaLin.Geometry
         public double M10, M11, M12, M13;
         public double M20, M21, M22, M23;
         public double M30, M31, M32, M33;
-
-        public static Transform Identity => new Transform { M00 = 1, M11 = 1, M22 = 1, M33 = 1 };
 
         public double this[int row, int col]
         {
@@ -115,8 +112,6 @@ namespace LorvaLin.Geometry
         /// <summary>Rotation about the world Z axis through center.</summary>
         public static Transform Rotation(double angle, Point3d center) => Rotation(angle, Vector3d.ZAxis, center);
 
-        public static Transform Rotation(double angle, Vector3d axis, float x, float y, float z) => Rotation(angle, axis, new Point3d(x, y, z));
-
         public static Transform Translation(Vector3d v) => new Transform { M00 = 1, M11 = 1, M22 = 1, M33 = 1, M03 = v.X, M13 = v.Y, M23 = v.Z };
         public static Transform Translation(double x, double y, double z) => Translation(new Vector3d(x, y, z));
 
@@ -137,16 +132,5 @@ namespace LorvaLin.Geometry
             return r;
         }
 
-        /// <summary>The 16 values column by column, so values 12-14 are the translation.</summary>
-        public void Decompose(out float[] values)
-        {
-            values = new float[16];
-            for (int c = 0; c < 4; c++)
-                for (int r = 0; r < 4; r++)
-                    values[c * 4 + r] = (float)this[r, c];
-        }
-
-        /// <summary>This transform as a row-vector matrix.</summary>
-        public Matrix tmatrix => (Matrix)this;
     }
 }

@@ -19,16 +19,11 @@ namespace LorvaLin.Geometry
         public static Vector3d YAxis => new Vector3d(0, 1, 0);
         public static Vector3d ZAxis => new Vector3d(0, 0, 1);
         public static Vector3d Zero => new Vector3d(0, 0, 0);
-        /// <summary>The world X direction that plane axes are measured against.</summary>
-        public static Vector3d PLNtoWorldXY => XAxis;
 
         public double Length => Math.Sqrt(X * X + Y * Y + Z * Z);
-        public bool IsZero() => X == 0 && Y == 0 && Z == 0;
 
         public static Vector3d CrossProduct(Vector3d a, Vector3d b) =>
             new Vector3d(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
-        public Vector3d CrossProduct(Vector3d b) => CrossProduct(this, b);
-        public Vector3d Cross(Vector3d b) => CrossProduct(this, b);
         public double Dot(Vector3d b) => X * b.X + Y * b.Y + Z * b.Z;
         public static Vector3d Subtract(Vector3d a, Vector3d b) => a - b;
 
@@ -51,13 +46,6 @@ namespace LorvaLin.Geometry
             Vector3d pa = a - n * a.Dot(n), pb = b - n * b.Dot(n);
             double angle = Math.Atan2(CrossProduct(pa, pb).Dot(n), pa.Dot(pb));
             return angle < 0 ? angle + 2 * Math.PI : angle;
-        }
-
-        /// <summary>Angle to b in radians, or in degrees when degrees is true.</summary>
-        public double Angle(Vector3d b, bool degrees)
-        {
-            double a = VectorAngle(this, b);
-            return degrees ? a * 180 / Math.PI : a;
         }
 
         public Vector3d Unitize()

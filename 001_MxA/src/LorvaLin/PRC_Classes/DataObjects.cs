@@ -406,9 +406,6 @@ namespace LorvaLin.PRC_Classes
         public int cmdid;
         public PRC_AxVals axisposition;
         public PRC_AdditionalData additionaldata;
-        // Link transforms of the 7-axis visualisation (KinematicMethods) and its command index.
-        public Transform a05trans, a06trans, a07trans;
-        public int id;
         public PRC_RobotVisual(int cmdid, List<Plane> robotplnpos, List<Polyline> robotskeleton, List<Color> ovcolor, Plane toolpl, Plane rotaxtransform, PRC_AxVals axisposition, PRC_AdditionalData additionaldata)
         {
             this.robotplnpos = robotplnpos;

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using LorvaLin.Geometry;
 
 
 namespace LorvaLin.PRC_Classes
@@ -77,20 +75,6 @@ namespace LorvaLin.PRC_Classes
 
         #endregion
 
-
-        #region KINEMATICS
-        // Working values of KinematicMethods: the axis values before this command, the pose as a
-        // transform, the external axis text, and what the forward kinematics derive.
-        public PRC_AxVals previous_AxisValues = new PRC_AxVals();
-        public Transform transform = Transform.Identity;
-        public string extAxes;
-        public Point3d target;
-        public Vector3d a06orientation;
-        public string robotconfiguration;
-
-        /// <summary>The axis values of the move this command carries (the last one of a spline).</summary>
-        public PRC_AxVals current_AxisValues => LINPTPMove?.axisvals ?? PTPAxisMove?.axisvals ?? SPLCIRmove?.axisvals?.LastOrDefault();
-        #endregion
 
         /// <summary>
         /// Copies keep this fresh instance when the source's additionaldata is null.

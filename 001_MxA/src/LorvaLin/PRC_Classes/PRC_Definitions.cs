@@ -122,10 +122,6 @@ namespace LorvaLin.PRC_Classes
         /// </summary>
         public double a01_val, a02_val, a03_val, a04_val, a05_val, a06_val, e01_val, e02_val, e03_val, e04_val;
         public int index_val;
-        // Working values of KinematicMethods: seventh axis, the two external axes it passes on,
-        // the solution id, and the target's XYZABC.
-        public double a07_val, ext_1, ext_2, ex_val, ey_val, ez_val, ea_val, eb_val, ec_val;
-        public int id;
 
         //Constructor which includes external axes
         public PRC_AxVals(double a01_val, double a02_val, double a03_val, double a04_val, double a05_val, double a06_val, double e01_val, double e02_val, double e03_val, double e04_val, int index_val)
