@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using JallaRia;
 using LorvaLin.Geometry;
 using LorvaLin.mxA;
 using LorvaLin.mxA.mxA_Classes;
@@ -14,14 +15,14 @@ namespace Tests
 {
     public class LiveControlTests
     {
-        static PRC_CommandData Lin(double x, double y, double z, PRC_IOState io = null)
+        static Plane Down(double x, double y, double z) => new Plane(new Point3d(x, y, z), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
+
+        /// <summary>Live-control settings as the setup component fills them: the robot and tool put in.</summary>
+        static PRC_mxA_Settings Settings(int robotport, int localport, int group) => new PRC_mxA_Settings
         {
-            var move = new PRC_LINPTPmove(true, new Plane(new Point3d(x, y, z), Vector3d.XAxis, Vector3d.YAxis), "", 0.5,
-                new PRC_CartesianVals(x, y, z, 0, 90, 0, 0), new PRC_AxVals(0, 0, 0, 0, 0, 0, double.NaN, double.NaN, double.NaN, double.NaN, 0))
-            { toolstate = new PRC_ToolState(new PRC_ToolData()) };
-            if (io != null) move.iostate = io;
-            return new PRC_CommandData(PRC_CommandType.LIN, move);
-        }
+            ipaddress = "127.0.0.1", robotport = robotport, localport = localport, robname = group,
+            robot = PRC_Robots.PRC_KR6R700(), tool = PRC_Tools.PRC_CustomTool(new List<PRC_MeshCollection>(), new PRC_CartesianVals(0, 0, 100, 0, 0, 0, 2), false)
+        };
 
         static bool WaitFor(Func<bool> condition, int ms = 10000)
         {
@@ -33,11 +34,18 @@ namespace Tests
         [Fact]
         public void ProgramRunsOnTheControllerStandIn()
         {
-            var settings = new PRC_mxA_Settings { ipaddress = "127.0.0.1", robotport = 47611, localport = 47612, robname = 1 };
+            var settings = Settings(47611, 47612, 1);
             var program = new List<PRC_CommandData>
             {
-                Lin(400, -100, 600),
-                Lin(450, 120, 550, new PRC_IOState(new PRC_IOData { { 3, 1f } }))
+                PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 45, 0, 30, ""),
+                PRC_Commands.PRC_PTPMove(Down(600, 0, 450), 40, "110 000000", "C_PTP"),
+                PRC_Commands.PRC_LINMove(Down(600, 100, 450), 0.5, "C_DIS"),
+                PRC_Commands.PRC_DigOut(3, true, false, -1),
+                PRC_Commands.PRC_WaitFor(2),
+                PRC_Commands.PRC_LINMove(Down(550, 100, 400), 0.5, "C_DIS"),
+                PRC_Commands.PRC_AnOut(1, 0.25),
+                PRC_Commands.PRC_LINMove(Down(550, -50, 400), 0.5, "C_DIS"),
+                PRC_Commands.PRC_DigOut(5, true, false, -1),
             };
             using (var krc = new KrcController.KrcController(47611, 47612))
             {
@@ -48,20 +56,28 @@ namespace Tests
                 mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { new PRC_CommandData(new PRC_CMDCollector(program, "job")) }, 40);
 
                 Assert.True(WaitFor(() => last != null && last.ProcessData.GetProgressNormalized() == 1.0), last?.ProcessData.GetDebugData());
-                var orders = krc.Received.Where(o => o.CommandId != 31).ToList();
-                Assert.Equal(new[] { 1, 10, 1 }, orders.Select(o => o.CommandId));
-                Assert.Equal(2, orders[0].MoveType);
-                Assert.Equal(new[] { 400f, -100f, 600f }, orders[0].Reals.Skip(1).Take(3));
-                Assert.Equal(3, orders[1].Ints[1]);
-                Assert.True(orders[1].Bools[2]);
-                Assert.Equal(new[] { 450f, 120f, 550f }, orders[2].Reals.Skip(1).Take(3));
+                // the initialisation, the start move, then the program in its order (output 3 before
+                // the wait it precedes, analog output 1 before the last LIN, output 5 at the end)
+                var orders = krc.Received.ToList();
+                Assert.Equal(new[] { 31, 1, 1, 1, 1, 10, 32, 1, 13, 1, 10 }, orders.Select(o => o.CommandId));
+                Assert.Equal(new[] { -90f, 90f, 0f, 45f }, orders[2].Reals.Skip(2).Take(4));      // the AXIS move
+                Assert.Equal(new[] { 600f, 0f, 450f }, orders[3].Reals.Skip(1).Take(3));          // the PTP
+                Assert.Equal(new[] { 600f, 100f, 450f }, orders[4].Reals.Skip(1).Take(3));
+                Assert.Equal(3, orders[5].Ints[1]);
+                Assert.True(orders[5].Bools[2]);
+                Assert.Equal(2, orders[6].Ints[1]);                                              // wait for input 2
+                Assert.Equal(new[] { 550f, 100f, 400f }, orders[7].Reals.Skip(1).Take(3));
+                Assert.Equal(1, orders[8].Ints[1]);
+                Assert.Equal(0.25f, orders[8].Reals[1]);
+                Assert.Equal(new[] { 550f, -50f, 400f }, orders[9].Reals.Skip(1).Take(3));
+                Assert.Equal(5, orders[10].Ints[1]);
                 Assert.Equal(40, krc.Override);
 
                 Assert.True(WaitFor(() => last.ControllerState == PRC_mxA_ControllerState.HALTED));
                 Assert.Contains(PRC_mxA_ControllerState.ACTIVE, states);
-                Assert.Equal(450, last.CartesianPosition.x_val, 3);
-                Assert.Equal(550, last.CartesianPosition.z_val, 3);
-                Assert.Equal(1f, last.OutputBuffer[3]);
+                Assert.Equal(550, last.CartesianPosition.x_val, 3);
+                Assert.Equal(-50, last.CartesianPosition.y_val, 3);
+                Assert.Equal(new[] { 1f, 0.25f, 1f }, new[] { last.OutputBuffer[3], last.OutputBuffer[-1], last.OutputBuffer[5] });
                 Assert.Equal("job", last.ProcessData.GetProgramName());
 
                 mxa.PRC_ControlmxA(false, false, settings, null, 0);
@@ -72,14 +88,15 @@ namespace Tests
         [Fact]
         public void WithoutAControllerTheStateStaysOffline()
         {
-            var settings = new PRC_mxA_Settings { ipaddress = "127.0.0.1", robotport = 47621, localport = 47622, robname = 4 };
+            var settings = Settings(47621, 47622, 4);
             var mxa = new KUKAprc_mxA();
             var states = new List<PRC_mxA_ControllerState>();
             mxa.mxA_Updated += (s, e) => states.Add(e.returndata.ControllerState);
-            mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { Lin(400, 0, 600) }, 10);
+            mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { PRC_Commands.PRC_LINMove(Down(500, 0, 500), 0.2, "") }, 10);
             Assert.True(WaitFor(() => states.Count >= 3, 5000));
             Assert.All(states.ToList(), s => Assert.Equal(PRC_mxA_ControllerState.OFFLINE, s));
-            Assert.Single(mxa.mxA_MainLoop.mxA_DatasetBuffer);     // nothing was handed over
+            // nothing was handed over: the start move, the PTP to the LIN's start, the LIN
+            Assert.Equal(new[] { PRC_CommandType.AXIS, PRC_CommandType.PTP, PRC_CommandType.LIN }, mxa.mxA_MainLoop.mxA_DatasetBuffer.Select(o => o.cmdtype).ToArray());
             mxa.CleanUp();
             Assert.True(mxa.task.IsCompleted);
             Assert.False(mxa.task.IsFaulted);

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using LorvaLin.mxA.mxA_Classes;
 using LorvaLin.mxA.mxa_Methods;
 using LorvaLin.PRC_Classes;
+using LorvaLin.PRC_Methods;
 using MxA;
 
 namespace LorvaLin.mxA
@@ -53,7 +54,8 @@ namespace LorvaLin.mxA
         /// <summary>
         /// run = false ends the loop. Otherwise the loop is started if it is not running, reset
         /// clears the queue and the PLC-side error ids, ov becomes the override, and cmds (collectors
-        /// are expanded, their tag naming the program) are appended to the queue.
+        /// are expanded, their tag naming the program), prepared with the settings' robot and tool,
+        /// are appended to the queue.
         /// </summary>
         public void PRC_ControlmxA(bool run, bool reset, PRC_mxA_Settings settings, List<PRC_CommandData> cmds, short ov)
         {
@@ -82,7 +84,8 @@ namespace LorvaLin.mxA
                 {
                     bool collector = cmd.cmdtype == PRC_CommandType.COLLECTOR;
                     var flat = collector ? cmd.CMDCollector.cmds : new List<PRC_CommandData> { cmd };
-                    foreach (var order in mxA_Methods.PRC_to_mxACommands(flat, this.settings))
+                    var orders = mxA_Methods.PRC_to_mxACommands(Prepare(flat, settings), this.settings);
+                    foreach (var order in orders.Concat(mxA_Methods.PRC_GetLastIOCommands(flat, this.settings)))
                     {
                         mxA_MainLoop.mxA_DatasetBuffer.Add(order);
                         mxA_MainLoop.tags[order] = collector ? cmd.CMDCollector.tag : "";
@@ -90,6 +93,31 @@ namespace LorvaLin.mxA
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The commands as RunPRC prepares them, with the settings' robot, tool, base and start and
+        /// end moves: numbered and framed by the start move and the end move or halt, external axes
+        /// set, each move stamped with its tool, IO and status (AXIS moves posed by the forward
+        /// kinematics). The outputs that end the program are left to PRC_GetLastIOCommands; a
+        /// program without a move gives no commands.
+        /// </summary>
+        static List<PRC_CommandData> Prepare(List<PRC_CommandData> cmds, PRC_mxA_Settings settings)
+        {
+            int count = cmds.Count;
+            while (count > 0 && (cmds[count - 1].cmdtype == PRC_CommandType.DIGIO || cmds[count - 1].cmdtype == PRC_CommandType.ANIO)) count--;
+            var prc = new PRC_GUISettings(true)
+            {
+                base_cart = settings.base_cart, initialstatus = settings.initialstatus, PTPstartspeed = settings.PTPstartspeed, LINstartspeed = settings.LINstartspeed,
+                robot_startax = settings.axisstart ? settings.robot_startax : new PRC_AxVals { a01_val = double.NaN },
+                robot_endax = settings.robot_endax, haltatend = !settings.axisend
+            };
+            settings.robot.robotbase = prc.base_cart;
+            var prepared = MainMethods.PRC_PreprocessData(cmds.Take(count).Select(c => new PRC_CommandData(c)).ToList(), prc, settings.robot);
+            if (prepared.Count == 0) return prepared;
+            MainMethods.PRC_SetExternalAxes(ref prepared, settings.robot, settings.tool, prc);
+            MainMethods.PRC_AssignToolStatusIO(ref prepared, settings.robot, settings.tool, prc);
+            return prepared;
         }
 
         void Start(PRC_mxA_Settings settings)
