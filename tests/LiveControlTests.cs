@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
+using System.Threading.Tasks;
 using JallaRia;
 using LorvaLin.Geometry;
 using LorvaLin.mxA;
 using LorvaLin.mxA.mxA_Classes;
 using LorvaLin.PRC_Classes;
+using LorvaLin.PRC_Methods;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -52,7 +56,8 @@ namespace Tests
                 var mxa = new KUKAprc_mxA();
                 PRC_mxA_ReturnData last = null;
                 var states = new HashSet<PRC_mxA_ControllerState>();
-                mxa.mxA_Updated += (s, e) => { last = e.returndata; states.Add(e.returndata.ControllerState); };
+                var names = new HashSet<string>();
+                mxa.mxA_Updated += (s, e) => { last = e.returndata; states.Add(e.returndata.ControllerState); names.Add(e.returndata.ProcessData.GetProgramName()); };
                 mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { new PRC_CommandData(new PRC_CMDCollector(program, "job")) }, 40);
 
                 Assert.True(WaitFor(() => last != null && last.ProcessData.GetProgressNormalized() == 1.0), last?.ProcessData.GetDebugData());
@@ -78,7 +83,8 @@ namespace Tests
                 Assert.Equal(550, last.CartesianPosition.x_val, 3);
                 Assert.Equal(-50, last.CartesianPosition.y_val, 3);
                 Assert.Equal(new[] { 1f, 0.25f, 1f }, new[] { last.OutputBuffer[3], last.OutputBuffer[-1], last.OutputBuffer[5] });
-                Assert.Equal("job", last.ProcessData.GetProgramName());
+                Assert.Contains("job", names);                          // the tag while its orders run
+                Assert.Equal("", last.ProcessData.GetProgramName());
 
                 mxa.PRC_ControlmxA(false, false, settings, null, 0);
                 Assert.True(mxa.task.IsCompleted);
@@ -100,6 +106,58 @@ namespace Tests
             mxa.CleanUp();
             Assert.True(mxa.task.IsCompleted);
             Assert.False(mxa.task.IsFaulted);
+        }
+
+        /// <summary>
+        /// The API object as its constructor leaves it once the licence check passes: the live-control
+        /// state built and the update handler attached. The check itself is not run; nothing makes a
+        /// licence.
+        /// </summary>
+        static KUKAprc_mxA_API BehindTheLicenceCheck()
+        {
+            var api = (KUKAprc_mxA_API)FormatterServices.GetUninitializedObject(typeof(KUKAprc_mxA_API));
+            typeof(KUKAprc_mxA).GetConstructor(Type.EmptyTypes).Invoke(api, null);
+            typeof(KUKAprc_mxA_API).GetField("ov", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(api, (short)15);
+            var handler = typeof(KUKAprc_mxA_API).GetMethod("mxARTData", BindingFlags.NonPublic | BindingFlags.Instance);
+            api.mxA_Updated += (EventHandler<PRC_mxA_UpdatedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<PRC_mxA_UpdatedEventArgs>), api, handler);
+            return api;
+        }
+
+        [Fact]
+        public async Task ApiDrivesTheControllerAndReportsTheRobotsPose()
+        {
+            Assert.Throws<Exception>(() => new KUKAprc_mxA_API(""));          // no licence here
+            var api = BehindTheLicenceCheck();
+            var settings = Settings(47631, 47632, 2);
+            settings.tool = PRC_Tools.PRC_Flange();
+            using (var krc = new KrcController.KrcController(47631, 47632))
+            {
+                Assert.Equal(PRC_mxAResult.Success, await api.StartmxA(settings));
+                var moves = new List<PRC_CommandData>
+                {
+                    PRC_Commands.PRC_PTPMove(Down(600, 50, 450), 30, "110", "C_PTP"),
+                    PRC_Commands.PRC_AXISMove(10, -80, 100, 20, 40, 30, 30, ""),
+                };
+                Assert.Equal(PRC_mxAResult.Success, api.AddCommands(moves, "two"));
+                Assert.Equal(PRC_mxAResult.Success, await api.WaitForCommandEnd("two", 20000));
+                Assert.Equal(1, api.GetProgress());
+                Assert.Equal(new[] { 10.0, -80, 100, 20, 40, 30 }, api.GetAxisPosition().PRC_AxValstoList().Take(6));
+                Assert.Equal(new[] { 600.0, 50, 450 }, new[] { api.GetCartesianPosition().x_val, api.GetCartesianPosition().y_val, api.GetCartesianPosition().z_val });
+
+                // one plane per part: the base, six links, the tool (here the flange) at the pose's forward kinematics
+                var planes = api.GetRobotTransformations();
+                Assert.Equal(8, planes.Count);
+                var axis = new PRC_CommandData(new PRC_PTPAxismove(api.GetAxisPosition(), "", 0, new PRC_IOState(), new PRC_ToolState(settings.tool)), 0);
+                var fk = KinematicMethods.PRC_ForwardKinematic(new List<PRC_CommandData> { axis }, settings.robot)[0].PTPAxisMove.pln_tool;
+                Assert.True(planes[7].Origin.DistanceTo(fk.Origin) < 1e-3, planes[7] + " " + fk);
+                Assert.True((planes[7].ZAxis - fk.XAxis).Length < 1e-6);
+
+                Assert.Equal(PRC_mxAResult.Success, api.SetOV(55));
+                Assert.True(WaitFor(() => krc.Override == 55));
+                Assert.Equal(PRC_mxAResult.Success, await api.StopmxA());
+                Assert.True(api.task.IsCompleted);
+                api.CleanUp();
+            }
         }
     }
 }

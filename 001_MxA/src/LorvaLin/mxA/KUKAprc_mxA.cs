@@ -33,7 +33,8 @@ namespace LorvaLin.mxA
     /// position blocks and the queued move and IO blocks, writes the output image to the
     /// settings' IP address and robot port, and raises mxA_Updated with the controller's state.
     /// Orders are handed over one at a time in program order (each block keeps EXECUTECMD set until
-    /// the controller reports it done). No answer for a second means OFFLINE.
+    /// the controller reports it done). No answer for a second means OFFLINE. With an actual axis
+    /// position, each update carries the settings' robot and tool placed at it.
     /// </summary>
     public class KUKAprc_mxA
     {
@@ -186,8 +187,29 @@ namespace LorvaLin.mxA
                 bool online = g.ONLINE && (DateTime.Now - lastread).TotalSeconds < 1;
                 PRC_mxA_ReturnData data;
                 lock (locker) data = ReturnData(g, online, din);
-                mxA_Updated?.Invoke(this, new PRC_mxA_UpdatedEventArgs(data, null));
+                mxA_Updated?.Invoke(this, new PRC_mxA_UpdatedEventArgs(data, axpos.VALID && settings.robot != null ? DisplayMeshes(data.AxisPosition) : null));
             }
+        }
+
+        /// <summary>
+        /// The settings' robot with its tool and external axes at an axis position: one mesh per part
+        /// (the robot's seven mesh parts, the tool, two per external axis), its position set to that
+        /// part's plane from the robot's link transformations.
+        /// </summary>
+        List<Geometry.Mesh> DisplayMeshes(PRC_AxVals axisposition)
+        {
+            PRC_RobotData robot = settings.robot;
+            robot.robotbase = settings.base_cart;
+            var pose = new List<PRC_CommandData> { new PRC_CommandData(new PRC_PTPAxismove(axisposition, "", 0, new PRC_IOState(), new PRC_ToolState(settings.tool)), 0) };
+            var planes = (robot.robtype == PRC_KinematicType.robot7dof ? iiwaSunriseMethods.PRC_iiwa_CalculateTransformations(pose, robot) : KinematicMethods.PRC_CalculateTransformations(pose, robot))[0].robotplnpos;
+            var parts = robot.robotgeo.robomesh.Take(7).Concat(new[] { settings.tool.toolgeo?.FirstOrDefault() ?? new Geometry.PRC_MeshCollection() })
+                .Concat(robot.externalaxes.SelectMany(x => x.extaxgeo.Take(2)));
+            return parts.Zip(planes, (part, pln) =>
+            {
+                var mesh = AuxMethods.PRC_JoinMesh(part.GetHighResMesh());
+                mesh.position = pln;
+                return mesh;
+            }).ToList();
         }
 
         /// <summary>Cycles the orders on the controller, retires finished ones and hands over the next.</summary>
@@ -259,7 +281,7 @@ namespace LorvaLin.mxA
             var p = data.ProcessData;
             p.SetBuffer(mxA_MainLoop.mxA_DatasetBuffer.Count);
             p.SetQueue(s.QUEUECOUNT);
-            p.SetProgramName(programname);
+            p.SetProgramName(inflight.Count > 0 ? programname : "");
             p.SetProgress(done, total);
             p.SetDebugData($"online {online}, initialized {g.INITIALIZED}, sent {mxA_MainLoop.mxA_cmdbufferidx}, on the controller {inflight.Count}, done {done}/{total}, errors {string.Join(" ", errors)}");
             // The 15 status words mxA_GetErrorMessages reads: interpreter codes, then flags.

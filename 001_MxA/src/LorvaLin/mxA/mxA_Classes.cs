@@ -68,7 +68,7 @@ namespace LorvaLin.mxA.mxA_Classes
         }
     }
 
-    /// <summary>The process data of a live-control run: buffer, program (command tag), progress, queue, debug text, errors.</summary>
+    /// <summary>The process data of a live-control run: buffer, program (the command tag on the controller, "" when none), progress, queue, debug text, errors.</summary>
     public class PRC_mxA_AdditionalData
     {
         int buffer, queue, progress, progresstotal;
@@ -129,7 +129,7 @@ namespace LorvaLin.mxA.mxA_Classes
     public class PRC_mxA_UpdatedEventArgs : EventArgs
     {
         public PRC_mxA_ReturnData returndata;
-        /// <summary>Meshes placed at the reported pose, when the host supplies them; null otherwise.</summary>
+        /// <summary>The settings' robot and tool at the reported axis position, one mesh per part; null without a robot or an axis position.</summary>
         public List<Mesh> displaymeshes;
 
         public PRC_mxA_UpdatedEventArgs(PRC_mxA_ReturnData returndata, List<Mesh> displaymeshes)
