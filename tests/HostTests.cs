@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using GrasshopperHost;
 using LorriLor;
 using LorriLor.PRC_Components.PRC_Commands;
@@ -146,6 +147,44 @@ namespace Tests
             Assert.Equal(500, back.Value.LINPTPMove.pln_tool.Origin.X, 6);
             Assert.Equal("010", back.Value.LINPTPMove.statusbit);
             Assert.Throws<KeyNotFoundException>(() => new GH_PRC_CommandData().Read(new GH_LooseChunk("empty")));
+        }
+
+        [Fact]
+        public void HeadlessCoreOutputsCarryASimulatedProgram()
+        {
+            // RunPRC's return after its licence check, handed on as SolveInstance hands it on
+            var settings = new PRC_GUISettings(true) { outputanalysis = true };
+            var face = LorvaLin.Geometry.Mesh.SingleFace(40);
+            face.Transform(LorvaLin.Geometry.Transform.Translation(0, 0, 100));
+            var tool = JallaRia.PRC_Tools.PRC_CustomTool(new List<LorvaLin.Geometry.PRC_MeshCollection> { new LorvaLin.Geometry.PRC_MeshCollection(face) },
+                new PRC_CartesianVals(0, 0, 100, 0, 0, 0, 1), false);
+            LorvaLin.Geometry.Plane Down(double x, double y, double z) => new LorvaLin.Geometry.Plane(new LorvaLin.Geometry.Point3d(x, y, z), new LorvaLin.Geometry.Vector3d(0, 0, -1), new LorvaLin.Geometry.Vector3d(0, 1, 0));
+            var data = CoreJobTests.Simulate(JallaRia.PRC_Robots.PRC_KR6R700(), tool, settings, 0.5, null, out var cmds,
+                JallaRia.PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 90, 0, 20, ""),
+                JallaRia.PRC_Commands.PRC_LINMove(Down(500, -100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(Down(500, 100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(Down(600, 100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(Down(600, -100, 400), 0.2, "C_DIS"));
+            LorvaLin.PRC_Methods.AuxMethods.PRC_MinimalRender(data, settings, out _, out var meshes, out var staticlines, out var lines, out var frames);
+            var core = new LorriLorCoreHeadless();
+            var access = (IGH_DataAccess)Activator.CreateInstance(typeof(GH_Component).Assembly.GetType("Grasshopper.Kernel.GH_DataAccess"), core, 0);
+            core.PRC_NativeDisplay(data, meshes, staticlines, lines, frames, access);
+            core.PRC_AnalysisOutput(data.AnalysisData, access, settings);
+
+            // the robot and its tool at the slider's command: the tool's face centred on its target
+            var shown = cmds[Convert.ToInt32((cmds.Count - 1) * 0.5)].LINPTPMove.pln_tool.Origin;
+            var geo = Host.Output(core, 0);
+            var toolface = geo.OfType<GH_Mesh>().Single(m => m.Value.Vertices.Count > 0).Value.Vertices;     // the robot's meshes are blank
+            var centre = new Point3d(toolface.Average(v => v.X), toolface.Average(v => v.Y), toolface.Average(v => v.Z));
+            Assert.True(centre.DistanceTo(new Point3d(shown.X, shown.Y, shown.Z)) < 1e-6, centre + " " + shown);
+            // the toolpath through the targets
+            var path = geo.OfType<GH_Curve>().SelectMany(c => ((PolylineCurve)c.Value).Points).ToList();
+            foreach (var target in cmds.Where(c => c.LINPTPMove != null).Select(c => c.LINPTPMove.pln_tool.Origin))
+                Assert.Contains(path, p => p.DistanceTo(new Point3d(target.X, target.Y, target.Z)) < 1e-6);
+            // the analysis output holds the computed axis values
+            var analysis = ((GH_PRC_AnalysisData)Host.Output(core, 1).Single()).Value;
+            Assert.Equal(cmds.Count, analysis.axisvallist.Count);
+            Assert.Equal(cmds[2].LINPTPMove.axisvals.a02_val, analysis.axisvallist[2][1], 9);
         }
     }
 }

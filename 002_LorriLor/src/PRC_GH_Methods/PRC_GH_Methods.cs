@@ -24,10 +24,11 @@ namespace LorriLor.PRC_GH_Methods
             new PRC.Plane { Origin = p.Origin.PRC_RHtoPRC_Point(), XAxis = p.XAxis.PRC_RHtoPRC_Vector(), YAxis = p.YAxis.PRC_RHtoPRC_Vector(), ZAxis = p.ZAxis.PRC_RHtoPRC_Vector() };
         public static PRC.Color PRC_RHtoPRC_Color(this Color c) => PRC.Color.FromArgb(c.A, c.R, c.G, c.B);
 
-        /// <summary>The mesh's vertices and faces, in one colour.</summary>
+        /// <summary>The mesh's vertices and faces, in the given colour (the mesh's gray without one).</summary>
         public static PRC.Mesh PRC_RHtoPRC_Mesh(this Mesh mesh, PRC.Color color = null)
         {
-            var m = new PRC.Mesh { color = color };
+            var m = new PRC.Mesh();
+            if (color != null) m.color = color;
             foreach (var v in mesh.Vertices) m.vertices.Add(new PRC.Point3d(v.X, v.Y, v.Z));
             foreach (var f in mesh.Faces) m.faces.Add(f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C });
             m.hash = GenerateHash.Next(short.MaxValue);
@@ -54,11 +55,14 @@ namespace LorriLor.PRC_GH_Methods
         public static Color PRC_PRCtoRH_Color(this PRC.Color c) => c == null ? Color.Gray : Color.FromArgb(c.A, c.R, c.G, c.B);
         public static Polyline PRC_PRCtoRH_Polyline(this PRC.Polyline pl) => new Polyline(pl.PRC_PRCtoRH_Points());
 
-        /// <summary>The mesh where it stands in the world, with its colour on every vertex.</summary>
+        /// <summary>
+        /// The mesh in its own frame (its placement, position, not applied: the displays place it),
+        /// with its colour on every vertex.
+        /// </summary>
         public static Mesh PRC_PRCtoRH_Mesh(this PRC.Mesh mesh)
         {
             var m = new Mesh();
-            foreach (var v in mesh.WorldVertices()) m.Vertices.Add(v.X, v.Y, v.Z);
+            foreach (var v in mesh.vertices) m.Vertices.Add(v.X, v.Y, v.Z);
             foreach (var f in mesh.faces)
             {
                 if (f.Length == 4) m.Faces.AddFace(f[0], f[1], f[2], f[3]);

@@ -14,7 +14,8 @@ namespace LorvaLin.Geometry
         public List<Point3d> vertices = new List<Point3d>();
         public List<int[]> faces = new List<int[]>();
         public Plane position = Plane.WorldXY;
-        public Color color;
+        /// <summary>Opaque gray until a colour is given (the displays read every mesh's colour).</summary>
+        public Color color = Color.Gray;
         public int hash;
 
         /// <summary>The vertices where the mesh stands in the world.</summary>
@@ -44,15 +45,15 @@ namespace LorvaLin.Geometry
             position = Plane.WorldXY;
         }
 
-        /// <summary>Adds the other mesh where it stands in the world, expressed in this mesh's placement.</summary>
+        /// <summary>Adds the other mesh where it stands in the world, expressed in this mesh's placement; an empty mesh takes its colour.</summary>
         public void Append(Mesh other)
         {
             if (other == null) return;
+            if (faces.Count == 0 && other.color != null) color = other.color;
             var toLocal = Geometry.Transform.PlaneToPlane(position, Plane.WorldXY);
             int offset = vertices.Count;
             vertices = vertices.Concat(other.WorldVertices().Select(v => v.Transform(toLocal))).ToList();
             faces = faces.Concat(other.faces.Select(f => f.Select(i => i + offset).ToArray())).ToList();
-            if (color == null) color = other.color;
         }
 
         /// <summary>One square face of the given edge length, centred on the origin in the XY plane.</summary>
