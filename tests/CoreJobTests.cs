@@ -18,7 +18,7 @@ namespace Tests
     /// </summary>
     public class CoreJobTests
     {
-        static Plane Down(double x, double y, double z) => new Plane(new Point3d(x, y, z), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
+        internal static Plane Down(double x, double y, double z) => new Plane(new Point3d(x, y, z), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
 
         /// <summary>RunPRC up to its code generation: flatten, preprocess, external axes, tool/IO state, save.</summary>
         static string[] Generate(PRC_RobotData robot, PRC_GUISettings settings, params PRC_CommandData[] program)

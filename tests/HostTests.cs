@@ -158,13 +158,12 @@ namespace Tests
             face.Transform(LorvaLin.Geometry.Transform.Translation(0, 0, 100));
             var tool = JallaRia.PRC_Tools.PRC_CustomTool(new List<LorvaLin.Geometry.PRC_MeshCollection> { new LorvaLin.Geometry.PRC_MeshCollection(face) },
                 new PRC_CartesianVals(0, 0, 100, 0, 0, 0, 1), false);
-            LorvaLin.Geometry.Plane Down(double x, double y, double z) => new LorvaLin.Geometry.Plane(new LorvaLin.Geometry.Point3d(x, y, z), new LorvaLin.Geometry.Vector3d(0, 0, -1), new LorvaLin.Geometry.Vector3d(0, 1, 0));
             var data = CoreJobTests.Simulate(JallaRia.PRC_Robots.PRC_KR6R700(), tool, settings, 0.5, null, out var cmds,
                 JallaRia.PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 90, 0, 20, ""),
-                JallaRia.PRC_Commands.PRC_LINMove(Down(500, -100, 400), 0.2, "C_DIS"),
-                JallaRia.PRC_Commands.PRC_LINMove(Down(500, 100, 400), 0.2, "C_DIS"),
-                JallaRia.PRC_Commands.PRC_LINMove(Down(600, 100, 400), 0.2, "C_DIS"),
-                JallaRia.PRC_Commands.PRC_LINMove(Down(600, -100, 400), 0.2, "C_DIS"));
+                JallaRia.PRC_Commands.PRC_LINMove(CoreJobTests.Down(500, -100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(CoreJobTests.Down(500, 100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(CoreJobTests.Down(600, 100, 400), 0.2, "C_DIS"),
+                JallaRia.PRC_Commands.PRC_LINMove(CoreJobTests.Down(600, -100, 400), 0.2, "C_DIS"));
             LorvaLin.PRC_Methods.AuxMethods.PRC_MinimalRender(data, settings, out _, out var meshes, out var staticlines, out var lines, out var frames);
             var core = new LorriLorCoreHeadless();
             var access = (IGH_DataAccess)Activator.CreateInstance(typeof(GH_Component).Assembly.GetType("Grasshopper.Kernel.GH_DataAccess"), core, 0);

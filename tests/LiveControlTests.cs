@@ -19,8 +19,6 @@ namespace Tests
 {
     public class LiveControlTests
     {
-        static Plane Down(double x, double y, double z) => new Plane(new Point3d(x, y, z), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
-
         /// <summary>Live-control settings as the setup component fills them: the robot and tool put in.</summary>
         static PRC_mxA_Settings Settings(int robotport, int localport, int group) => new PRC_mxA_Settings
         {
@@ -42,13 +40,13 @@ namespace Tests
             var program = new List<PRC_CommandData>
             {
                 PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 45, 0, 30, ""),
-                PRC_Commands.PRC_PTPMove(Down(600, 0, 450), 40, "110 000000", "C_PTP"),
-                PRC_Commands.PRC_LINMove(Down(600, 100, 450), 0.5, "C_DIS"),
+                PRC_Commands.PRC_PTPMove(CoreJobTests.Down(600, 0, 450), 40, "110 000000", "C_PTP"),
+                PRC_Commands.PRC_LINMove(CoreJobTests.Down(600, 100, 450), 0.5, "C_DIS"),
                 PRC_Commands.PRC_DigOut(3, true, false, -1),
                 PRC_Commands.PRC_WaitFor(2),
-                PRC_Commands.PRC_LINMove(Down(550, 100, 400), 0.5, "C_DIS"),
+                PRC_Commands.PRC_LINMove(CoreJobTests.Down(550, 100, 400), 0.5, "C_DIS"),
                 PRC_Commands.PRC_AnOut(1, 0.25),
-                PRC_Commands.PRC_LINMove(Down(550, -50, 400), 0.5, "C_DIS"),
+                PRC_Commands.PRC_LINMove(CoreJobTests.Down(550, -50, 400), 0.5, "C_DIS"),
                 PRC_Commands.PRC_DigOut(5, true, false, -1),
             };
             using (var krc = new KrcController.KrcController(47611, 47612))
@@ -98,7 +96,7 @@ namespace Tests
             var mxa = new KUKAprc_mxA();
             var states = new List<PRC_mxA_ControllerState>();
             mxa.mxA_Updated += (s, e) => states.Add(e.returndata.ControllerState);
-            mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { PRC_Commands.PRC_LINMove(Down(500, 0, 500), 0.2, "") }, 10);
+            mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { PRC_Commands.PRC_LINMove(CoreJobTests.Down(500, 0, 500), 0.2, "") }, 10);
             Assert.True(WaitFor(() => states.Count >= 3, 5000));
             Assert.All(states.ToList(), s => Assert.Equal(PRC_mxA_ControllerState.OFFLINE, s));
             // nothing was handed over: the start move, the PTP to the LIN's start, the LIN
@@ -135,7 +133,7 @@ namespace Tests
                 Assert.Equal(PRC_mxAResult.Success, await api.StartmxA(settings));
                 var moves = new List<PRC_CommandData>
                 {
-                    PRC_Commands.PRC_PTPMove(Down(600, 50, 450), 30, "110", "C_PTP"),
+                    PRC_Commands.PRC_PTPMove(CoreJobTests.Down(600, 50, 450), 30, "110", "C_PTP"),
                     PRC_Commands.PRC_AXISMove(10, -80, 100, 20, 40, 30, 30, ""),
                 };
                 Assert.Equal(PRC_mxAResult.Success, api.AddCommands(moves, "two"));

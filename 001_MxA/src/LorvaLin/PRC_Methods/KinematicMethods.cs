@@ -88,7 +88,7 @@ namespace LorvaLin.PRC_Methods
 
                 Plane a01plane = Plane.WorldXY;
                 a01plane.Transform(links[0]);
-                Point3d wrist = new Point3d(g.a01offset + g.a03length, 0, g.a01length + g.a02length + g.a03offset).Transform(links[2]);
+                Point3d wrist = PRC_WristAtHome(g).Transform(links[2]);
                 string statusbit = PRC_GetStatusfromAxis(robot, move.axisvals, wrist, a01plane);
 
                 PRC_PTPAxismove pose = new PRC_PTPAxismove(tcp, statusbit, move.interpolation, move.speed, CodeGenMethods.PRC_PLNtoXYZABC(tcp, cmd.additionaldata.IsToolAxisX()),
@@ -109,7 +109,7 @@ namespace LorvaLin.PRC_Methods
         static Transform[] PRC_LinkTransforms(PRC_RobotGeo g, PRC_AxVals ax)
         {
             const double deg = Math.PI / 180;
-            Point3d wrist = new Point3d(g.a01offset + g.a03length, 0, g.a01length + g.a02length + g.a03offset);
+            Point3d wrist = PRC_WristAtHome(g);
             Transform[] links = new Transform[6];
             links[0] = Transform.Rotation(-ax.a01_val * deg, Vector3d.ZAxis, Point3d.Origin);
             links[1] = links[0] * Transform.Rotation((ax.a02_val + 90) * deg, Vector3d.YAxis, new Point3d(g.a01offset, 0, g.a01length));
@@ -120,6 +120,9 @@ namespace LorvaLin.PRC_Methods
             return links;
         }
 
+        /// <summary>The wrist point of the drawn pose: a03length forward and a03offset up from A3's axis.</summary>
+        static Point3d PRC_WristAtHome(PRC_RobotGeo g) => new Point3d(g.a01offset + g.a03length, 0, g.a01length + g.a02length + g.a03offset);
+
         /// <summary>
         /// The tool plane of the drawn pose, as the tool's mesh and frame are shown on it: the tool
         /// frame, i.e. the flange frame (centre a04length beyond the wrist, X down, Z out of the
@@ -128,7 +131,7 @@ namespace LorvaLin.PRC_Methods
         /// </summary>
         static Plane PRC_ToolPlaneAtHome(PRC_RobotGeo g, PRC_CartesianVals toolvals, PRC_AdditionalData additionaldata)
         {
-            Plane flange = new Plane(new Point3d(g.a01offset + g.a03length + g.a04length, 0, g.a01length + g.a02length + g.a03offset), new Vector3d(0, 0, -1), Vector3d.YAxis);
+            Plane flange = new Plane(PRC_WristAtHome(g) + new Vector3d(g.a04length, 0, 0), new Vector3d(0, 0, -1), Vector3d.YAxis);
             Plane tcp = AuxMethods.PRC_CartToPLN(toolvals);
             tcp.Transform(Transform.PlaneToPlane(Plane.WorldXY, flange));
             return additionaldata.IsToolAxisX() ? tcp : new Plane(tcp.Origin, tcp.ZAxis.Reverse(), tcp.YAxis);
@@ -336,7 +339,7 @@ namespace LorvaLin.PRC_Methods
 
                 // the skeleton in the drawn pose: base column, upper arm, forearm, wrist to tool
                 Point3d a2 = new Point3d(g.a01offset, 0, g.a01length), a3 = new Point3d(g.a01offset, 0, g.a01length + g.a02length);
-                Point3d wrist = new Point3d(g.a01offset + g.a03length, 0, g.a01length + g.a02length + g.a03offset);
+                Point3d wrist = PRC_WristAtHome(g);
                 List<Polyline> skeleton = new List<Polyline>
                 {
                     new Polyline(new[] { Point3d.Origin, new Point3d(0, 0, g.a01length), a2 }),
