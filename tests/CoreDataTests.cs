@@ -58,11 +58,12 @@ namespace Tests
             var b = new Plane(new Point3d(100, 100, 0), Vector3d.XAxis, Vector3d.YAxis);
             var cir = JallaRia.PRC_Commands.PRC_CIRMove(a, b, target, double.NaN, double.NaN, double.NaN, double.NaN, 0.1, "");
             var group = JallaRia.PRC_Utilities.PRC_Group(new List<PRC_CommandData> { JallaRia.PRC_Commands.PRC_LINMove(b, 0.1, ""), JallaRia.PRC_Commands.PRC_KRL("HALT") });
-            string text = new List<PRC_CommandData> { lin, krl, cir, group }.Serialize();
+            var spl = JallaRia.PRC_Commands.PRC_SPLMove(new List<Plane> { a, b, target }, new List<double> { 0.1 }, null, null, null, null, "");
+            string text = new List<PRC_CommandData> { lin, krl, cir, group, spl }.Serialize();
             Assert.DoesNotContain("{", text);                        // packed, not plain JSON
 
             var back = text.Deserialize();
-            Assert.Equal(4, back.Count);
+            Assert.Equal(5, back.Count);
             Assert.Equal(3, back[2].SPLCIRmove.pln_tool.Count);      // each list read once
             Assert.Equal(2, back[3].CMDCollector.cmds.Count);
             Assert.Equal(text, back.Serialize());
@@ -72,6 +73,8 @@ namespace Tests
             Assert.Equal(1, back[0].LINPTPMove.pln_tool.XAxis.Y, 9);
             Assert.Equal("$OUT[3]=TRUE", back[1].customkrl.krlcmd);
             Assert.Equal(lin.hash, back[0].hash);
+            Assert.Equal(spl.SPLCIRmove.AsString, back[4].SPLCIRmove.AsString);   // still a spline
+            Assert.StartsWith("SPL:", back[4].SPLCIRmove.AsString);
         }
     }
 }

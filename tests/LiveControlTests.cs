@@ -54,9 +54,8 @@ namespace Tests
                 var mxa = new KUKAprc_mxA();
                 PRC_mxA_ReturnData last = null;
                 var states = new HashSet<PRC_mxA_ControllerState>();
-                var names = new HashSet<string>();
-                mxa.mxA_Updated += (s, e) => { last = e.returndata; states.Add(e.returndata.ControllerState); names.Add(e.returndata.ProcessData.GetProgramName()); };
-                mxa.PRC_ControlmxA(true, false, settings, new List<PRC_CommandData> { new PRC_CommandData(new PRC_CMDCollector(program, "job")) }, 40);
+                mxa.mxA_Updated += (s, e) => { last = e.returndata; states.Add(e.returndata.ControllerState); };
+                mxa.PRC_ControlmxA(true, false, settings, program, 40);          // a plain list, as the component hands it over
 
                 Assert.True(WaitFor(() => last != null && last.ProcessData.GetProgressNormalized() == 1.0), last?.ProcessData.GetDebugData());
                 // the initialisation, the start move, then the program in its order (output 3 before
@@ -81,7 +80,6 @@ namespace Tests
                 Assert.Equal(550, last.CartesianPosition.x_val, 3);
                 Assert.Equal(-50, last.CartesianPosition.y_val, 3);
                 Assert.Equal(new[] { 1f, 0.25f, 1f }, new[] { last.OutputBuffer[3], last.OutputBuffer[-1], last.OutputBuffer[5] });
-                Assert.Contains("job", names);                          // the tag while its orders run
                 Assert.Equal("", last.ProcessData.GetProgramName());
 
                 mxa.PRC_ControlmxA(false, false, settings, null, 0);

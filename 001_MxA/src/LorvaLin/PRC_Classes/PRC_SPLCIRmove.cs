@@ -7,7 +7,7 @@ namespace LorvaLin.PRC_Classes
 
     public class PRC_SPLCIRmove : PRC_CommandPayload
     {
-        private bool isSPL;
+        [Newtonsoft.Json.JsonProperty] private bool isSPL;
         public List<Plane> pln_tool;
         public List<PRC_AxVals> axisvals;
         public string statusbit;

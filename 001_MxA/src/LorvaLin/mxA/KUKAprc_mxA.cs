@@ -54,9 +54,9 @@ namespace LorvaLin.mxA
 
         /// <summary>
         /// run = false ends the loop. Otherwise the loop is started if it is not running, reset
-        /// clears the queue and the PLC-side error ids, ov becomes the override, and cmds (collectors
-        /// are expanded, their tag naming the program), prepared with the settings' robot and tool,
-        /// are appended to the queue.
+        /// clears the queue and the PLC-side error ids, ov becomes the override, and cmds (each
+        /// collector one program named by its tag, the plain commands between them one untagged
+        /// program), prepared with the settings' robot and tool, are appended to the queue.
         /// </summary>
         public void PRC_ControlmxA(bool run, bool reset, PRC_mxA_Settings settings, List<PRC_CommandData> cmds, short ov)
         {
@@ -81,15 +81,20 @@ namespace LorvaLin.mxA
                     g.INTFBERRORID = 0;
                 }
                 mxA_MainLoop.MX_PROGOVSPEED = ov;
+                var programs = new List<PRC_CMDCollector>();
                 foreach (var cmd in cmds ?? new List<PRC_CommandData>())
                 {
-                    bool collector = cmd.cmdtype == PRC_CommandType.COLLECTOR;
-                    var flat = collector ? cmd.CMDCollector.cmds : new List<PRC_CommandData> { cmd };
-                    var orders = mxA_Methods.PRC_to_mxACommands(Prepare(flat, settings), this.settings);
-                    foreach (var order in orders.Concat(mxA_Methods.PRC_GetLastIOCommands(flat, this.settings)))
+                    if (cmd.cmdtype == PRC_CommandType.COLLECTOR) programs.Add(new PRC_CMDCollector(cmd.CMDCollector.cmds, cmd.CMDCollector.tag ?? ""));
+                    else if (programs.Count > 0 && programs[programs.Count - 1].tag == null) programs[programs.Count - 1].cmds.Add(cmd);
+                    else programs.Add(new PRC_CMDCollector(new List<PRC_CommandData> { cmd }, null));
+                }
+                foreach (var program in programs)
+                {
+                    var orders = mxA_Methods.PRC_to_mxACommands(Prepare(program.cmds, settings), this.settings);
+                    foreach (var order in orders.Concat(mxA_Methods.PRC_GetLastIOCommands(program.cmds, this.settings)))
                     {
                         mxA_MainLoop.mxA_DatasetBuffer.Add(order);
-                        mxA_MainLoop.tags[order] = collector ? cmd.CMDCollector.tag : "";
+                        mxA_MainLoop.tags[order] = program.tag ?? "";
                         total++;
                     }
                 }
