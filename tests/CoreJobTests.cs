@@ -154,6 +154,13 @@ namespace Tests
             };
         }
 
+        /// <summary>The tool plane of axis values, by the forward kinematics of the robot's kind.</summary>
+        static Plane ToolPlane(PRC_RobotData robot, PRC_AxVals axes, PRC_ToolState toolstate, PRC_AdditionalData additionaldata)
+        {
+            var axis = new List<PRC_CommandData> { new PRC_CommandData(new PRC_PTPAxismove(axes, "", 20, new PRC_IOState(), toolstate), 0) { additionaldata = additionaldata } };
+            return (robot.robtype == PRC_KinematicType.robot7dof ? iiwaSunriseMethods.PRC_iiwa_ForwardKinematic(axis, robot) : KinematicMethods.PRC_ForwardKinematic(axis, robot))[0].PTPAxisMove.pln_tool;
+        }
+
         /// <summary>Each position of a move put through the forward kinematics, against its target.</summary>
         static void LandsOnItsTargets(PRC_CommandData cmd, PRC_RobotData robot)
         {
@@ -162,9 +169,7 @@ namespace Tests
             var toolstate = cmd.LINPTPMove?.toolstate ?? cmd.SPLCIRmove.toolstate;
             for (int i = 0; i < targets.Count; i++)
             {
-                var axis = new PRC_CommandData(new PRC_PTPAxismove(axes[i], "", 20, new PRC_IOState(), toolstate), 0) { additionaldata = cmd.additionaldata };
-                var fk = (robot.robtype == PRC_KinematicType.robot7dof ? iiwaSunriseMethods.PRC_iiwa_ForwardKinematic(new List<PRC_CommandData> { axis }, robot)
-                    : KinematicMethods.PRC_ForwardKinematic(new List<PRC_CommandData> { axis }, robot))[0].PTPAxisMove.pln_tool;
+                var fk = ToolPlane(robot, axes[i], toolstate, cmd.additionaldata);
                 Assert.True(fk.Origin.DistanceTo(targets[i].Origin) < 1, $"{robot.robotname} {cmd.cmdtype}: {fk} for {targets[i]}");
                 Assert.True(Vector3d.VectorAngle(fk.XAxis, targets[i].XAxis) < 0.1 * Math.PI / 180 && Vector3d.VectorAngle(fk.YAxis, targets[i].YAxis) < 0.1 * Math.PI / 180, $"{robot.robotname} {cmd.cmdtype}: {fk} for {targets[i]}");
             }
@@ -239,6 +244,39 @@ namespace Tests
             Assert.Equal(new[] { 0, 0, 1, 0 }, moves.Select(c => c.isoutofrange.index_val));     // beyond reach
             Assert.True(double.IsNaN(moves[2].LINPTPMove.axisvals.a03_val));
             LandsOnItsTargets(moves[3], robot);
+        }
+
+        [Fact]
+        public void ExternalToolCarriesEachTargetOntoTheFixedTool()
+        {
+            foreach (var robot in new[] { PRC_Robots.PRC_KR6R700(), PRC_Robots.PRC_LBR14R820("iiwa_mfel") })
+            {
+                var face = Mesh.SingleFace(40);
+                face.Transform(Transform.Translation(600, 0, 300));
+                var modelled = face.WorldVertices();
+                var toolvals = new PRC_CartesianVals(600, 0, 300, 0, 90, 0, 2);
+                var tool = PRC_Tools.PRC_CustomTool(new List<PRC_MeshCollection> { new PRC_MeshCollection(face) }, toolvals, true);
+                var result = Simulate(robot, tool, new PRC_GUISettings(true), 1, null, out var cmds,
+                    PRC_Commands.PRC_PTPMove(Down(0, 0, 50), 20, "110", "C_PTP"),
+                    PRC_Commands.PRC_LINMove(Down(0, 50, 50), 0.2, "C_DIS"),
+                    PRC_Commands.PRC_LINMove(Down(50, 50, 50), 0.2, "C_DIS"));
+                var tcp = AuxMethods.PRC_CartToPLN(toolvals);
+                var moves = cmds.Where(c => c.LINPTPMove != null).ToList();
+                Assert.Equal(3, moves.Count);
+                foreach (var move in moves)
+                {
+                    Assert.Equal(0, move.isoutofrange.index_val);
+                    // the flange of the move's axes, with the target taken in its frame
+                    var flange = ToolPlane(robot, move.LINPTPMove.axisvals, new PRC_ToolState(new PRC_ToolData()), move.additionaldata);
+                    var carried = AuxMethods.PRC_ClonePLN(move.LINPTPMove.pln_tool);
+                    carried.Transform(Transform.PlaneToPlane(Plane.WorldXY, flange));
+                    Assert.True(carried.Origin.DistanceTo(tcp.Origin) < 1 && (carried.XAxis - tcp.XAxis).Length < 1e-3 && (carried.YAxis - tcp.YAxis).Length < 1e-3, $"{robot.robotname}: {carried}");
+                    Assert.True(move.LINPTPMove.externalToolPln.Origin.DistanceTo(flange.Origin) < 1);
+                }
+                // the fixed tool stands where it was modelled
+                AuxMethods.PRC_Render(result, false, out var meshes, out _, out _);
+                Assert.Contains(meshes, m => m.WorldVertices().Zip(modelled, (a, b) => a.DistanceTo(b)).All(d => d < 1e-6) && m.vertices.Count == modelled.Count);
+            }
         }
 
         [Fact]

@@ -21,6 +21,7 @@ namespace LorvaLin.PRC_Methods
         /// </summary>
         public static List<PRC_AxVals> PRC_InverseKinematic(List<PRC_CommandData> cmds, PRC_RobotData robot)
         {
+            cmds = PRC_ExternalToolTargets(cmds);
             PRC_RobotGeo g = robot.robotgeo;
             // the forearm from A3 to the wrist: its length and its angle to the upper arm's direction
             double d3 = Math.Sqrt(g.a03length * g.a03length + g.a03offset * g.a03offset);
@@ -66,6 +67,27 @@ namespace LorvaLin.PRC_Methods
 
             return axisvals.ToList();
         }
+
+        /// <summary>
+        /// The moves as either arm kind solves them, in their order. With an external (stationary)
+        /// tool the robot carries the target, taken in the flange frame (the targets' convention: X
+        /// out of the flange), onto the tool's frame: such a move is solved as the bare flange going
+        /// to the plane that does so, which is kept as the move's externalToolPln. The other commands
+        /// are passed on as they are.
+        /// </summary>
+        internal static List<PRC_CommandData> PRC_ExternalToolTargets(List<PRC_CommandData> cmds) => cmds.Select(cmd =>
+        {
+            PRC_LINPTPmove move = cmd.LINPTPMove;
+            if (move?.toolstate?.tooldata == null || !move.toolstate.tooldata.isExternal) return cmd;
+            move.externalToolPln = Plane.WorldXY;
+            move.externalToolPln.Transform(Transform.PlaneToPlane(move.pln_tool, AuxMethods.PRC_CartToPLN(move.toolstate.tooldata.toolvals)));
+            PRC_LINPTPmove flange = new PRC_LINPTPmove(move.isLIN, move.externalToolPln, move.statusbit, move.turnbit, move.interpolation, move.speed, move.cartesianvals, move.axisvals, move.iostate, new PRC_ToolState(new PRC_ToolData()));
+            return new PRC_CommandData { cmdtype = cmd.cmdtype, LINPTPMove = flange, cmdid = cmd.cmdid, additionaldata = cmd.additionaldata };
+        }).ToList();
+
+        /// <summary>The plane an external (stationary) tool's meshes are shown on: they stand where they were modelled.</summary>
+        internal static Plane PRC_ExternalToolPlane(PRC_AdditionalData additionaldata) =>
+            additionaldata.IsToolAxisX() ? Plane.WorldXY : new Plane(Point3d.Origin, new Vector3d(0, 0, -1), Vector3d.YAxis);
 
         /// <summary>
         /// The pose of each AXIS command of the 6-axis arm: a new AXIS command with the tool plane
@@ -367,6 +389,7 @@ namespace LorvaLin.PRC_Methods
                     tcp.Transform(Transform.ChangeBasis(rotaxpln, Plane.WorldXY));
                     planes[7] = tcp;
                 }
+                if (tooldata.isExternal) planes[7] = PRC_ExternalToolPlane(cmd.additionaldata);
                 planes.AddRange(extaxplanes);
 
                 robovis[i] = new PRC_RobotVisual(i, planes, skeleton, new List<Color>(), AuxMethods.PRC_ClonePLN(tcp), rotaxpln, axvalues, cmd.additionaldata);

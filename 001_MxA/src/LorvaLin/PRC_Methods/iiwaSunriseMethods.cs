@@ -22,6 +22,7 @@ namespace LorvaLin.PRC_Methods
         /// <returns>A list of PRC_AxVals representing the axis values.</returns>
         public static List<PRC_AxVals> PRC_iiwa_InverseKinematic(List<PRC_CommandData> cmds, PRC_RobotData robot)
         {
+            cmds = KinematicMethods.PRC_ExternalToolTargets(cmds);
             ConcurrentBag<PRC_AxVals> PRC_AxisVals = new ConcurrentBag<PRC_AxVals>();
 
             double a01length = robot.robotgeo.a01length;
@@ -1257,6 +1258,7 @@ namespace LorvaLin.PRC_Methods
                 planes_.RemoveAt(3);
                 planes_.Add(a4pln);
                 planes_.Add(Plane.WorldXY);
+                if (tooldata.isExternal) planes_[7] = KinematicMethods.PRC_ExternalToolPlane(cmds[i].additionaldata);
 
                 if (robot.externalaxes.Count > 3)
                 {
