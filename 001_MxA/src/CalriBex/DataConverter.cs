@@ -43,11 +43,11 @@ namespace CalriBex
         /// <returns>生成した1byteサイズの配列です。</returns>
         public static byte[] GetBytes(float val)
         {
-            // Returns the shared buf itself; only bytes 0 to 3 hold the float, and bytes 4 to 7
-            // keep leftovers.
+            // Returns a new four-byte array holding the float.
             float_buf[0] = val;
-            memcpy(buf, float_buf, 4);
-            return buf;
+            byte[] result = new byte[4];
+            memcpy(result, float_buf, 4);
+            return result;
         }
 
         /// <summary>double型のオブジェクトに対応する1byteサイズの配列を作ります</summary>
@@ -55,7 +55,7 @@ namespace CalriBex
         /// <returns>生成した1byteサイズの配列です。</returns>
         public static byte[] GetBytes(double val)
         {
-            // Returns the same array as the float overload, so copy it before calling either
+            // Returns the shared buf, so copy it before calling this overload
             // again.
             double_buf[0] = val;
             memcpy(buf, double_buf, 8);
