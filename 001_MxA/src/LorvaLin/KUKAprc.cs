@@ -36,6 +36,8 @@ namespace LorvaLin
         /// Zero means nothing cached yet; resetting it to zero forces the next run to recalculate.
         /// </summary>
         private long HashBuffer = 0;
+        // true when the cached buffers were built by RunPRC_FastSinglePos
+        private bool FastPosBuffer = false;
         private PRC_FrameCollector CartLineBuffer = new PRC_FrameCollector();
         private PRC_ToolPathBuffer ToolpathBuffer = new PRC_ToolPathBuffer();
         private bool GoodToolpath = true;
@@ -166,10 +168,11 @@ namespace LorvaLin
             }
 
             bool FullRefresh = false;
-            if (hash != HashBuffer) // if hash is unknown
+            if (hash != HashBuffer || FastPosBuffer) // if hash is unknown
             {
                 // save to cache data
                 HashBuffer = hash;
+                FastPosBuffer = false;
 
                 // check for collector command
                 List<PRC_CommandData> TempCmds = new List<PRC_CommandData>();
@@ -211,6 +214,7 @@ namespace LorvaLin
                 {
                     OutputData.Log.Add(new PRC_Message(2, "The program contains no movement commands."));
                     OutputData.RanToCompletion = false;
+                    HashBuffer = 0;
                     return OutputData;
                 }
 
@@ -388,10 +392,11 @@ namespace LorvaLin
             long hash = AuxMethods.PRC_GetHash(hashtemp, InputPRCSettings, InputRobot, InputTool, InputCollision);
 
             bool FullRefresh = false;
-            if (hash != HashBuffer)
+            if (hash != HashBuffer || !FastPosBuffer)
             {
                 // save to cache data
                 HashBuffer = hash;
+                FastPosBuffer = true;
 
                 // start of calculating part
                 List<PRC_CommandData> SingleCmd = new List<PRC_CommandData>();
