@@ -11,8 +11,8 @@ namespace LorvaLin.NetCoreAux.IO
 
         private static Stream CreateStream(string path, bool boolval)
         {
-            // FileMode.Create truncates an existing file at path or creates a new one.
-            var stream = new FileStream(path, FileMode.Create);
+            // FileMode.Append adds to an existing file; FileMode.Create truncates it. Either creates a new one.
+            var stream = new FileStream(path, boolval ? FileMode.Append : FileMode.Create);
             return stream;
         }
     }
