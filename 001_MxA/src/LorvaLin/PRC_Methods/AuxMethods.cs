@@ -406,7 +406,7 @@ namespace LorvaLin.PRC_Methods
                 if (Math.Abs(angleX) >= Math.Abs(angleZ))
                     angle2 = angleZ;
                 else
-                    angle2 = angleZ;
+                    angle2 = angleX;
             }
             else if (order[0] == 2) //Z is smallest
             {
@@ -952,29 +952,29 @@ namespace LorvaLin.PRC_Methods
                                     if (item.Length > 0)
                                     {
                                         bool x = item[0] == 'X' || item[0] == 'x';
-                                        if (x) { X = Convert.ToDouble(item.Substring(1)); }
+                                        if (x) { X = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool y = item[0] == 'Y' || item[0] == 'y';
-                                        if (y) { Y = Convert.ToDouble(item.Substring(1)); }
+                                        if (y) { Y = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool z = item[0] == 'Z' || item[0] == 'z';
-                                        if (z) { Z = Convert.ToDouble(item.Substring(1)); }
+                                        if (z) { Z = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool a = item[0] == 'A' || item[0] == 'a';
-                                        if (a) { A = Convert.ToDouble(item.Substring(1)); }
+                                        if (a) { A = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool b = item[0] == 'B' || item[0] == 'b';
-                                        if (b) { B = Convert.ToDouble(item.Substring(1)); }
+                                        if (b) { B = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool c = item[0] == 'C' || item[0] == 'c';
-                                        if (c) { C = Convert.ToDouble(item.Substring(1)); }
+                                        if (c) { C = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
                                     }
                                 }
                                 catch (Exception)
                                 {
                                 }
                             }
-                            rv = rv + "/" + X.ToString() + "," + Y.ToString() + "," + Z.ToString() + "," + A.ToString() + "," + B.ToString() + "," + C.ToString();
+                            rv = rv + "/" + X.ToString(CultureInfo.InvariantCulture) + "," + Y.ToString(CultureInfo.InvariantCulture) + "," + Z.ToString(CultureInfo.InvariantCulture) + "," + A.ToString(CultureInfo.InvariantCulture) + "," + B.ToString(CultureInfo.InvariantCulture) + "," + C.ToString(CultureInfo.InvariantCulture);
                         }
                         else if (tag == "TOOL_DATA[" & toolbasetoggle == 0)
                         {
@@ -993,29 +993,29 @@ namespace LorvaLin.PRC_Methods
                                     if (item.Length > 0)
                                     {
                                         bool x = item[0] == 'X' || item[0] == 'x';
-                                        if (x) { X = Convert.ToDouble(item.Substring(1)); }
+                                        if (x) { X = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool y = item[0] == 'Y' || item[0] == 'y';
-                                        if (y) { Y = Convert.ToDouble(item.Substring(1)); }
+                                        if (y) { Y = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool z = item[0] == 'Z' || item[0] == 'z';
-                                        if (z) { Z = Convert.ToDouble(item.Substring(1)); }
+                                        if (z) { Z = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool a = item[0] == 'A' || item[0] == 'a';
-                                        if (a) { A = Convert.ToDouble(item.Substring(1)); }
+                                        if (a) { A = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool b = item[0] == 'B' || item[0] == 'b';
-                                        if (b) { B = Convert.ToDouble(item.Substring(1)); }
+                                        if (b) { B = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
 
                                         bool c = item[0] == 'C' || item[0] == 'c';
-                                        if (c) { C = Convert.ToDouble(item.Substring(1)); }
+                                        if (c) { C = Convert.ToDouble(item.Substring(1), CultureInfo.InvariantCulture); }
                                     }
                                 }
                                 catch (Exception)
                                 {
                                 }
                             }
-                            rv = rv + "/" + X.ToString() + "," + Y.ToString() + "," + Z.ToString() + "," + A.ToString() + "," + B.ToString() + "," + C.ToString();
+                            rv = rv + "/" + X.ToString(CultureInfo.InvariantCulture) + "," + Y.ToString(CultureInfo.InvariantCulture) + "," + Z.ToString(CultureInfo.InvariantCulture) + "," + A.ToString(CultureInfo.InvariantCulture) + "," + B.ToString(CultureInfo.InvariantCulture) + "," + C.ToString(CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -1036,7 +1036,7 @@ namespace LorvaLin.PRC_Methods
             for (int i = 0; i < d2.Length; i++)
             {
                 var d1 = d2[i].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                var tempcart = new PRC_CartesianVals(Convert.ToDouble(d1[0]), Convert.ToDouble(d1[1]), Convert.ToDouble(d1[2]), Convert.ToDouble(d1[3]), Convert.ToDouble(d1[4]), Convert.ToDouble(d1[5]), i);
+                var tempcart = new PRC_CartesianVals(Convert.ToDouble(d1[0], CultureInfo.InvariantCulture), Convert.ToDouble(d1[1], CultureInfo.InvariantCulture), Convert.ToDouble(d1[2], CultureInfo.InvariantCulture), Convert.ToDouble(d1[3], CultureInfo.InvariantCulture), Convert.ToDouble(d1[4], CultureInfo.InvariantCulture), Convert.ToDouble(d1[5], CultureInfo.InvariantCulture), i);
                 retlist.Add(tempcart);
             }
 
