@@ -70,7 +70,7 @@ namespace LorvaLin.PRC_Methods
 
                     if (currentcmd.LINPTPMove.cartesianvals.a_val != prevcmd.LINPTPMove.cartesianvals.a_val)
                     {
-                        ptpString += string.Format("AX {0:0.###},",
+                        ptpString += string.Format("A {0:0.###},",
                             currentcmd.LINPTPMove.cartesianvals.a_val);
                     }
 
@@ -138,6 +138,10 @@ namespace LorvaLin.PRC_Methods
                         AuxMethods.PRC_NaNtoZero(realaxis.e01_val), AuxMethods.PRC_NaNtoZero(realaxis.e02_val), AuxMethods.PRC_NaNtoZero(realaxis.e03_val), AuxMethods.PRC_NaNtoZero(realaxis.e04_val));
 
                     ptpString = ptpString + ", S 'B" + currentcmd.LINPTPMove.statusbit + "'";
+                    if (!string.IsNullOrEmpty(currentcmd.LINPTPMove.turnbit))
+                    {
+                        ptpString = ptpString + ", T 'B" + currentcmd.LINPTPMove.turnbit + "'";
+                    }
                     ptpString = "PTP {" + ptpString + "} " + currentcmd.LINPTPMove.interpolation;
                     formattedlist.Add(ptpString);
                 }
