@@ -102,6 +102,9 @@ namespace LorvaLin.PRC_Methods
 
                     A1A7Only = A1A7Only + ", S 'B" + currentcmd.LINPTPMove.statusbit + "'";
 
+                    if (string.IsNullOrEmpty(currentcmd.LINPTPMove.turnbit) == false)
+                        A1A7Only = A1A7Only + ", T 'B" + currentcmd.LINPTPMove.turnbit + "'";
+
                     A1A7Only = "SPTP {" + A1A7Only + "} ";
                     rs.Add(A1A7Only);
                 }
