@@ -261,9 +261,9 @@ namespace LorvaLin.PRC_Methods
                         if (io.Key > 0)
                         {
                             bool ionr = Convert.ToBoolean(io.Value);
-                            int outputnr = 0;
-                            // outputnr starts at 0, so an on value gives M98 and an off value
-                            // gives M99, whatever the key.
+                            int outputnr = io.Key - 1;
+                            // Key 1 maps to outputnr 0, so an on value gives M98 and an off value
+                            // gives M99; each further key adds 2.
                             outputnr = ionr ? outputnr * 2 + 98 : outputnr * 2 + 99;
                             output.Add("M" + outputnr.ToString());
                         }
@@ -277,7 +277,7 @@ namespace LorvaLin.PRC_Methods
                         if (io.Key > 0)
                         {
                             bool ionr = Convert.ToBoolean(io.Value);
-                            int outputnr = 0;
+                            int outputnr = io.Key - 1;
                             outputnr = ionr ? outputnr * 2 + 98 : outputnr * 2 + 99;
                             output.Add("M" + outputnr.ToString());
                         }
