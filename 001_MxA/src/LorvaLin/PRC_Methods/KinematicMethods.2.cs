@@ -39,6 +39,7 @@ namespace LorvaLin.PRC_Methods
                         {
                             currentvals.e01_val = GUIsettings.rotax_fixed_val;
                             prevvals.e01_val = GUIsettings.rotax_fixed_val;
+                            e01_val = GUIsettings.rotax_fixed_val;
                             // A fixed value leaves the switch here, so it is never passed to
                             // PRC_AdjustAxval.
                             break;
@@ -65,6 +66,7 @@ namespace LorvaLin.PRC_Methods
                         {
                             currentvals.e02_val = GUIsettings.rotax_fixed_val;
                             prevvals.e02_val = GUIsettings.rotax_fixed_val;
+                            e01_val = GUIsettings.rotax_fixed_val;
                             break;
                         }
                         else if (GUIsettings.rotax_asprev)
@@ -89,6 +91,7 @@ namespace LorvaLin.PRC_Methods
                         {
                             currentvals.e03_val = GUIsettings.rotax_fixed_val;
                             prevvals.e03_val = GUIsettings.rotax_fixed_val;
+                            e01_val = GUIsettings.rotax_fixed_val;
                             break;
                         }
                         else if (GUIsettings.rotax_asprev)
@@ -113,6 +116,7 @@ namespace LorvaLin.PRC_Methods
                         {
                             currentvals.e04_val = GUIsettings.rotax_fixed_val;
                             prevvals.e04_val = GUIsettings.rotax_fixed_val;
+                            e01_val = GUIsettings.rotax_fixed_val;
                             break;
                         }
                         else if (GUIsettings.rotax_asprev)
@@ -251,7 +255,7 @@ namespace LorvaLin.PRC_Methods
                 Vector3d v2 = new Vector3d(frame.ZAxis.X, frame.ZAxis.Y, frame.ZAxis.Z);
                 // The target Z nearly along the axis gives no usable direction, so the reversed X
                 // axis stands in for it.
-                if (v2.IsParallelToTolerance(robot.externalaxes[axnum].axisdir.Normal, 0.1) == 1)
+                if (v2.IsParallelToTolerance(robot.externalaxes[axnum].axisdir.Normal, 0.1) != 0)
                 {
                     v2 = new Vector3d(frame.XAxis.X, frame.XAxis.Y, frame.XAxis.Z);
                     v2 = v2.Reverse();
