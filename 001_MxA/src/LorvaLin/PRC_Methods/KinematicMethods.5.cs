@@ -664,9 +664,9 @@ namespace LorvaLin.PRC_Methods
 
             if (robot.robotgeo.robotcell != null)
             {
-                // The robot's own cell object is assigned here, not a copy. Mesh positions are
-                // then transformed in place, so each call moves the shared positions again.
-                robovis.robotcell = robot.robotgeo.robotcell;
+                // Each visual gets its own copy of the cell, so the mesh positions transformed
+                // below stay independent of the robot's cell object.
+                robovis.robotcell = robot.robotgeo.robotcell.SoftDuplicateMesh();
 
                 for (int x = 0; x < robovis.robotcell.lowresmesh.Count; x++)
                 {
