@@ -145,10 +145,10 @@ namespace LorvaLin.PRC_Methods
                 }
 
                 #region TP Breakpoints
-                // Segments are rebuilt only for short paths, when no polylines are cached yet, or
-                // when the path sits on an external axis. Otherwise all three segment lists stay
+                // Segments are rebuilt only on a refresh, for short paths, when no polylines are cached
+                // yet, or when the path sits on an external axis. Otherwise all three segment lists stay
                 // empty and the cached polylines are returned unchanged.
-                if (pathtovisualize.Count < PRC_GlobalVars.PRC_ToolPathTreshold || toolpathbuffer.toolPathPolyLine.Count == 0 || isaxis)
+                if (DoRefresh || pathtovisualize.Count < PRC_GlobalVars.PRC_ToolPathTreshold || toolpathbuffer.toolPathPolyLine.Count == 0 || isaxis)
                 {
                     //Long toolpaths are not split
                     if (pathtovisualize.Count > PRC_GlobalVars.PRC_ToolPathTreshold)
