@@ -203,6 +203,7 @@ namespace LorvaLin.PRC_Methods
                         {
                             // Stays 0 for command types not handled here, and plns is then empty.
                             var rotval = 0d;
+                            var rotvals = new List<double>();
 
                             if (commanddata[i].cmdtype == PRC_CommandType.LIN ||
                                 commanddata[i].cmdtype == PRC_CommandType.PTP)
@@ -234,6 +235,7 @@ namespace LorvaLin.PRC_Methods
                                 {
                                     rotval = KinematicMethods.PRC_CalculateRotaryAxis(plns[k], robot, curraxval,
                                         commanddata[i].SPLCIRmove.axisvals[k], GUIsettings, axann[j]);
+                                    rotvals.Add(rotval);
                                 }
 
                                 if (j == axcount - 1)
@@ -259,7 +261,7 @@ namespace LorvaLin.PRC_Methods
                                 // rotval is in degrees and Rotation takes radians: 90 gives 90 /
                                 // 180 * π ≈ 1.5708. The turn is about the robot-base origin, not
                                 // the axis rootpln.
-                                var rotmat = Transform.Rotation(rotval / 180 * Math.PI, singleaxdir,
+                                var rotmat = Transform.Rotation((k < rotvals.Count ? rotvals[k] : rotval) / 180 * Math.PI, singleaxdir,
                                     normrobpln.Origin);
                                 plns[k].Transform(rotmat);
                             }
