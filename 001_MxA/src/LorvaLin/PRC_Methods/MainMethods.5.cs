@@ -151,9 +151,8 @@ namespace LorvaLin.PRC_Methods
                             int axiscnt = cmd.SPLCIRmove.axisvals.Count();
                             int axn = 0;
 
-                            // prevtarget is not updated inside this loop. Every point of the
-                            // SPL/CIR move is matched against the pose reached before the command,
-                            // not against the preceding point.
+                            // prevtarget is updated inside this loop. Every point of the
+                            // SPL/CIR move is matched against the preceding point.
                             while (axn < axiscnt)
                             {
                                 var splcirvals = new PRC_AxVals(
@@ -171,6 +170,7 @@ namespace LorvaLin.PRC_Methods
                                 );
 
                                 cmd.SPLCIRmove.axisvals[axn] = splcirvals;
+                                prevtarget = splcirvals;
                                 axn++;
                             }
 
@@ -183,10 +183,14 @@ namespace LorvaLin.PRC_Methods
                     case PRC_CommandType.WAITFOR:
                     case PRC_CommandType.ROBOTEAM:
                         equalizedcmds.Add(cmd);
-                        // WAIT, WAITFOR and ROBOTEAM repeat the last tool so that tools stays
+                        // WAIT, WAITFOR and ROBOTEAM repeat the last tool (or take the next
+                        // motion's tool when none precedes them) so that tools stays
                         // index-aligned with equalizedcmds. The insertion pass relies on tools[j +
                         // 1] being the tool of the command after j.
-                        tools.Add(tools[tools.Count - 1]);
+                        if (tools.Count > 0)
+                            tools.Add(tools[tools.Count - 1]);
+                        else if (PRC_TryGetFirstTool(cmds, q + 1, out PRC_ToolState firsttool))
+                            tools.Add(firsttool);
                         break;
                     // Other command types are dropped from the output and add no tool, which keeps
                     // both lists aligned.
@@ -283,6 +287,29 @@ namespace LorvaLin.PRC_Methods
 
             // Replaces the caller's list through ref.
             cmds = processedcmds;
+        }
+
+        private static bool PRC_TryGetFirstTool(List<PRC_CommandData> cmds, int start, out PRC_ToolState tool)
+        {
+            for (int k = start; k < cmds.Count; k++)
+            {
+                switch (cmds[k].cmdtype)
+                {
+                    case PRC_CommandType.AXIS:
+                        tool = cmds[k].PTPAxisMove.toolstate;
+                        return true;
+                    case PRC_CommandType.PTP:
+                    case PRC_CommandType.LIN:
+                        tool = cmds[k].LINPTPMove.toolstate;
+                        return true;
+                    case PRC_CommandType.CIR:
+                    case PRC_CommandType.SPL:
+                        tool = cmds[k].SPLCIRmove.toolstate;
+                        return true;
+                }
+            }
+            tool = default(PRC_ToolState);
+            return false;
         }
     }
 }
