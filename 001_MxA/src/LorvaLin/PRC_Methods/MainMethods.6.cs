@@ -44,7 +44,7 @@ namespace LorvaLin.PRC_Methods
 
                     // Index offset to the last movement command before the wait command
                     int prevIndex = 1;
-                    while (prevIndex < 100)
+                    while (prevIndex < 100 && prevIndex <= j)
                     {
                         PRC_CommandType prevType = newcmds[j - prevIndex].cmdtype;
                         // Only these five types count as movements for the wait lookup.
@@ -57,7 +57,7 @@ namespace LorvaLin.PRC_Methods
 
                     // If no movement is found within 99 commands, the wait command stays unchanged
                     // and adds no time.
-                    if (prevIndex < 100)
+                    if (prevIndex < 100 && prevIndex <= j)
                     {
                         // Replace the wait command by a copy of the last movement command that carries the wait command's IO state
                         PRC_CommandData waitCommand = new PRC_CommandData(newcmds[j - prevIndex]);
@@ -155,7 +155,7 @@ namespace LorvaLin.PRC_Methods
                     a1 = currCommand.SPLCIRmove.axisvals[0];
                     a2 = currCommand.SPLCIRmove.axisvals[currCommand.SPLCIRmove.axisvals.Count - 1];
                 }
-                else if (currCommand.cmdtype == PRC_CommandType.ROBOTEAM)
+                else
                 {
                     // With zero distance the duration comes only from the minimum below.
                     d = 0;
@@ -227,9 +227,9 @@ namespace LorvaLin.PRC_Methods
                 int blockStartID = -1;
                 int blockID = -1;
 
-                for (int k = 0; k < numcmds; k++)
+                for (int k = 0; k <= numcmds; k++)
                 {
-                    int currBlockID = newcmds[k].additionaldata.GetTimeBlockID();
+                    int currBlockID = k < numcmds ? newcmds[k].additionaldata.GetTimeBlockID() : -1;
 
                     // An ID of -1 means the command belongs to no time block.
                     if (currBlockID != -1 && !isBlocking)
@@ -282,9 +282,9 @@ namespace LorvaLin.PRC_Methods
                             timeIndex++;
                         }
 
-                        isBlocking = false;
-                        blockStartID = -1;
-                        blockID = -1;
+                        isBlocking = currBlockID != -1;
+                        blockStartID = isBlocking ? k : -1;
+                        blockID = currBlockID;
                     }
                 }
             }
