@@ -253,7 +253,7 @@ namespace LorvaLin.PRC_Methods
 
 						if (Cmd1.cmdtype == PRC_CommandType.AXIS)
 						{
-							Plane P1 = new Plane(Cmd1.PTPAxisMove.pln_tool.Origin, Cmd1.PTPAxisMove.pln_tool.ZAxis, Cmd1.PTPAxisMove.pln_tool.YAxis);
+							Plane P1 = new Plane(Cmd1.PTPAxisMove.pln_tool.Origin, Cmd1.PTPAxisMove.pln_tool.XAxis, Cmd1.PTPAxisMove.pln_tool.YAxis);
 							Plane N1 = AuxMethods.PRC_InterpolatePlane(P1, LastPln, Stepval);
 							// Only the orientation comes from the plane blend. The position is
 							// moved onto the path, so the tool follows the arc instead of the
@@ -364,6 +364,7 @@ namespace LorvaLin.PRC_Methods
 							Plane current = Cmd2.SPLCIRmove.pln_tool[PlnIndex - 2];
 							Plane next = Cmd2.SPLCIRmove.pln_tool[PlnIndex - 1];
 							PlnStep = (Z - aux[PlnIndex - 2]) / (aux[PlnIndex - 1] - aux[PlnIndex - 2]);
+							PlnIndex = PlnIndex - 1;
 							mw = AuxMethods.PRC_InterpolatePlane(current, next, PlnStep);
 						}
 						else
@@ -396,7 +397,14 @@ namespace LorvaLin.PRC_Methods
 
 						// Unlike the linear and circular cases, the external axes here come from
 						// the solver result.
-						PRC_AxVals V5 = new PRC_AxVals(AxValsList[0].a01_val, AxValsList[0].a02_val, AxValsList[0].a03_val, AuxMethods.PRC_AdjustAxval(AxValsList[0].a04_val, Cmd1.LINPTPMove.axisvals.a04_val, 1), AxValsList[0].a05_val, AuxMethods.PRC_AdjustAxval(AxValsList[0].a06_val, Cmd1.LINPTPMove.axisvals.a06_val, 1), AxValsList[0].e01_val, AxValsList[0].e02_val, AxValsList[0].e03_val, AxValsList[0].e04_val, 0);
+						PRC_AxVals RefAxVals;
+						if (Cmd1.cmdtype == PRC_CommandType.AXIS)
+							RefAxVals = Cmd1.PTPAxisMove.axisvals;
+						else if (Cmd1.cmdtype == PRC_CommandType.SPL | Cmd1.cmdtype == PRC_CommandType.CIR)
+							RefAxVals = Cmd1.SPLCIRmove.axisvals[Cmd1.SPLCIRmove.axisvals.Count - 1];
+						else
+							RefAxVals = Cmd1.LINPTPMove.axisvals;
+						PRC_AxVals V5 = new PRC_AxVals(AxValsList[0].a01_val, AxValsList[0].a02_val, AxValsList[0].a03_val, AuxMethods.PRC_AdjustAxval(AxValsList[0].a04_val, RefAxVals.a04_val, 1), AxValsList[0].a05_val, AuxMethods.PRC_AdjustAxval(AxValsList[0].a06_val, RefAxVals.a06_val, 1), AxValsList[0].e01_val, AxValsList[0].e02_val, AxValsList[0].e03_val, AxValsList[0].e04_val, 0);
 						NewCmd.LINPTPMove.axisvals = V5;
 						CmdList.Add(NewCmd);
 					}
