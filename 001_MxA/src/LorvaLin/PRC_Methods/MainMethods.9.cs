@@ -382,6 +382,9 @@ namespace LorvaLin.PRC_Methods
                     }
 
                     double dist = Vector3d.Subtract(new Vector3d((PRC_MathSharpDX.Matrix)oldpln.Origin), new Vector3d((PRC_MathSharpDX.Matrix)ptptargetpln.Origin)).Length;
+                    // Unset planes give NaN here; this counts as no distance.
+                    if (double.IsNaN(dist))
+                        dist = 0d;
                     // No minimum here: e.g. distance 42 at resolution 10 gives 4 steps at ratios
                     // 0.2..0.8, and zero distance gives none.
                     int steps = Convert.ToInt32(Math.Abs(dist / settings.lininterpolationres));
