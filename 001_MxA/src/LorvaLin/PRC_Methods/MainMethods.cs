@@ -81,9 +81,13 @@ namespace LorvaLin.PRC_Methods
 
                 if (firstmove != null && firstmove.cmdtype == PRC_CommandType.COLLECTOR)
                 {
-                    // A collector counts only through the first motion it holds, and that may be
-                    // null.
-                    firstmove = firstmove.CMDCollector.cmds.Find(item => (item.cmdtype == PRC_CommandType.LIN | item.cmdtype == PRC_CommandType.PTP | item.cmdtype == PRC_CommandType.CIR | item.cmdtype == PRC_CommandType.SPL));
+                    // A collector counts only through the first motion it holds. When it holds
+                    // none, the collector itself is kept.
+                    PRC_CommandData innermove = firstmove.CMDCollector.cmds.Find(item => (item.cmdtype == PRC_CommandType.LIN | item.cmdtype == PRC_CommandType.PTP | item.cmdtype == PRC_CommandType.CIR | item.cmdtype == PRC_CommandType.SPL));
+                    if (innermove != null)
+                    {
+                        firstmove = innermove;
+                    }
                 }
 
                 if (firstmove != null && firstmove.cmdtype == PRC_CommandType.LIN)
