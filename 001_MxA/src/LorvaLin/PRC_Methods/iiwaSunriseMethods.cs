@@ -779,9 +779,9 @@ namespace LorvaLin.PRC_Methods
                         /// <summary>
                         /// Move end point config into global coords
                         /// </summary>
-                        Transform Transform1 = Transform.Rotation(iiwaSunriseCodeGenMethods.PRC_iiwa_DegToRad(cmds[j].LINPTPMove.axisvals.e04_val), new Vector3d(0, 0, 1), robot.externalaxes[3].axisdir.Origin);
+                        Transform Transform1 = Transform.Rotation(iiwaSunriseCodeGenMethods.PRC_iiwa_DegToRad(cmds[j].SPLCIRmove.axisvals[0].e04_val), new Vector3d(0, 0, 1), robot.externalaxes[3].axisdir.Origin);
                         PLNXYZ.Transform(Transform1);
-                        Transform Transform2 = Transform.Translation(cmds[j].LINPTPMove.axisvals.e03_val * -1, cmds[j].LINPTPMove.axisvals.e02_val, 0);
+                        Transform Transform2 = Transform.Translation(cmds[j].SPLCIRmove.axisvals[0].e03_val * -1, cmds[j].SPLCIRmove.axisvals[0].e02_val, 0);
                         PLNXYZ.Transform(Transform2);
 
                         /// <summary>
