@@ -1146,9 +1146,9 @@ namespace LorvaLin.mxA.mxa_Methods
                 {
                     mxAstat = ((mxAstat 
                                 + ("mxA Submit Interpreter Error " 
-                                + (msg[1] + " - "))));
+                                + (msg[3] + " - "))));
                 }
-                var c_stat = msg[1];
+                var c_stat = msg[3];
                 switch (c_stat)
                 {
                     case 0:
