@@ -166,9 +166,9 @@ namespace MxA
             // DONE needs the result to have been read as well, so it never shows before ERRORID
             // has been mapped.
             DONE = MXA_EXECUTECOMMAND_1.DONE && NSTATE == 1;
-            // ERROR follows the mapped code here, so a fault reported by the executor alone does
-            // not set it.
-            ERROR = ERRORID > 0;
+            // ERROR follows the mapped code or a fault reported by the executor itself.
+            if (MXA_EXECUTECOMMAND_1.ERROR && ERRORID == 0) ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
+            ERROR = MXA_EXECUTECOMMAND_1.ERROR || ERRORID > 0;
         }
     }
 }
