@@ -52,9 +52,11 @@ namespace MxA
 
        public void OnCycle()
         {
-		    // ERRORID is cleared every cycle and set again only by the steps below, so in state 3
+		    // ERRORID is cleared every cycle except in state 9, where it keeps the error of the
+		    // failing step, and set again only by the steps below, so in state 3
 		    // it is rebuilt from ERR_STATUS on each cycle.
-		    this.ERRORID = 0;		
+		    if ( NSTATE != 9 )
+		        this.ERRORID = 0;		
 		    if( AXISGROUPIDX >= 1 && AXISGROUPIDX <= 5 )
             {	
                 // reset the state machine while no command is requested
