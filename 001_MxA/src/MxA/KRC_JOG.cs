@@ -187,6 +187,7 @@ namespace MxA
             if (M_CMDINPUTACTIVECHANGED && !M_CMDINPUTACTIVE)
             {
                 M_EXECUTEABORT = true;
+                EXECUTE_CMD_FINISHED = true;
             }
 
             // True if any single button differs from the previous cycle, including a press or
@@ -435,8 +436,8 @@ namespace MxA
             KRC_MOVE_1.BUFFERMODE = 1;
             KRC_MOVE_1.OnCycle();
             ACTIVE = KRC_MOVE_1.ACTIVE;
-            // ERROR follows the move block's error id. It is taken before ERRORID is overwritten
-            // with the abort block's id below.
+            // ERROR follows the move block's error id. The abort block's id is used below only
+            // when the move block reports none.
             ERRORID = KRC_MOVE_1.ERRORID;
             ERROR = ERRORID > 0;
 
@@ -449,11 +450,12 @@ namespace MxA
             {
                 M_EXECUTEABORT = false;
             }
-            ERRORID = KRC_ABORT_1.ERRORID;
+            if (ERRORID == 0) ERRORID = KRC_ABORT_1.ERRORID;
+            ERROR = ERRORID > 0;
 
-            // BUSY and the finish flag change only in cycles where the abort block reports no
-            // error and no abort is pending.
-            if (ERRORID == 0 && !M_EXECUTEABORT)
+            // BUSY rises only in cycles where the abort block reports no error and no abort is
+            // pending. The finish flag is also set when the abort is latched.
+            if (KRC_ABORT_1.ERRORID == 0 && !M_EXECUTEABORT)
             {
                 // BUSY rises with the first press that actually commands motion.
                 if (M_CMDINPUTACTIVECHANGED && M_EXECUTECMD)
