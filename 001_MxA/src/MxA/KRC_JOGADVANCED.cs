@@ -319,9 +319,13 @@ namespace MxA
 			if (KRC_ABORT_1.ERROR || KRC_ABORT_1.DONE)
 				M_EXECUTEABORT = false;
 			
-			// The abort block's ERRORID overwrites the move's ERRORID, but ERROR was already taken
-			// from the move, so ERROR and ERRORID can disagree after this line.
-			ERRORID = KRC_ABORT_1.ERRORID;
+			// The abort block's ERRORID overwrites the move's ERRORID only when the abort block
+			// reports one, and ERROR is then set to match it.
+			if (KRC_ABORT_1.ERRORID > 0)
+			{
+				ERRORID = KRC_ABORT_1.ERRORID;
+				ERROR = true;
+			}
 			
 			// BUSY is left unchanged when JOGADVANCED is false, so it keeps its last value after
 			// jogging is switched off.
