@@ -216,7 +216,10 @@ namespace MxA
             {
                 // For example, 509 becomes -509.
                 M_STATE = (short)(GLOBAL.DINT_TO_INT(ERRORID) * -1);
-                GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].INTFBERRORID = ERRORID;
+                if (AXISGROUPIDX >= 1 && AXISGROUPIDX <= 5)
+                {
+                    GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].INTFBERRORID = ERRORID;
+                }
             }
 
             // States 5 to 25 all count as busy, so BUSY stays true alongside DONE, ABORTED and
