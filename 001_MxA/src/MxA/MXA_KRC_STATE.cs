@@ -112,6 +112,7 @@ namespace MxA
             this.TOUCHUP = rhs.TOUCHUP;
             this.TOUCHUP_INDEX = rhs.TOUCHUP_INDEX;
             this.IN_VAL_1TO8 = rhs.IN_VAL_1TO8;
+            this.ABORTACTIVE = rhs.ABORTACTIVE;
         }
         /// <summary>
         /// Declared after its property. Field initializers run before any constructor body, so the
