@@ -150,6 +150,7 @@ namespace MxA
 			PLC_MAJOR = rhs.PLC_MAJOR;
 			PLC_MINOR = rhs.PLC_MINOR;
 			DEF_VEL_CP = rhs.DEF_VEL_CP;
+			DEF_ACC_CP = rhs.DEF_ACC_CP;
 
 			COMMAND.CopyFrom(rhs.COMMAND);
 			CMDSTATE.CopyFrom(rhs.CMDSTATE);
@@ -157,6 +158,7 @@ namespace MxA
 			AUTEXTSTATE.CopyFrom(rhs.AUTEXTSTATE);
 			KRCSTATE.CopyFrom(rhs.KRCSTATE);
 			KRCCONTROL.CopyFrom(rhs.KRCCONTROL);
+			JOG_ADVANCED.CopyFrom(rhs.JOG_ADVANCED);
 		}
 	}
 	public class AXIS_GROUP_REF_ARR
