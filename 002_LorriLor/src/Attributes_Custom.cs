@@ -57,9 +57,9 @@ namespace LorriLor
         {
             base.Render(canvas, graphics, channel);
 
-            // Drawn on the Wires channel, so the capsule is painted once per frame rather than
+            // Drawn on the Objects channel, so the capsule is painted once per frame rather than
             // once per channel.
-            if (channel == GH_CanvasChannel.Wires)
+            if (channel == GH_CanvasChannel.Objects)
             {
                 //settings
                 var capsule = GH_Capsule.CreateTextCapsule(this.ButtonBoundsMenu, this.ButtonBoundsMenu, GH_Palette.Black, "KUKA|prc Settings", 2, 0);
