@@ -377,6 +377,8 @@ namespace Grasshopper.Kernel
     /// The document: it holds the objects, knows which are expired, and solves the expired ones in
     /// dependency order (an object after the owners of its inputs' sources).
     /// </summary>
+    public delegate void GH_ScheduleDelegate(GH_Document doc);
+
     public class GH_Document
     {
         readonly List<IGH_DocumentObject> objects = new List<IGH_DocumentObject>();
@@ -445,6 +447,20 @@ namespace Grasshopper.Kernel
                 solving = false;
                 SolutionState = GH_ProcessStep.PostProcess;
             }
+            var due = scheduled;
+            scheduled = null;
+            if (due == null) return;
+            due(this);
+            NewSolution(false);
+        }
+
+        GH_ScheduleDelegate scheduled;
+
+        /// <summary>Runs the callback once the current solution is over (the delay is not waited), then solves again.</summary>
+        public void ScheduleSolution(int delay, GH_ScheduleDelegate callback)
+        {
+            scheduled += callback;
+            if (!solving) NewSolution(false);
         }
 
         static IEnumerable<IGH_DocumentObject> Upstream(IGH_DocumentObject o)

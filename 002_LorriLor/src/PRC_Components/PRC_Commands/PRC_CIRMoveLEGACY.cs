@@ -250,25 +250,32 @@ namespace LorriLor.PRC_Components.PRC_Commands
                 // otherwise would fail.
                 if (extaxenabled && PRC_GH_Methods.PRC_GH_Methods.PRC_GH_MemberCheck() == true)
                 {
-                    DA.GetData(2, ref E01);
-                    DA.GetData(3, ref E02);
-                    DA.GetData(4, ref E03);
-                    DA.GetData(5, ref E04);
+                    E01 = FirstAxisValue(DA, 2);
+                    E02 = FirstAxisValue(DA, 3);
+                    E03 = FirstAxisValue(DA, 4);
+                    E04 = FirstAxisValue(DA, 5);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                // If reading failed while axes should be shown, the inputs are re-registered and
-                // the solution expired to retry with a matching layout.
-                if (extaxenabled && PRC_GH_Methods.PRC_GH_Methods.PRC_GH_MemberCheck() == true)
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, ex.Message);
+                // If reading failed while axes should be shown and their inputs are missing, the
+                // inputs are re-registered after this solution and the solution expired to retry
+                // with a matching layout.
+                GH_Document doc = OnPingDocument();
+                if (extaxenabled && PRC_GH_Methods.PRC_GH_Methods.PRC_GH_MemberCheck() == true && Params.Input.Count == 2 && doc != null)
                 {
-                    Params.RegisterInputParam(e01param);
-                    Params.RegisterInputParam(e02param);
-                    Params.RegisterInputParam(e03param);
-                    Params.RegisterInputParam(e04param);
+                    doc.ScheduleSolution(1, d =>
+                    {
+                        if (Params.Input.Count != 2) { return; }
+                        Params.RegisterInputParam(e01param);
+                        Params.RegisterInputParam(e02param);
+                        Params.RegisterInputParam(e03param);
+                        Params.RegisterInputParam(e04param);
+                        Params.OnParametersChanged();
 
-                    ExpireSolution(true);
-
+                        ExpireSolution(false);
+                    });
                 }
             }
 
@@ -303,6 +310,12 @@ namespace LorriLor.PRC_Components.PRC_Commands
             // parameter is item access.
             DA.SetDataList(0, GH_prcmovePTP);
 
+        }
+
+        private static double FirstAxisValue(IGH_DataAccess DA, int index)
+        {
+            List<double> values = new List<double>();
+            return (DA.GetDataList(index, values) && values.Count > 0) ? values[0] : double.NaN;
         }
 
         // Additional Component attributes
