@@ -270,8 +270,7 @@ namespace LorriLor.PRC_Components.PRC_Commands
                             if (statuses[0].Length == 3)
                             {
                                 // The whole string, including TURN, is stored. The later check
-                                // requires exactly three characters, so any value carrying TURN
-                                // fails there.
+                                // validates the three STATUS characters before the space.
                                 if (statuses[1].Length == 6) bitStatus.Add(status[0]);
                                 else { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "STATUS/TURN input error. TURN should consist of six binary numbers (e.g. 010100)"); return; }
                             }
@@ -301,12 +300,12 @@ namespace LorriLor.PRC_Components.PRC_Commands
                     if (!status[i].Contains(' ')) bitStatus.Add(status[i]);
                     else
                     {
-                        string[] statuses = status[0].Split(' ');
+                        string[] statuses = status[i].Split(' ');
                         if (statuses.Length != 2) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "STATUS/TURN input error. Either provide three binary numbers (e.g. 010) or two sets of binary numbers separated by an empty space (e.g. 010 110110)"); return; }
                         if (statuses[0].Length == 3)
                         {
                             if (statuses[1].Length != 6) { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "STATUS/TURN input error. TURN should consist of six binary numbers (e.g. 010100)"); return; }
-                            bitStatus.Add(status[0]);
+                            bitStatus.Add(status[i]);
                         }
                         else { AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "STATUS/TURN input error. STATUS should consist of three binary numbers (e.g. 010)"); return; }
                     }
@@ -322,12 +321,13 @@ namespace LorriLor.PRC_Components.PRC_Commands
 
                 try
                 {
-                    if (bitStatus[i1].Length == 3)
+                    string statusBits = bitStatus[i1].Split(' ')[0];
+                    if (statusBits.Length == 3)
                     {
                         // Convert.ToInt32 with base 2 throws on any character other than 0 or 1,
                         // and that exception lands in the catch below. Three binary digits always
                         // give 0 to 7, for example "110" gives 6.
-                        if (Convert.ToInt32(bitStatus[i1], 2) <= 7 && Convert.ToInt32(bitStatus[i1], 2) >= 0) continue;
+                        if (Convert.ToInt32(statusBits, 2) <= 7 && Convert.ToInt32(statusBits, 2) >= 0) continue;
                     }
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "The status value for plane number " + i1.ToString() + " is invalid. Provide a string consisting of three bits, i.e. 000, 001, 101, ...");
                 }
