@@ -73,10 +73,10 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
       Mesh m2 = null;
 
       if (!DA.GetData<GH_PRC_RobotData>(0, ref bc_PRC_RobotData)) { return; }
-      // Input 1 (RAIL) lands in m2 and input 2 (PLATFORM) in m1, so m1 is then passed to the
+      // Input 1 (RAIL) lands in m1 and input 2 (PLATFORM) in m2, so m1 is then passed to the
       // library as the rail and m2 as the platform.
-      if (!DA.GetData<Mesh>(1, ref m2)) { return; }
-      if (!DA.GetData<Mesh>(2, ref m1)) { return; }
+      if (!DA.GetData<Mesh>(1, ref m1)) { return; }
+      if (!DA.GetData<Mesh>(2, ref m2)) { return; }
       if (!DA.GetData<double>(3, ref r)){ return; }
       if (!DA.GetData<double>(4, ref e)) { return; }
       if (!DA.GetData<Vector3d>(5, ref v1)) { return; }
