@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using System.Windows.Forms;
 //GH Internal Libraries
 using Grasshopper.Kernel;
@@ -86,12 +87,12 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
             // Each text box shows the current stored string; its handler stores the edited text
             // and recomputes the component.
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, null, true).ToolTipText = "X-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, null, true).ToolTipText = "Y-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, null, true).ToolTipText = "Z-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, null, true).ToolTipText = "A-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, null, true).ToolTipText = "B-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, null, true).ToolTipText = "C-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, (s, t) => root_xval = t, true).ToolTipText = "X-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, (s, t) => root_yval = t, true).ToolTipText = "Y-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, (s, t) => root_zval = t, true).ToolTipText = "Z-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, (s, t) => root_aval = t, true).ToolTipText = "A-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, (s, t) => root_bval = t, true).ToolTipText = "B-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, (s, t) => root_cval = t, true).ToolTipText = "C-Value of the Root Frame";
 
             GH_DocumentObject.Menu_AppendSeparator(menu);
         }
@@ -100,6 +101,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         #region
         private void root_x_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_xval = sender.Text;
             // Expiring with recompute makes the new root frame take effect at once rather than on
             // the next upstream change.
@@ -108,31 +110,41 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
         private void root_y_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_yval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_z_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_zval = sender.Text;
             this.ExpireSolution(true);
         }
         private void root_a_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_aval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_b_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_bval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_c_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_cval = sender.Text;
             this.ExpireSolution(true);
+        }
+
+        private static double ParseRootVal(string val)
+        {
+            return Convert.ToDouble(val.Replace(',', '.'), CultureInfo.InvariantCulture);
         }
         #endregion
 
@@ -199,7 +211,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             {
                 GH_previewMesh.Append(m);
             }
-            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTCustom(new PRC_CartesianVals(Convert.ToDouble(root_xval), Convert.ToDouble(root_yval), Convert.ToDouble(root_zval), Convert.ToDouble(root_aval), Convert.ToDouble(root_bval), Convert.ToDouble(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Vector(rotAxis), Prc_rotaryBaseMeshCollection, Prc_rotaryTurntableMeshCollection, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
+            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTCustom(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Vector(rotAxis), Prc_rotaryBaseMeshCollection, Prc_rotaryTurntableMeshCollection, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
 
 
             // The axis is attached to a copy made from the input robot, so the upstream robot data
