@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 using LorvaLin.PRC_Classes;
@@ -51,17 +52,17 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             Menu_AppendItem(menu, "Positioner Root Frame");
             // Each text box is seeded with the stored value, and its handler stores the new text
             // and recomputes.
-            Grasshopper.GUI.GH_MenuTextBox textbox_x = Menu_AppendTextItem(Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_x = Menu_AppendTextItem(Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, (s, t) => root_xval = t, true);
             textbox_x.ToolTipText = "X-Value of the Root Frame";
-            Grasshopper.GUI.GH_MenuTextBox textbox_y = Menu_AppendTextItem(Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_y = Menu_AppendTextItem(Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, (s, t) => root_yval = t, true);
             textbox_y.ToolTipText = "Y-Value of the Root Frame";
-            Grasshopper.GUI.GH_MenuTextBox textbox_z = Menu_AppendTextItem(Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_z = Menu_AppendTextItem(Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, (s, t) => root_zval = t, true);
             textbox_z.ToolTipText = "Z-Value of the Root Frame";
-            Grasshopper.GUI.GH_MenuTextBox textbox_a = Menu_AppendTextItem(Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_a = Menu_AppendTextItem(Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, (s, t) => root_aval = t, true);
             textbox_a.ToolTipText = "A-Value of the Root Frame";
-            Grasshopper.GUI.GH_MenuTextBox textbox_b = Menu_AppendTextItem(Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_b = Menu_AppendTextItem(Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, (s, t) => root_bval = t, true);
             textbox_b.ToolTipText = "B-Value of the Root Frame";
-            Grasshopper.GUI.GH_MenuTextBox textbox_c = Menu_AppendTextItem(Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, null, true);
+            Grasshopper.GUI.GH_MenuTextBox textbox_c = Menu_AppendTextItem(Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, (s, t) => root_cval = t, true);
             textbox_c.ToolTipText = "C-Value of the Root Frame";
             Menu_AppendSeparator(menu);
             Menu_AppendItem(menu, "Toggle Infinite Axis Rotation", Menu_InfiniteAxClicked, Properties.Resources.infiniterot, true, infiniterot);
@@ -90,6 +91,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME X
         void root_x_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_xval = sender.Text;
             ExpireSolution(true);
         }
@@ -97,6 +99,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME Y
         void root_y_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_yval = sender.Text;
             ExpireSolution(true);
         }
@@ -104,6 +107,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME Z
         void root_z_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_zval = sender.Text;
             ExpireSolution(true);
         }
@@ -111,6 +115,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME A
         void root_a_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_aval = sender.Text;
             ExpireSolution(true);
         }
@@ -118,6 +123,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME B
         void root_b_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_bval = sender.Text;
             ExpireSolution(true);
         }
@@ -125,8 +131,15 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         // CHANGE ROOT FRAME C
         void root_c_changed(Grasshopper.GUI.GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_cval = sender.Text;
             ExpireSolution(true);
+        }
+
+        private static bool TryParseRootValue(string text, out double value)
+        {
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value)
+                || double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out value);
         }
 
         // Input
@@ -170,7 +183,15 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             
             PRC_RobotData robot = new PRC_RobotData(gH_PRC_RobotData.getKUKAprcRobot());
 
-            PRC_CartesianVals frame = new PRC_CartesianVals(Convert.ToDouble(root_xval), Convert.ToDouble(root_yval), Convert.ToDouble(root_zval), Convert.ToDouble(root_aval), Convert.ToDouble(root_bval), Convert.ToDouble(root_cval), 0);
+            double rx, ry, rz, ra, rb, rc;
+            if (!TryParseRootValue(root_xval, out rx) || !TryParseRootValue(root_yval, out ry) || !TryParseRootValue(root_zval, out rz)
+                || !TryParseRootValue(root_aval, out ra) || !TryParseRootValue(root_bval, out rb) || !TryParseRootValue(root_cval, out rc))
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Root frame values must be numbers.");
+                return;
+            }
+
+            PRC_CartesianVals frame = new PRC_CartesianVals(rx, ry, rz, ra, rb, rc, 0);
 
             // All preview meshes are merged into one mesh because the library takes a single
             // preview geometry.
