@@ -77,12 +77,12 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             // values.
             GH_DocumentObject.Menu_AppendItem(menu, "Positioner Root Frame");
 
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, null, true).ToolTipText = "X-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, null, true).ToolTipText = "Y-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, null, true).ToolTipText = "Z-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, null, true).ToolTipText = "A-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, null, true).ToolTipText = "B-Value of the Root Frame";
-            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, null, true).ToolTipText = "C-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, root_x_changed, (s, t) => root_xval = t, true).ToolTipText = "X-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, root_y_changed, (s, t) => root_yval = t, true).ToolTipText = "Y-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, root_z_changed, (s, t) => root_zval = t, true).ToolTipText = "Z-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, root_a_changed, (s, t) => root_aval = t, true).ToolTipText = "A-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, root_b_changed, (s, t) => root_bval = t, true).ToolTipText = "B-Value of the Root Frame";
+            GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, root_c_changed, (s, t) => root_cval = t, true).ToolTipText = "C-Value of the Root Frame";
 
             GH_DocumentObject.Menu_AppendSeparator(menu);
         }
@@ -90,37 +90,48 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
         #region
         private void root_x_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_xval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_y_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_yval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_z_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_zval = sender.Text;
             this.ExpireSolution(true);
         }
         private void root_a_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_aval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_b_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_bval = sender.Text;
             this.ExpireSolution(true);
         }
 
         private void root_c_changed(GH_MenuTextBox sender, KeyEventArgs e)
         {
+            if (e.KeyCode != Keys.Enter) return;
             root_cval = sender.Text;
             this.ExpireSolution(true);
+        }
+
+        private static double ParseRootVal(string val)
+        {
+            return Convert.ToDouble(val.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         }
         #endregion
 
@@ -163,8 +174,8 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
                 GH_previewMesh.Append(m);
             }
             // Geometry and kinematics come from the library call; only the root frame and preview
-            // mesh are supplied. Parsing is culture-dependent.
-            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTGlobalRobots(new PRC_CartesianVals(Convert.ToDouble(root_xval), Convert.ToDouble(root_yval), Convert.ToDouble(root_zval), Convert.ToDouble(root_aval), Convert.ToDouble(root_bval), Convert.ToDouble(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
+            // mesh are supplied. A decimal comma is read as a point.
+            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTGlobalRobots(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
 
             // The axis is attached to a copy made from the input robot, so the upstream robot data
             // is left as it was.
