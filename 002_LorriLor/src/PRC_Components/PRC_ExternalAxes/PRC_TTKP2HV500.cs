@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using System.Windows.Forms;
 
 using Grasshopper.GUI.Canvas;
@@ -65,12 +66,12 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
     protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
     {
       GH_DocumentObject.Menu_AppendItem(menu, "Positioner Root Frame");
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, new GH_MenuTextBox.KeyDownEventHandler(root_x_changed), null, true).ToolTipText = "X-Value of the Root Frame";
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, new GH_MenuTextBox.KeyDownEventHandler(root_y_changed), null, true).ToolTipText = "Y-Value of the Root Frame";
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, new GH_MenuTextBox.KeyDownEventHandler(root_z_changed), null, true).ToolTipText = "Z-Value of the Root Frame";
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, new GH_MenuTextBox.KeyDownEventHandler(root_a_changed), null, true).ToolTipText = "A-Value of the Root Frame";
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, new GH_MenuTextBox.KeyDownEventHandler(root_b_changed), null, true).ToolTipText = "B-Value of the Root Frame";
-      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, new GH_MenuTextBox.KeyDownEventHandler(root_c_changed), null, true).ToolTipText = "C-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "X Value").DropDown, root_xval, new GH_MenuTextBox.KeyDownEventHandler(root_x_changed), (s, t) => root_xval = t, true).ToolTipText = "X-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Y Value").DropDown, root_yval, new GH_MenuTextBox.KeyDownEventHandler(root_y_changed), (s, t) => root_yval = t, true).ToolTipText = "Y-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "Z Value").DropDown, root_zval, new GH_MenuTextBox.KeyDownEventHandler(root_z_changed), (s, t) => root_zval = t, true).ToolTipText = "Z-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "A Value").DropDown, root_aval, new GH_MenuTextBox.KeyDownEventHandler(root_a_changed), (s, t) => root_aval = t, true).ToolTipText = "A-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "B Value").DropDown, root_bval, new GH_MenuTextBox.KeyDownEventHandler(root_b_changed), (s, t) => root_bval = t, true).ToolTipText = "B-Value of the Root Frame";
+      GH_DocumentObject.Menu_AppendTextItem(GH_DocumentObject.Menu_AppendItem(menu, "C Value").DropDown, root_cval, new GH_MenuTextBox.KeyDownEventHandler(root_c_changed), (s, t) => root_cval = t, true).ToolTipText = "C-Value of the Root Frame";
       GH_DocumentObject.Menu_AppendSeparator(menu);
       // The check mark reflects the current toggle state, passed as the last argument.
       GH_DocumentObject.Menu_AppendItem(menu, "Toggle Infinite Axis Rotation", new EventHandler(Menu_InfiniteAxClicked), Resources.infiniterot, true, infiniterot);
@@ -100,36 +101,42 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
     /// </summary>
     private void root_x_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_xval = sender.Text;
       ExpireSolution(true);
     }
 
     private void root_y_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_yval = sender.Text;
       ExpireSolution(true);
     }
 
     private void root_z_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_zval = sender.Text;
       ExpireSolution(true);
     }
 
     private void root_a_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_aval = sender.Text;
       ExpireSolution(true);
     }
 
     private void root_b_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_bval = sender.Text;
       ExpireSolution(true);
     }
 
     private void root_c_changed(GH_MenuTextBox sender, System.Windows.Forms.KeyEventArgs e)
     {
+        if (e.KeyCode != Keys.Enter) return;
       root_cval = sender.Text;
       ExpireSolution(true);
     }
@@ -171,7 +178,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
       // The current external axis count is passed so the new axes are numbered after any already
       // attached; the trailing 0 fills the last slot of the frame values.
-      List<PRC_ExtAxData> output = JallaRia.PRC_ExternalAxes.PRC_TTKP2HV500(new PRC_CartesianVals(Convert.ToDouble(root_xval), Convert.ToDouble(root_yval), Convert.ToDouble(root_zval), Convert.ToDouble(root_aval), Convert.ToDouble(root_bval), Convert.ToDouble(root_cval), 0), switchedes, infiniterot, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(geo_comb), prc_RoboticArm.externalaxes.Count);
+      List<PRC_ExtAxData> output = JallaRia.PRC_ExternalAxes.PRC_TTKP2HV500(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval), 0), switchedes, infiniterot, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(geo_comb), prc_RoboticArm.externalaxes.Count);
 
       // Both returned axes are attached in list order, which fixes their order on the robot; the
       // code expects at least two entries.
@@ -181,6 +188,11 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
       DA.SetData(0, new GH_PRC_RobotData(prc_RoboticArm));
 
 
+    }
+
+    private static double ParseRootVal(string val)
+    {
+      return Convert.ToDouble(val.Replace(',', '.'), CultureInfo.InvariantCulture);
     }
 
     public override GH_Exposure Exposure
