@@ -164,7 +164,7 @@ namespace LorriLor.PRC_Components.PRC_Robots
                 }
                 for (int i = 7; i < 14; i++)
                 {
-                    PRC_MeshCollection coll = new PRC_MeshCollection();
+                    PRC_MeshCollection coll = meshes[i - 7];
                     foreach (GH_Mesh item in readmeshes[i].Objects)
                     {
                         Rhino.Geometry.Mesh mesh = item.Value;
@@ -179,7 +179,6 @@ namespace LorriLor.PRC_Components.PRC_Robots
                         LorvaLin.Geometry.Mesh prcmesh = PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(mesh, col);
                         coll.Add(prcmesh, false);
                     }
-                    meshes.Add(coll);
                 }
             }
             //Check Robot Data
