@@ -71,7 +71,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
 
 
         /// <summary>
-        /// Draws the button on the wires channel, after the base render, so it sits on top of the
+        /// Draws the button on the objects channel, after the base render, so it sits on top of the
         /// standard tile.
         /// </summary>
         protected override void Render(GH_Canvas canvas, Graphics graphics, GH_CanvasChannel channel)
@@ -79,7 +79,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             base.Render(canvas, graphics, channel);
             switch (channel)
             {
-                case GH_CanvasChannel.Wires:
+                case GH_CanvasChannel.Objects:
                     {
                         GH_Capsule button2 = GH_Capsule.CreateTextCapsule(
                             ButtonBoundsMenu, 
