@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using Grasshopper.Kernel;
 using Rhino.Geometry;
 using LorriLor.PRC_IOClasses;
@@ -140,14 +141,17 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 Data.link = Convert.ToBoolean(_SEMICOLON[2]);
                 if (Data.link)
                 {
-                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3]);
+                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3], CultureInfo.InvariantCulture);
                     Data.quantec = Convert.ToInt32(_SEMICOLON[4]);
+                    if (Data.quantec <= -1 && (!Data.type.Equals("LongSlide") || (fingerdata.Count > 0 && (fingerdata[fingerdata.Count - 1].type.Equals("Long") | fingerdata[fingerdata.Count - 1].type.Equals("LongSlide")))))
+                    {
+                        fingersynch += 1;
+                    }
                     fingerdata.Add(Data);
-                    fingersynch += 1;
                 }
                 else
                 {
-                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3]);
+                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3], CultureInfo.InvariantCulture);
                     Data.quantec = Convert.ToInt32(_SEMICOLON[4]);
                     fingerdata.Add(Data);
                 }
@@ -161,7 +165,7 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 PlectrumData Data = new PlectrumData();
                 Data.pos = Convert.ToInt32(_SEMICOLON[0]);
                 Data.vel = Convert.ToInt32(_SEMICOLON[1]);
-                Data.wait = Convert.ToDouble(_SEMICOLON[2]);
+                Data.wait = Convert.ToDouble(_SEMICOLON[2], CultureInfo.InvariantCulture);
                 Data.link = Convert.ToBoolean(_SEMICOLON[3]);
                 if (Data.link)
                 {
@@ -443,11 +447,15 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(sync);
                             synch += 1;
                         }
+                        if (fingerdataset.solenoid >= 0)
+                        {
+                            commandlist.Add(GuitarSolenoid(fingerdataset.solenoid, solenoiddown));
+                        }
                         string cmds = "$VEL.CP=2.0" + Environment.NewLine;
                         // The finger first steps back by half the range so the oscillation is
                         // centred on the note. With range 1 it moves -0.5, then +1 and -1 on each
                         // pass, so it stays between -0.5 and +0.5 of the pressed point.
-                        cmds += "LIN_REL {X " + (vibrato_range / -2) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + (vibrato_range / -2).ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
                         // The vibrato loop ends when the other controller's FROMGUITARSLAVE
                         // counter reaches synch + 1. At this point synch already includes this
                         // note's opening sync. Example: two syncs emitted earlier plus this note's
@@ -455,14 +463,10 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         // at least 4. Changing the order of the synch increments around this block
                         // shifts the exit condition.
                         cmds += "WHILE (FROMGUITARSLAVE < " + (synch + 1) + ")" + Environment.NewLine;
-                        cmds += "LIN_REL {X " + vibrato_range + "}" + Environment.NewLine;
-                        cmds += "LIN_REL {X " + (vibrato_range * -1) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + vibrato_range.ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + (vibrato_range * -1).ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
                         cmds += "ENDWHILE";
                         commandlist.Add(PRC_Commands.PRC_KRL(cmds));
-                        if (fingerdataset.solenoid >= 0)
-                        {
-                            commandlist.Add(GuitarSolenoid(fingerdataset.solenoid, solenoiddown));
-                        }
                         if (fingerdataset.link)
                         {
                             PRC_CommandData sync = JallaRia.PRC_Utilities.PRC_Sync(LorvaLin.PRC_Classes.PRC_RTSyncType.PROG);
@@ -520,13 +524,13 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                             commandlist.Add(GuitarSolenoid(fingerdataset.solenoid, solenoiddown));
                         }
                         string cmds = "$VEL.CP=2.0" + Environment.NewLine;
-                        cmds += "LIN_REL {X " + (vibrato_range / -2) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + (vibrato_range / -2).ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
                         // The loop condition uses the same counter rule as the Vibrato branch:
                         // exit once FROMGUITARSLAVE reaches the sync count after this note's
                         // opening sync, plus one.
                         cmds += "WHILE (FROMGUITARSLAVE < " + (synch + 1) + ")" + Environment.NewLine;
-                        cmds += "LIN_REL {X " + vibrato_range + "}" + Environment.NewLine;
-                        cmds += "LIN_REL {X " + (vibrato_range * -1) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + vibrato_range.ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
+                        cmds += "LIN_REL {X " + (vibrato_range * -1).ToString(CultureInfo.InvariantCulture) + "}" + Environment.NewLine;
                         cmds += "ENDWHILE";
                         commandlist.Add(PRC_Commands.PRC_KRL(cmds));
                         if (fingerdataset.link)
@@ -716,8 +720,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                     {
                         #region LongSlide
                         // A LongSlide only produces commands right after a Long or LongSlide
-                        // entry. Anywhere else it emits nothing, but its link flag still adds to
-                        // the finger sync count.
+                        // entry. Anywhere else it emits nothing, and its link flag does not add
+                        // to the finger sync count.
                         if (ci > 0 && (fingerdata[ci - 1].type.Equals("Long") | fingerdata[ci - 1].type.Equals("LongSlide")))
                         {
                             xy = new Plane(loc, leftNormal, frontNormal);
@@ -756,14 +760,14 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                                 {
                                     commandlist.Add(last);
                                 }
-                                // When leaving the Long run here, the tool change is added before
+                                // When leaving the Long run here, the tool change is added after
                                 // the move to the high clearance pose.
                                 if (!fingerdata[ci + 1].type.Equals("Long") && !fingerdata[ci + 1].type.Equals("LongSlide"))
                                 {
                                     PRC_CommandData pickAfterSlide = PRC_Commands.PRC_PTPMove(down.PRC_RHtoPRC_Plane(), 100, "010", "C_PTP");
                                     PRC_CommandData change_toollower = PRC_Tools.PRC_ChangeTool(finger_tool);
-                                    commandlist.Add(change_toollower);
                                     commandlist.Add(pickAfterSlide);
+                                    commandlist.Add(change_toollower);
                                 }
                             }
                             else
@@ -823,9 +827,9 @@ namespace LorriLor.PRC_Components.PRC_Utilities
         {
             PRC_CommandData str1= new PRC_CommandData();
             int a = Convert.ToInt32(Math.Floor(input));
-            double down = solenoiddown;
+            string down = solenoiddown.ToString(CultureInfo.InvariantCulture);
             // up is the fractional part of input, so it always falls in [0, 1) seconds.
-            double up = input - a;
+            string up = (input - a).ToString(CultureInfo.InvariantCulture);
             switch (a)
             {
                 case 0: 
