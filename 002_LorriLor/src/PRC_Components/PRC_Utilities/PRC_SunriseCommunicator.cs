@@ -139,14 +139,14 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                     pRC_SunriseInputData.port = port;
                     SunriseInputQueue.Enqueue(pRC_SunriseInputData);
                 }
-                // A new sender starts only if none exists or the previous one ran to completion.
+                // A new sender starts only if none exists or the previous one has finished.
                 // While one is running, it picks up the newly queued items itself because it loops
                 // until the queue is empty.
                 if (sendtask == null)
                 {
                     sendtask = Task.Run(() => UDPSend());
                 }
-                else if (sendtask.Status == TaskStatus.RanToCompletion)
+                else if (sendtask.IsCompleted)
                 {
                     sendtask = Task.Run(() => UDPSend());
                 }
