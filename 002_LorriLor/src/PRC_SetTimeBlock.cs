@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Drawing;
 using Grasshopper.Kernel;
 using LorvaLin.PRC_Classes;
@@ -69,13 +70,13 @@ namespace LorriLor
 
                 // The first point gets a tiny fixed part instead of a time difference. Later parts
                 // are deltas; for example, stamps 0, 1.5 and 4 give 0.001, 1.5 and 2.5. Unsorted
-                // stamps give negative parts. ToString follows the current culture and may write a
-                // decimal comma.
+                // stamps give negative parts. ToString uses the invariant culture and always writes a
+                // decimal point.
                 if (i == 0) PRC_commandData_s.Add(PRC_Commands.PRC_KRL("TIME_BLOCK PART = 0.001"));
-                else        PRC_commandData_s.Add(PRC_Commands.PRC_KRL("TIME_BLOCK PART = " + (cmdExecutionTime[i] - cmdExecutionTime[i - 1]).ToString()));
+                else        PRC_commandData_s.Add(PRC_Commands.PRC_KRL("TIME_BLOCK PART = " + (cmdExecutionTime[i] - cmdExecutionTime[i - 1]).ToString(CultureInfo.InvariantCulture)));
             }
 
-            PRC_commandData_s.Add(PRC_Commands.PRC_KRL("TIME_BLOCK END = " + total_ExecutionTime.ToString()));
+            PRC_commandData_s.Add(PRC_Commands.PRC_KRL("TIME_BLOCK END = " + total_ExecutionTime.ToString(CultureInfo.InvariantCulture)));
             PRC_commandData_s.Add(PRC_Commands.PRC_KRL("ENDSPLINE"));
 
             for (int i = 0; i < PRC_commandData_s.Count; i++)
