@@ -825,7 +825,7 @@ namespace JallaRia.PRC_Extensions
             return (PRC_RobotData)PRC_Robots.
                 GetType().
                 GetMethod(MethodName).
-                Invoke(this, null);
+                Invoke(PRC_Robots, null);
         }
     }
 
