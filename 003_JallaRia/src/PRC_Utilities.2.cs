@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -74,54 +75,54 @@ namespace JallaRia
                             if (parts[i] == "X")
                             {
                                 string s = parts[i + 1];
-                                cartvals.x_val = Convert.ToDouble(s);
+                                cartvals.x_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "Y")
                             {
                                 string s = parts[i + 1];
-                                cartvals.y_val = Convert.ToDouble(s);
+                                cartvals.y_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "Z")
                             {
                                 string s = parts[i + 1];
-                                cartvals.z_val = Convert.ToDouble(s);
+                                cartvals.z_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "A")
                             {
                                 string s = parts[i + 1];
-                                cartvals.a_val = Convert.ToDouble(s);
+                                cartvals.a_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "B")
                             {
                                 string s = parts[i + 1];
-                                cartvals.b_val = Convert.ToDouble(s);
+                                cartvals.b_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "C")
                             {
                                 string s = parts[i + 1];
-                                cartvals.c_val = Convert.ToDouble(s);
+                                cartvals.c_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
 
 
                             if (parts[i] == "E1")
                             {
                                 string s = parts[i + 1];
-                                axvals.e01_val = Convert.ToDouble(s);
+                                axvals.e01_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "E2")
                             {
                                 string s = parts[i + 1];
-                                axvals.e02_val = Convert.ToDouble(s);
+                                axvals.e02_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "E3")
                             {
                                 string s = parts[i + 1];
-                                axvals.e03_val = Convert.ToDouble(s);
+                                axvals.e03_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
                             if (parts[i] == "E4")
                             {
                                 string s = parts[i + 1];
-                                axvals.e04_val = Convert.ToDouble(s);
+                                axvals.e04_val = Convert.ToDouble(s, CultureInfo.InvariantCulture);
                             }
 
                             //Statusbit
@@ -169,7 +170,7 @@ namespace JallaRia
                         {
                             if (parts[j] == "VEL")
                             {
-                                datvel = Convert.ToDouble(parts[j + 1]);
+                                datvel = Convert.ToDouble(parts[j + 1], CultureInfo.InvariantCulture);
                             }
                         }
 
@@ -214,7 +215,7 @@ namespace JallaRia
                     {
                         if (parts[i] == "Vel")
                         {
-                            double tempvel = Convert.ToDouble(parts[i + 1]);
+                            double tempvel = Convert.ToDouble(parts[i + 1], CultureInfo.InvariantCulture);
                             vel = tempvel;
                         }
                     }
