@@ -77,7 +77,7 @@ namespace JallaRia
                     }
                     else if (SideActions[last - 1].cmdtype == PRC_CommandType.SPL || SideActions[last - 1].cmdtype == PRC_CommandType.CIR)
                     {
-                        pln_toolOPrev = SideActions[last - 1].SPLCIRmove.pln_tool[0].Origin;
+                        pln_toolOPrev = SideActions[last - 1].SPLCIRmove.pln_tool[SideActions[last - 1].SPLCIRmove.pln_tool.Count - 1].Origin;
                     }
                 }
                 else if (SideActions.Count >= 1 && (SideActions[last].cmdtype == PRC_CommandType.CIR || SideActions[last].cmdtype == PRC_CommandType.SPL))
@@ -129,9 +129,9 @@ namespace JallaRia
 
             if (SideActions.Count > 1 && (SideActions[0].cmdtype == PRC_CommandType.PTP || SideActions[0].cmdtype == PRC_CommandType.LIN))
             {
-                // The first LIN/PTP speed is overwritten here even when offsetspeed is -1.0; the
+                // The first LIN/PTP speed is set here only when offsetspeed is not -1.0; the
                 // guarded block below only repeats this for LIN/PTP.
-                SideActions[0].LINPTPMove.speed = offsetspeed;
+                if (offsetspeed != -1.0) SideActions[0].LINPTPMove.speed = offsetspeed;
                 B = SideActions[0].LINPTPMove.pln_tool.Origin;
                 startpln = SideActions[0].LINPTPMove.pln_tool;
                 startaxvals = new PRC_AxVals(SideActions[0].LINPTPMove.axisvals);
