@@ -60,10 +60,9 @@ namespace JallaRia
 
                         // Splitting on braces, colons, commas, "=" and ";" turns "LIN {X 10, Y 20}
                         // C_DIS" into tokens such as "LIN", "X10", "Y20" and "C_DIS" once spaces
-                        // are removed. Because ";" is a separator, a trailing comment becomes one
-                        // more token.
+                        // are removed. A trailing comment after ";" is cut off before splitting.
                         char[] splitchar = { '{', ':', ',', '}', '=', ';' };
-                        string[] components = line.Split(splitchar);
+                        string[] components = line.Split(';')[0].Split(splitchar);
                         List<string> parameters = new List<string>();
 
                         // Only tokens longer than one character are kept, so every kept token has
@@ -99,32 +98,32 @@ namespace JallaRia
                                 if (current[0] == 'X')
                                 {
                                     string removeX = current.TrimStart('X');
-                                    LINmove.cartesianvals.x_val = Convert.ToDouble(removeX);
+                                    LINmove.cartesianvals.x_val = Convert.ToDouble(removeX, CultureInfo.InvariantCulture);
                                 }
                                 else if (current[0] == 'Y')
                                 {
                                     string removeY = current.TrimStart('Y');
-                                    LINmove.cartesianvals.y_val = Convert.ToDouble(removeY);
+                                    LINmove.cartesianvals.y_val = Convert.ToDouble(removeY, CultureInfo.InvariantCulture);
                                 }
                                 else if (current[0] == 'Z')
                                 {
                                     string removeZ = current.TrimStart('Z');
-                                    LINmove.cartesianvals.z_val = Convert.ToDouble(removeZ);
+                                    LINmove.cartesianvals.z_val = Convert.ToDouble(removeZ, CultureInfo.InvariantCulture);
                                 }
                                 else if (current[0] == 'A')
                                 {
                                     string removeA = current.TrimStart('A');
-                                    LINmove.cartesianvals.a_val = Convert.ToDouble(removeA);
+                                    LINmove.cartesianvals.a_val = Convert.ToDouble(removeA, CultureInfo.InvariantCulture);
                                 }
                                 else if (current[0] == 'B')
                                 {
                                     string removeB = current.TrimStart('B');
-                                    LINmove.cartesianvals.b_val = Convert.ToDouble(removeB);
+                                    LINmove.cartesianvals.b_val = Convert.ToDouble(removeB, CultureInfo.InvariantCulture);
                                 }
                                 else if (current[0] == 'C' && current[1] != '_')
                                 {
                                     string removeC = current.TrimStart('C');
-                                    LINmove.cartesianvals.c_val = Convert.ToDouble(removeC);
+                                    LINmove.cartesianvals.c_val = Convert.ToDouble(removeC, CultureInfo.InvariantCulture);
                                 }
 
                                 //Axis Commands
@@ -135,22 +134,22 @@ namespace JallaRia
                                         // Replace removes every "E1" in the token, not only the
                                         // prefix.
                                         string removeE1 = current.Replace("E1", string.Empty);
-                                        LINmove.axisvals.e01_val = Convert.ToDouble(removeE1);
+                                        LINmove.axisvals.e01_val = Convert.ToDouble(removeE1, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[1] == '2')
                                     {
                                         string removeE2 = current.Replace("E2", string.Empty);
-                                        LINmove.axisvals.e02_val = Convert.ToDouble(removeE2);
+                                        LINmove.axisvals.e02_val = Convert.ToDouble(removeE2, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[1] == '3')
                                     {
                                         string removeE3 = current.Replace("E3", string.Empty);
-                                        LINmove.axisvals.e03_val = Convert.ToDouble(removeE3);
+                                        LINmove.axisvals.e03_val = Convert.ToDouble(removeE3, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[1] == '4')
                                     {
                                         string removeE4 = current.Replace("E4", string.Empty);
-                                        LINmove.axisvals.e04_val = Convert.ToDouble(removeE4);
+                                        LINmove.axisvals.e04_val = Convert.ToDouble(removeE4, CultureInfo.InvariantCulture);
                                     }
                                 }
                             }
@@ -184,7 +183,7 @@ namespace JallaRia
                         {
                             //Path velocity for the following linear move
                             double velocity;
-                            // The velocity is parsed with the invariant culture, unlike the
+                            // The velocity is parsed with the invariant culture, like the
                             // coordinates. If parsing fails, velocity is 0 and the pending speed
                             // is left unchanged.
                             double.TryParse(parameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out velocity);
@@ -214,32 +213,32 @@ namespace JallaRia
                                     if (current[0] == 'X')
                                     {
                                         string removeX = current.TrimStart('X');
-                                        PTPtarget.cartesianvals.x_val = Convert.ToDouble(removeX);
+                                        PTPtarget.cartesianvals.x_val = Convert.ToDouble(removeX, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[0] == 'Y')
                                     {
                                         string removeY = current.TrimStart('Y');
-                                        PTPtarget.cartesianvals.y_val = Convert.ToDouble(removeY);
+                                        PTPtarget.cartesianvals.y_val = Convert.ToDouble(removeY, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[0] == 'Z')
                                     {
                                         string removeZ = current.TrimStart('Z');
-                                        PTPtarget.cartesianvals.z_val = Convert.ToDouble(removeZ);
+                                        PTPtarget.cartesianvals.z_val = Convert.ToDouble(removeZ, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[0] == 'A')
                                     {
                                         string removeA = current.TrimStart('A');
-                                        PTPtarget.cartesianvals.a_val = Convert.ToDouble(removeA);
+                                        PTPtarget.cartesianvals.a_val = Convert.ToDouble(removeA, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[0] == 'B')
                                     {
                                         string removeB = current.TrimStart('B');
-                                        PTPtarget.cartesianvals.b_val = Convert.ToDouble(removeB);
+                                        PTPtarget.cartesianvals.b_val = Convert.ToDouble(removeB, CultureInfo.InvariantCulture);
                                     }
                                     else if (current[0] == 'C' && current[1] != '_')
                                     {
                                         string removeC = current.TrimStart('C');
-                                        PTPtarget.cartesianvals.c_val = Convert.ToDouble(removeC);
+                                        PTPtarget.cartesianvals.c_val = Convert.ToDouble(removeC, CultureInfo.InvariantCulture);
                                     }
 
                                     //Status and Turn
@@ -269,22 +268,22 @@ namespace JallaRia
                                         if (current[1] == '1')
                                         {
                                             string removeE1 = current.Replace("E1", string.Empty);
-                                            PTPtarget.axisvals.e01_val = Convert.ToDouble(removeE1);
+                                            PTPtarget.axisvals.e01_val = Convert.ToDouble(removeE1, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '2')
                                         {
                                             string removeE2 = current.Replace("E2", string.Empty);
-                                            PTPtarget.axisvals.e02_val = Convert.ToDouble(removeE2);
+                                            PTPtarget.axisvals.e02_val = Convert.ToDouble(removeE2, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '3')
                                         {
                                             string removeE3 = current.Replace("E3", string.Empty);
-                                            PTPtarget.axisvals.e03_val = Convert.ToDouble(removeE3);
+                                            PTPtarget.axisvals.e03_val = Convert.ToDouble(removeE3, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '4')
                                         {
                                             string removeE4 = current.Replace("E4", string.Empty);
-                                            PTPtarget.axisvals.e04_val = Convert.ToDouble(removeE4);
+                                            PTPtarget.axisvals.e04_val = Convert.ToDouble(removeE4, CultureInfo.InvariantCulture);
                                         }
                                     }
                                 }
@@ -319,34 +318,34 @@ namespace JallaRia
                                         if (current[1] == '1')
                                         {
                                             string removeA1 = current.Replace("A1", string.Empty);
-                                            AXtarget.axisvals.a01_val = Convert.ToDouble(removeA1);
+                                            AXtarget.axisvals.a01_val = Convert.ToDouble(removeA1, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '2')
                                         {
                                             string removeA2 = current.Replace("A2", string.Empty);
-                                            AXtarget.axisvals.a02_val = Convert.ToDouble(removeA2);
+                                            AXtarget.axisvals.a02_val = Convert.ToDouble(removeA2, CultureInfo.InvariantCulture);
                                         }
 
                                         else if (current[1] == '3')
                                         {
                                             string removeA3 = current.Replace("A3", string.Empty);
-                                            AXtarget.axisvals.a03_val = Convert.ToDouble(removeA3);
+                                            AXtarget.axisvals.a03_val = Convert.ToDouble(removeA3, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '4') 
                                         {
                                             string removeA4 = current.Replace("A4", string.Empty);
-                                            AXtarget.axisvals.a04_val = Convert.ToDouble(removeA4);
+                                            AXtarget.axisvals.a04_val = Convert.ToDouble(removeA4, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '5')
                                         {
                                             string removeA5 = current.Replace("A5", string.Empty);
-                                            AXtarget.axisvals.a05_val = Convert.ToDouble(removeA5);
+                                            AXtarget.axisvals.a05_val = Convert.ToDouble(removeA5, CultureInfo.InvariantCulture);
                                         }
 
                                         else if (current[1] == '6')
                                         {
                                             string removeA6 = current.Replace("A6", string.Empty);
-                                            AXtarget.axisvals.a06_val = Convert.ToDouble(removeA6);
+                                            AXtarget.axisvals.a06_val = Convert.ToDouble(removeA6, CultureInfo.InvariantCulture);
                                         }
                                     }
                                     //External axis commands
@@ -355,22 +354,22 @@ namespace JallaRia
                                         if (current[1] == '1')
                                         {
                                             string removeE1 = current.Replace("E1", string.Empty);
-                                            AXtarget.axisvals.e01_val = Convert.ToDouble(removeE1);
+                                            AXtarget.axisvals.e01_val = Convert.ToDouble(removeE1, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '2')
                                         {
                                             string removeE2 = current.Replace("E2", string.Empty);
-                                            AXtarget.axisvals.e02_val = Convert.ToDouble(removeE2);
+                                            AXtarget.axisvals.e02_val = Convert.ToDouble(removeE2, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '3')
                                         {
                                             string removeE3 = current.Replace("E3", string.Empty);
-                                            AXtarget.axisvals.e03_val = Convert.ToDouble(removeE3);
+                                            AXtarget.axisvals.e03_val = Convert.ToDouble(removeE3, CultureInfo.InvariantCulture);
                                         }
                                         else if (current[1] == '4')
                                         {
                                             string removeE4 = current.Replace("E4", string.Empty);
-                                            AXtarget.axisvals.e04_val = Convert.ToDouble(removeE4);
+                                            AXtarget.axisvals.e04_val = Convert.ToDouble(removeE4, CultureInfo.InvariantCulture);
                                         }
                                     }
                                 }
@@ -431,32 +430,32 @@ namespace JallaRia
                                 if (dat_line[0] == 'X')
                                 {
                                     string removeX = dat_line.TrimStart('X');
-                                    LINtarget.cartesianvals.x_val = Convert.ToDouble(removeX);
+                                    LINtarget.cartesianvals.x_val = Convert.ToDouble(removeX, CultureInfo.InvariantCulture);
                                 }
                                 else if (dat_line[0] == 'Y')
                                 {
                                     string removeY = dat_line.TrimStart('Y');
-                                    LINtarget.cartesianvals.y_val = Convert.ToDouble(removeY);
+                                    LINtarget.cartesianvals.y_val = Convert.ToDouble(removeY, CultureInfo.InvariantCulture);
                                 }
                                 else if (dat_line[0] == 'Z')
                                 {
                                     string removeZ = dat_line.TrimStart('Z');
-                                    LINtarget.cartesianvals.z_val = Convert.ToDouble(removeZ);
+                                    LINtarget.cartesianvals.z_val = Convert.ToDouble(removeZ, CultureInfo.InvariantCulture);
                                 }
                                 else if (dat_line[0] == 'A')
                                 {
                                     string removeA = dat_line.TrimStart('A');
-                                    LINtarget.cartesianvals.a_val = Convert.ToDouble(removeA);
+                                    LINtarget.cartesianvals.a_val = Convert.ToDouble(removeA, CultureInfo.InvariantCulture);
                                 }
                                 else if (dat_line[0] == 'B')
                                 {
                                     string removeB = dat_line.TrimStart('B');
-                                    LINtarget.cartesianvals.b_val = Convert.ToDouble(removeB);
+                                    LINtarget.cartesianvals.b_val = Convert.ToDouble(removeB, CultureInfo.InvariantCulture);
                                 }
                                 else if (dat_line[0] == 'C' && dat_line[1] != '_')
                                 {
                                     string removeC = dat_line.TrimStart('C');
-                                    LINtarget.cartesianvals.c_val = Convert.ToDouble(removeC);
+                                    LINtarget.cartesianvals.c_val = Convert.ToDouble(removeC, CultureInfo.InvariantCulture);
                                 }
 
                                 //Status as binary string
@@ -478,22 +477,22 @@ namespace JallaRia
                                     if (dat_line[1] == '1')
                                     {
                                         string removeE1 = dat_line.Replace("E1", string.Empty);
-                                        LINtarget.axisvals.e01_val = Convert.ToDouble(removeE1);
+                                        LINtarget.axisvals.e01_val = Convert.ToDouble(removeE1, CultureInfo.InvariantCulture);
                                     }
                                     else if (dat_line[1] == '2')
                                     {
                                         string removeE2 = dat_line.Replace("E2", string.Empty);
-                                        LINtarget.axisvals.e02_val = Convert.ToDouble(removeE2);
+                                        LINtarget.axisvals.e02_val = Convert.ToDouble(removeE2, CultureInfo.InvariantCulture);
                                     }
                                     else if (dat_line[1] == '3')
                                     {
                                         string removeE3 = dat_line.Replace("E3", string.Empty);
-                                        LINtarget.axisvals.e03_val = Convert.ToDouble(removeE3);
+                                        LINtarget.axisvals.e03_val = Convert.ToDouble(removeE3, CultureInfo.InvariantCulture);
                                     }
                                     else if (dat_line[1] == '4')
                                     {
                                         string removeE4 = dat_line.Replace("E4", string.Empty);
-                                        LINtarget.axisvals.e04_val = Convert.ToDouble(removeE4);
+                                        LINtarget.axisvals.e04_val = Convert.ToDouble(removeE4, CultureInfo.InvariantCulture);
                                     }
                                 }
                             }
@@ -520,33 +519,33 @@ namespace JallaRia
                                     if (axin_dat[1] == '1')
                                     {
                                         string removeA1 = axin_dat.Replace("A1", string.Empty);
-                                        AXtarget.axisvals.a01_val = Convert.ToDouble(removeA1);
+                                        AXtarget.axisvals.a01_val = Convert.ToDouble(removeA1, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '2')
                                     {
                                         string removeA2 = axin_dat.Replace("A2", string.Empty);
-                                        AXtarget.axisvals.a02_val = Convert.ToDouble(removeA2);
+                                        AXtarget.axisvals.a02_val = Convert.ToDouble(removeA2, CultureInfo.InvariantCulture);
                                     }
 
                                     else if (axin_dat[1] == '3')
                                     {
                                         string removeA3 = axin_dat.Replace("A3", string.Empty);
-                                        AXtarget.axisvals.a03_val = Convert.ToDouble(removeA3);
+                                        AXtarget.axisvals.a03_val = Convert.ToDouble(removeA3, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '4')
                                     {
                                         string removeA4 = axin_dat.Replace("A4", string.Empty);
-                                        AXtarget.axisvals.a04_val = Convert.ToDouble(removeA4);
+                                        AXtarget.axisvals.a04_val = Convert.ToDouble(removeA4, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '5')
                                     {
                                         string removeA5 = axin_dat.Replace("A5", string.Empty);
-                                        AXtarget.axisvals.a05_val = Convert.ToDouble(removeA5);
+                                        AXtarget.axisvals.a05_val = Convert.ToDouble(removeA5, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '6')
                                     {
                                         string removeA6 = axin_dat.Replace("A6", string.Empty);
-                                        AXtarget.axisvals.a06_val = Convert.ToDouble(removeA6);
+                                        AXtarget.axisvals.a06_val = Convert.ToDouble(removeA6, CultureInfo.InvariantCulture);
                                     }
 
 
@@ -556,22 +555,22 @@ namespace JallaRia
                                     if (axin_dat[1] == '1')
                                     {
                                         string removeE1 = axin_dat.Replace("E1", string.Empty);
-                                        AXtarget.axisvals.e01_val = Convert.ToDouble(removeE1);
+                                        AXtarget.axisvals.e01_val = Convert.ToDouble(removeE1, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '2')
                                     {
                                         string removeE2 = axin_dat.Replace("E2", string.Empty);
-                                        AXtarget.axisvals.e02_val = Convert.ToDouble(removeE2);
+                                        AXtarget.axisvals.e02_val = Convert.ToDouble(removeE2, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '3')
                                     {
                                         string removeE3 = axin_dat.Replace("E3", string.Empty);
-                                        AXtarget.axisvals.e03_val = Convert.ToDouble(removeE3);
+                                        AXtarget.axisvals.e03_val = Convert.ToDouble(removeE3, CultureInfo.InvariantCulture);
                                     }
                                     else if (axin_dat[1] == '4')
                                     {
                                         string removeE4 = axin_dat.Replace("E4", string.Empty);
-                                        AXtarget.axisvals.e04_val = Convert.ToDouble(removeE4);
+                                        AXtarget.axisvals.e04_val = Convert.ToDouble(removeE4, CultureInfo.InvariantCulture);
                                     }
 
                                 }
