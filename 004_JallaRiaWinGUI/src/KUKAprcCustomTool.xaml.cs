@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -139,10 +140,10 @@ namespace JallaRia.Win.GUI
                 if (configdat != "")
                 {
                     List<PRC_CartesianVals> vals = PRC_StringtoCartVals(configdat);
-                    // Tool n reads entry n-1, in file order, and only when the file gave more than
-                    // n entries. For example, tool 3 needs at least 4 entries. Index 0 means no
+                    // Tool n reads entry n-1, in file order, and only when the file gave at least
+                    // n entries. For example, tool 3 needs at least 3 entries. Index 0 means no
                     // tool.
-                    if (toolnrint.SelectedIndex > 0 && vals.Count > toolnrint.SelectedIndex)
+                    if (toolnrint.SelectedIndex > 0 && vals.Count >= toolnrint.SelectedIndex)
                     {
                         tool_xval.Text = vals[toolnrint.SelectedIndex - 1].x_val.ToString();
                         tool_yval.Text = vals[toolnrint.SelectedIndex - 1].y_val.ToString();
@@ -174,7 +175,7 @@ namespace JallaRia.Win.GUI
             {
                 List<PRC_CartesianVals> vals = PRC_StringtoCartVals(configdat);
                 // Index 0 returned above, so SelectedIndex - 1 is at least 0 here.
-                if (vals.Count > toolnrint.SelectedIndex)
+                if (vals.Count >= toolnrint.SelectedIndex)
                 {
                     tool_xval.Text = vals[toolnrint.SelectedIndex - 1].x_val.ToString();
                     tool_yval.Text = vals[toolnrint.SelectedIndex - 1].y_val.ToString();
@@ -254,17 +255,17 @@ namespace JallaRia.Win.GUI
                                             if (cutstring.Length > 0)
                                             {
                                                 if (cutstring[0] == 'X' | cutstring[0] == 'x')
-                                                    x = Convert.ToDouble(cutstring.Substring(1));
+                                                    x = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstring[0] == 'Y' | cutstring[0] == 'y')
-                                                    y = Convert.ToDouble(cutstring.Substring(1));
+                                                    y = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstring[0] == 'Z' | cutstring[0] == 'z')
-                                                    z = Convert.ToDouble(cutstring.Substring(1));
+                                                    z = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstring[0] == 'A' | cutstring[0] == 'a')
-                                                    a = Convert.ToDouble(cutstring.Substring(1));
+                                                    a = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstring[0] == 'B' | cutstring[0] == 'b')
-                                                    b = Convert.ToDouble(cutstring.Substring(1));
+                                                    b = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstring[0] == 'C' | cutstring[0] == 'c')
-                                                    c = Convert.ToDouble(cutstring.Substring(1));
+                                                    c = Convert.ToDouble(cutstring.Substring(1), CultureInfo.InvariantCulture);
                                             }
                                         }
                                         catch { }
@@ -272,7 +273,7 @@ namespace JallaRia.Win.GUI
                                     }
                                     // Every entry starts with "/", so the first split piece in
                                     // PRC_StringtoCartVals is empty and gets dropped.
-                                    tool3basedatafromconfigfile = tool3basedatafromconfigfile + "/" + x.ToString() + "," + y.ToString() + "," + z.ToString() + "," + a.ToString() + "," + b.ToString() + "," + c.ToString();
+                                    tool3basedatafromconfigfile = tool3basedatafromconfigfile + "/" + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + "," + z.ToString(CultureInfo.InvariantCulture) + "," + a.ToString(CultureInfo.InvariantCulture) + "," + b.ToString(CultureInfo.InvariantCulture) + "," + c.ToString(CultureInfo.InvariantCulture);
                                 }
                                 if (begin == "TOOL_DATA[" & toolbasetoggle == 0)
                                 {
@@ -291,22 +292,22 @@ namespace JallaRia.Win.GUI
                                             if (cutstrring1.Length > 0)
                                             {
                                                 if (cutstrring1[0] == 'X' | cutstrring1[0] == 'x')
-                                                    x1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    x1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstrring1[0] == 'Y' | cutstrring1[0] == 'y')
-                                                    y1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    y1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstrring1[0] == 'Z' | cutstrring1[0] == 'z')
-                                                    z1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    z1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstrring1[0] == 'A' | cutstrring1[0] == 'a')
-                                                    a1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    a1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstrring1[0] == 'B' | cutstrring1[0] == 'b')
-                                                    b1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    b1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                                 if (cutstrring1[0] == 'C' | cutstrring1[0] == 'c')
-                                                    c1 = Convert.ToDouble(cutstrring1.Substring(1));
+                                                    c1 = Convert.ToDouble(cutstrring1.Substring(1), CultureInfo.InvariantCulture);
                                             }
                                         }
                                         catch { }
                                     }
-                                    tool3basedatafromconfigfile = tool3basedatafromconfigfile + "/" + x1.ToString() + "," + y1.ToString() + "," + z1.ToString() + "," + a1.ToString() + "," + b1.ToString() + "," + c1.ToString();
+                                    tool3basedatafromconfigfile = tool3basedatafromconfigfile + "/" + x1.ToString(CultureInfo.InvariantCulture) + "," + y1.ToString(CultureInfo.InvariantCulture) + "," + z1.ToString(CultureInfo.InvariantCulture) + "," + a1.ToString(CultureInfo.InvariantCulture) + "," + b1.ToString(CultureInfo.InvariantCulture) + "," + c1.ToString(CultureInfo.InvariantCulture);
                                 }
                             }
                         }
@@ -334,7 +335,7 @@ namespace JallaRia.Win.GUI
             while (iterator < separationarray.Length)
             {
                 string[] vals1 = separationarray[iterator].Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                PRC_CartesianVals tempvals = new PRC_CartesianVals(Convert.ToDouble(vals1[0]), Convert.ToDouble(vals1[1]), Convert.ToDouble(vals1[2]), Convert.ToDouble(vals1[3]), Convert.ToDouble(vals1[4]), Convert.ToDouble(vals1[5]), 0);
+                PRC_CartesianVals tempvals = new PRC_CartesianVals(Convert.ToDouble(vals1[0], CultureInfo.InvariantCulture), Convert.ToDouble(vals1[1], CultureInfo.InvariantCulture), Convert.ToDouble(vals1[2], CultureInfo.InvariantCulture), Convert.ToDouble(vals1[3], CultureInfo.InvariantCulture), Convert.ToDouble(vals1[4], CultureInfo.InvariantCulture), Convert.ToDouble(vals1[5], CultureInfo.InvariantCulture), 0);
                 vals.Add(tempvals);
                 iterator++;
             }
