@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
+using System.Globalization;
 
 using LorvaLin.PRC_Methods;
 using LorvaLin.PRC_Static;
@@ -22,12 +23,12 @@ namespace JallaRia.Win.GUI
             {
                 //baseframe
                 prc_GUISettings.base_cart = new PRC_CartesianVals();
-                prc_GUISettings.base_cart.x_val = Convert.ToDouble(base_xval.Text);
-                prc_GUISettings.base_cart.y_val = Convert.ToDouble(base_yval.Text);
-                prc_GUISettings.base_cart.z_val = Convert.ToDouble(base_zval.Text);
-                prc_GUISettings.base_cart.a_val = Convert.ToDouble(base_aval.Text);
-                prc_GUISettings.base_cart.b_val = Convert.ToDouble(base_bval.Text);
-                prc_GUISettings.base_cart.c_val = Convert.ToDouble(base_cval.Text);
+                prc_GUISettings.base_cart.x_val = double.Parse(base_xval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+                prc_GUISettings.base_cart.y_val = double.Parse(base_yval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+                prc_GUISettings.base_cart.z_val = double.Parse(base_zval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+                prc_GUISettings.base_cart.a_val = double.Parse(base_aval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+                prc_GUISettings.base_cart.b_val = double.Parse(base_bval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+                prc_GUISettings.base_cart.c_val = double.Parse(base_cval.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
                 prc_GUISettings.base_cart.index_val = basenrint.SelectedIndex;
 
                 if ((base_xval.Text + base_yval.Text + base_zval.Text + base_aval.Text + base_bval.Text + base_cval.Text).Contains(','))
