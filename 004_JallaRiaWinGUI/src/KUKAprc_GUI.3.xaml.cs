@@ -205,7 +205,7 @@ END";
                     {
                         cartlist = AuxMethods.PRC_StringtoCartVals(configdat);
 
-                        if (cartlist.Count > this.basenrint.SelectedIndex)
+                        if (cartlist.Count >= this.basenrint.SelectedIndex)
                         {
                             this.base_xval.Text = cartlist[this.basenrint.SelectedIndex - 1].x_val.ToString();
                             this.base_yval.Text = cartlist[this.basenrint.SelectedIndex - 1].y_val.ToString();
@@ -232,7 +232,7 @@ END";
                         // The configuration text is parsed again on every selection change.
                         cartlist = AuxMethods.PRC_StringtoCartVals(configdat);
 
-                        if (cartlist.Count > this.basenrint.SelectedIndex)
+                        if (cartlist.Count >= this.basenrint.SelectedIndex)
                         {
                             this.base_xval.Text = cartlist[this.basenrint.SelectedIndex - 1].x_val.ToString();
                             this.base_yval.Text = cartlist[this.basenrint.SelectedIndex - 1].y_val.ToString();
