@@ -311,7 +311,7 @@ namespace JallaRia.Win.GUI
                     }
 
                     //if current element is the step to be simulated, move the simulation line there
-                    if (i == PRC_GUIData[i].todisplay)
+                    if (i == PRC_GUIData[i].todisplay - 1)
                         PRC_CurrentSimLine.X = PRC_GUIData[i].time;
 
                     if (!PRC_GUISettings.relativegraph)
