@@ -64,6 +64,10 @@ namespace Tests
             Assert.Contains("S 'B010', T 'B010010'", Read(plain, "job.src"));
             Assert.Contains("$VEL.CP=0.1", Read(plain, "job.src"));
             Assert.Contains("G1 X450 Y100 Z300 A-180 B0 C180 F12000", Read(plain, "job.nc"));
+            // saving space, a PTP after a PTP writes only what changed: here A, turned about the world's Z
+            var spare = new PRC_GUISettings(true) { krlusespl = false, krlsavespace = true };
+            Generate(PRC_Robots.PRC_KR6R700(), spare, program[0], PRC_Commands.PRC_PTPMove(new Plane(new Point3d(450, 0, 300), new Vector3d(0, 0, -1), new Vector3d(-1, 0, 0)), 20, "010", "C_PTP"));
+            Assert.Contains("PTP {A -90, S 'B010'} C_PTP", Read(spare, "job.src"));
 
             var camrob = new PRC_GUISettings(true) { camrobon = true };
             Assert.Equal(new[] { "CRjob0.csv", "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), camrob, program));
@@ -207,6 +211,12 @@ namespace Tests
                 flipped.LINPTPMove.axisvals = other;
                 LandsOnItsTargets(flipped, robot);
             }
+
+            // without a home position a program may open with waits
+            var unhomed = new PRC_GUISettings(true) { robot_startax = new PRC_AxVals { a01_val = double.NaN } };
+            Simulate(PRC_Robots.PRC_KR6R700(), PRC_Tools.PRC_Flange(), unhomed, 0, null, out var waits,
+                PRC_Commands.PRC_Wait(1), PRC_Commands.PRC_Wait(2), PRC_Commands.PRC_PTPMove(Down(700, 0, 500), 20, "110", "C_PTP"), PRC_Commands.PRC_LINMove(Down(700, 150, 500), 0.2, "C_DIS"));
+            Assert.Equal("WAIT WAIT PTP LIN", string.Join(" ", waits.Take(4).Select(c => c.cmdtype)));
         }
 
         /// <summary>A closed box of the given half size around a point.</summary>

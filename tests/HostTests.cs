@@ -54,6 +54,7 @@ namespace Tests
             var doc = new GH_Document();
             var ptp = Host.Add(doc, new PRC_PTPMove(), Target, "010", 30);
             var legacy = Host.Add(doc, new PRC_PTPMoveLEGACY(), Target, "010", 30.0);
+            var turned = Host.Add(doc, new PRC_PTPMoveLEGACY(), Target, "110 010010", 30.0);
             var cir = Host.Add(doc, new PRC_CIRMove(), new List<Plane> { At(500, 0, 600), At(550, 50, 600), At(600, 0, 600) }, 0.2);
             var spl = Host.Add(doc, new PRC_SPLMove(), new List<Plane> { At(500, 0, 600), At(550, 50, 600), At(600, 0, 600) }, 0.3);
             var axis = Host.Add(doc, new PRC_AXISMove(), 10.0, -80.0, 85.0, 0.0, 40.0, 5.0, 25);
@@ -75,6 +76,7 @@ namespace Tests
                 Assert.Equal(30, p.LINPTPMove.speed);
                 Assert.Equal("010", p.LINPTPMove.statusbit);
             }
+            Assert.Equal("010010", Command(turned).LINPTPMove.turnbit);     // STATUS and TURN, as its input invites
             var arc = Command(cir);
             Assert.Equal(PRC_CommandType.CIR, arc.cmdtype);
             Assert.Equal(550, arc.SPLCIRmove.pln_tool[1].Origin.X, 6);
