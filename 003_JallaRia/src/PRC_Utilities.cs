@@ -400,7 +400,7 @@ namespace JallaRia
                         for (int i = 0; i < components.Length; i++)
                         {
                             string test = components[i].Replace(" ", "");
-                            if (test.Length > 1 && test.Length > 1)
+                            if (test.Length > 1)
                             {
                                 DATfile.Add(test);
                             }

@@ -376,7 +376,6 @@ namespace LorvaLin
 
             // set safety dependent commands in case RT commands are used, otherwise this will break the program
             InputPRCSettings.showallpos = false;
-            InputPRCSettings.showallpos = false;
             InputPRCSettings.smoothsim = false;
 
             // the single position is always displayed in the middle of the simulation range

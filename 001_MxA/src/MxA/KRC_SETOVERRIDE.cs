@@ -60,7 +60,7 @@ namespace MxA
             }
             else
             {
-                ERRORID = 506; ;
+                ERRORID = 506;
                 ERROR = true;
             }
 
