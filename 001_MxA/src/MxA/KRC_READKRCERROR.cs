@@ -30,13 +30,10 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_001;
-            bool VAR_002;
             ERRORID = 0;
             // The index must be 1 to 5 and is checked before any KRC_AXISGROUPREFARR access. On
             // failure DONE and the message outputs keep their previous values.
-            VAR_001 = (AXISGROUPIDX<1 || AXISGROUPIDX>5);
-            if(VAR_001)
+            if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
                 ERRORID = 506;
                 ERROR = true;
@@ -52,15 +49,13 @@ namespace MxA
             MXA_EXECUTECOMMAND_1.IGNOREINIT=false;
             MXA_EXECUTECOMMAND_1.OnCycle();
             DONE = MXA_EXECUTECOMMAND_1.DONE;
-            VAR_002 = MXA_EXECUTECOMMAND_1.WRITECMDPAR;
             // The offset goes into parameter slot 1, widened to 32 bits. It is written only in the
             // cycle the executor asks for parameters.
-            if(VAR_002)
+            if(MXA_EXECUTECOMMAND_1.WRITECMDPAR)
             {
                 GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . COMMAND.CMDPARINT [ 1 ]=GLOBAL.INT_TO_DINT(OFFSET);
             };
-            VAR_002 = MXA_EXECUTECOMMAND_1.READCMDDATARET;
-            if(VAR_002)
+            if(MXA_EXECUTECOMMAND_1.READCMDDATARET)
             {
                 // Return slot 1 holds the count and slots 2 to 11 hold messages 1 to 10. All are
                 // reals converted to integers.

@@ -26,13 +26,10 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_001;
-            bool VAR_002;
             ERRORID = 0;
             // Same 1 to 5 guard as the other blocks. An invalid index leaves DONE and the load
             // values untouched.
-            VAR_001 = (AXISGROUPIDX<1 || AXISGROUPIDX>5);
-            if(VAR_001)
+            if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
                 ERRORID = 506;
                 ERROR = true;
@@ -48,15 +45,13 @@ namespace MxA
             MXA_EXECUTECOMMAND_1.IGNOREINIT=false;
             MXA_EXECUTECOMMAND_1.OnCycle();
             DONE = MXA_EXECUTECOMMAND_1.DONE;
-            VAR_002 = MXA_EXECUTECOMMAND_1.WRITECMDPAR;
             // TOOL is sent in parameter slot 1, and only in the cycle the executor asks for
             // parameters.
-            if(VAR_002)
+            if(MXA_EXECUTECOMMAND_1.WRITECMDPAR)
             {
                 GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . COMMAND.CMDPARINT [ 1 ]=GLOBAL.INT_TO_DINT(TOOL);
             };
-            VAR_002 = MXA_EXECUTECOMMAND_1.READCMDDATARET;
-            if(VAR_002)
+            if(MXA_EXECUTECOMMAND_1.READCMDDATARET)
             {
                 // Slots 1 to 10 map in order to M, X, Y, Z, A, B, C, JX, JY, JZ and are copied
                 // without conversion. Between reads the values hold.

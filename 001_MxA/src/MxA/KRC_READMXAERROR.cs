@@ -14,7 +14,6 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_002;
             ERRORID = 0;
             if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
@@ -23,20 +22,16 @@ namespace MxA
                 return;
             };
             ERRORID =GLOBAL . KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . KRCSTATE.ERRORID;
-            VAR_002 = (ERRORID == 0);
-            if(VAR_002)
+            if(ERRORID == 0)
             {
                 ERRORID =GLOBAL . KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . KRCSTATE.ERRORIDPCOS;
-                VAR_002 = (ERRORID == 0);
-                if(VAR_002)
+                if(ERRORID == 0)
                 {
                     ERRORID =GLOBAL . KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . KRCSTATE.ERRORIDSUB;
-                    VAR_002 = (ERRORID == 0);
-                    if(VAR_002)
+                    if(ERRORID == 0)
                     {
                         ERRORID =GLOBAL . KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . INTERRORID;
-                        VAR_002 = (ERRORID == 0);
-                        if(VAR_002)
+                        if(ERRORID == 0)
                         {
                             ERRORID =GLOBAL . KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . INTFBERRORID;
                         };

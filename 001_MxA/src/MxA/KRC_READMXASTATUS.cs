@@ -10,11 +10,8 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_001;
-            bool VAR_002;
             ERRORID=0;
-            VAR_001 = (AXISGROUPIDX<1 || AXISGROUPIDX>5);
-            if(VAR_001)
+            if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
                 ERRORID=506;
                 ERROR=true;
@@ -22,11 +19,10 @@ namespace MxA
             };
             ERRORID=0;
             ERROR=false;
-            VAR_002 = GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . INITIALIZED && GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . ONLINE;
             // STATUS is forced to 0 unless the group is both initialized and online, so an offline
             // group reads 0 rather than its last group state. On an invalid index STATUS keeps its
             // last value.
-            if(VAR_002)
+            if(GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . INITIALIZED && GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] . ONLINE)
             {
                 STATUS=GLOBAL.KRC_AXISGROUPREFARR [ AXISGROUPIDX ] .KRCSTATE.GROUPSTATE;
             }

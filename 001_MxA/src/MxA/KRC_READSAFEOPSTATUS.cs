@@ -23,12 +23,9 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_001;
-            bool VAR_002;
             // ERRORID is not cleared before this guard, so 506 stays set until a valid index
             // reaches the reset below.
-            VAR_001 = (AXISGROUPIDX<1 || AXISGROUPIDX>5);
-            if(VAR_001)
+            if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
                 ERRORID = 506;
                 ERROR = true;
@@ -48,13 +45,11 @@ namespace MxA
             ERROR=false;
             // Only a raised request is written. A false input never clears a flag already set in
             // AUTEXTCONTROL.
-            VAR_002=BRAKETEST_REQ_EXT;
-            if(VAR_002)
+            if(BRAKETEST_REQ_EXT)
             {
                 GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].AUTEXTCONTROL.BRAKETEST_REQ_EXT=BRAKETEST_REQ_EXT;
             };
-            VAR_002=MASTERINGTEST_REQ_EXT;
-            if(VAR_002)
+            if(MASTERINGTEST_REQ_EXT)
             {
                 GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].AUTEXTCONTROL.MASTERINGTEST_REQ_EXT=MASTERINGTEST_REQ_EXT;
             };

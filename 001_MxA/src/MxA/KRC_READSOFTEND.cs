@@ -28,12 +28,9 @@ namespace MxA
 
         public void OnCycle()
         {
-            bool VAR_001;
-            bool VAR_002;
             ERRORID = 0;
             // The index must be 1 to 5. On failure DONE and the limits keep their previous values.
-            VAR_001 = (AXISGROUPIDX<1 || AXISGROUPIDX>5);
-            if(VAR_001)
+            if(AXISGROUPIDX<1 || AXISGROUPIDX>5)
             {
                 ERRORID = 506;
                 ERROR = true;
@@ -49,8 +46,7 @@ namespace MxA
             MXA_EXECUTECOMMAND_1.IGNOREINIT=false;
             MXA_EXECUTECOMMAND_1.OnCycle();
             DONE = MXA_EXECUTECOMMAND_1.DONE;
-            VAR_002 = MXA_EXECUTECOMMAND_1.READCMDDATARET;
-            if(VAR_002)
+            if(MXA_EXECUTECOMMAND_1.READCMDDATARET)
             {
                 // Each axis takes two consecutive slots, minimum first: axis n uses slot 2n-1 for
                 // its minimum and 2n for its maximum. So axis 4 reads slots 7 and 8 and axis 6
