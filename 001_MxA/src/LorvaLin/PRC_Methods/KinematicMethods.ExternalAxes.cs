@@ -237,12 +237,12 @@ namespace LorvaLin.PRC_Methods
 
             Plane dwRobot = AuxMethods.PRC_CartToPLN(robot.robotbase);
 
-            var t67_770 = Transform.PlaneToPlane(dwRobot, Plane.WorldXY);
+            var robotToWorld = Transform.PlaneToPlane(dwRobot, Plane.WorldXY);
 
-            frame.Transform(t67_770);
+            frame.Transform(robotToWorld);
 
-            var t67_772 = Transform.PlaneToPlane(robot.externalaxes[axnum].axisdir, Plane.WorldXY);
-            frame.Transform(t67_772);
+            var axisToWorld = Transform.PlaneToPlane(robot.externalaxes[axnum].axisdir, Plane.WorldXY);
+            frame.Transform(axisToWorld);
 
             // Flattens the origin onto the axis plane.
             frame.Origin = new Point3d(frame.OriginX, frame.OriginY, 0);
@@ -251,7 +251,7 @@ namespace LorvaLin.PRC_Methods
 
             if (v1.IsParallelTo(robot.externalaxes[axnum].axisdir.Normal) == 0)
             {
-                v1 = v1.Transform(t67_770);
+                v1 = v1.Transform(robotToWorld);
                 Vector3d v2 = new Vector3d(frame.ZAxis.X, frame.ZAxis.Y, frame.ZAxis.Z);
                 // The target Z nearly along the axis gives no usable direction, so the reversed X
                 // axis stands in for it.

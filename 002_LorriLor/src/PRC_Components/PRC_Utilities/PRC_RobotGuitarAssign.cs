@@ -132,17 +132,17 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 // Finger entries take the form type,pos,link,solenoid,quantec. The link field goes
                 // through Convert.ToBoolean, so it must read True or False. Malformed numbers
                 // raise a format exception from Convert.
-                string[] _SEMICOLON = i.Split(',');
+                string[] fields = i.Split(',');
                 FingerData Data = new FingerData();
-                Data.type = _SEMICOLON[0];
-                Data.pos = Convert.ToInt32(_SEMICOLON[1]);
+                Data.type = fields[0];
+                Data.pos = Convert.ToInt32(fields[1]);
                 // Both branches below parse the same fields. The link flag only changes whether
                 // the entry adds to the finger sync count.
-                Data.link = Convert.ToBoolean(_SEMICOLON[2]);
+                Data.link = Convert.ToBoolean(fields[2]);
                 if (Data.link)
                 {
-                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3], CultureInfo.InvariantCulture);
-                    Data.quantec = Convert.ToInt32(_SEMICOLON[4]);
+                    Data.solenoid = Convert.ToDouble(fields[3], CultureInfo.InvariantCulture);
+                    Data.quantec = Convert.ToInt32(fields[4]);
                     if (Data.quantec <= -1 && (!Data.type.Equals("LongSlide") || (fingerdata.Count > 0 && (fingerdata[fingerdata.Count - 1].type.Equals("Long") | fingerdata[fingerdata.Count - 1].type.Equals("LongSlide")))))
                     {
                         fingersynch += 1;
@@ -151,8 +151,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                 }
                 else
                 {
-                    Data.solenoid = Convert.ToDouble(_SEMICOLON[3], CultureInfo.InvariantCulture);
-                    Data.quantec = Convert.ToInt32(_SEMICOLON[4]);
+                    Data.solenoid = Convert.ToDouble(fields[3], CultureInfo.InvariantCulture);
+                    Data.quantec = Convert.ToInt32(fields[4]);
                     fingerdata.Add(Data);
                 }
             }
@@ -161,12 +161,12 @@ namespace LorriLor.PRC_Components.PRC_Utilities
             {
                 // Plectrum entries take the form pos,vel,wait,link. wait is in seconds, and only
                 // values above zero add a Wait command.
-                string[] _SEMICOLON = i.Split(',');
+                string[] fields = i.Split(',');
                 PlectrumData Data = new PlectrumData();
-                Data.pos = Convert.ToInt32(_SEMICOLON[0]);
-                Data.vel = Convert.ToInt32(_SEMICOLON[1]);
-                Data.wait = Convert.ToDouble(_SEMICOLON[2], CultureInfo.InvariantCulture);
-                Data.link = Convert.ToBoolean(_SEMICOLON[3]);
+                Data.pos = Convert.ToInt32(fields[0]);
+                Data.vel = Convert.ToInt32(fields[1]);
+                Data.wait = Convert.ToDouble(fields[2], CultureInfo.InvariantCulture);
+                Data.link = Convert.ToBoolean(fields[3]);
                 if (Data.link)
                 {
                     plectrumsynch += 1;
