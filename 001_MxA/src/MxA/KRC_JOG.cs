@@ -454,17 +454,13 @@ namespace MxA
             ERROR = ERRORID > 0;
 
             // BUSY rises only in cycles where the abort block reports no error and no abort is
-            // pending. The finish flag is also set when the abort is latched.
+            // pending. The finish flag is set on the release edge, where the abort is latched.
             if (KRC_ABORT_1.ERRORID == 0 && !M_EXECUTEABORT)
             {
                 // BUSY rises with the first press that actually commands motion.
                 if (M_CMDINPUTACTIVECHANGED && M_EXECUTECMD)
                 {
                     BUSY = true;
-                }
-                if (M_CMDINPUTACTIVECHANGED && !M_CMDINPUTACTIVE)
-                {
-                    EXECUTE_CMD_FINISHED = true;
                 }
             }
 
