@@ -45,6 +45,9 @@ namespace LorriLor.PRC_GH_Methods
         }
         #endregion
 
+        /// <summary>A root-frame value typed in a menu box; a decimal comma is read as a point.</summary>
+        public static double PRC_ParseRootValue(string val) => System.Convert.ToDouble(val.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+
         #region core to host
         public static Point3d PRC_PRCtoRH_Point(this PRC.Point3d p) => new Point3d(p.X, p.Y, p.Z);
         public static List<Point3d> PRC_PRCtoRH_Points(this IEnumerable<PRC.Point3d> points) => points.Select(p => p.PRC_PRCtoRH_Point()).ToList();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using System.Globalization;
 using System.Windows.Forms;
 //GH Internal Libraries
 using Grasshopper.Kernel;
@@ -142,10 +141,6 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             this.ExpireSolution(true);
         }
 
-        private static double ParseRootVal(string val)
-        {
-            return Convert.ToDouble(val.Replace(',', '.'), CultureInfo.InvariantCulture);
-        }
         #endregion
 
         /// <summary>
@@ -211,7 +206,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             {
                 GH_previewMesh.Append(m);
             }
-            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTCustom(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Vector(rotAxis), Prc_rotaryBaseMeshCollection, Prc_rotaryTurntableMeshCollection, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
+            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTCustom(new PRC_CartesianVals(PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_xval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_yval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_zval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_aval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_bval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Vector(rotAxis), Prc_rotaryBaseMeshCollection, Prc_rotaryTurntableMeshCollection, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
 
 
             // The axis is attached to a copy made from the input robot, so the upstream robot data

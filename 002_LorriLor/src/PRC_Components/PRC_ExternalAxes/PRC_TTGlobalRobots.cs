@@ -129,10 +129,6 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             this.ExpireSolution(true);
         }
 
-        private static double ParseRootVal(string val)
-        {
-            return Convert.ToDouble(val.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
-        }
         #endregion
 
         /// <summary>
@@ -175,7 +171,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
             }
             // Geometry and kinematics come from the library call; only the root frame and preview
             // mesh are supplied. A decimal comma is read as a point.
-            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTGlobalRobots(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
+            PRC_ExtAxData rotaryAxis = JallaRia.PRC_ExternalAxes.PRC_TTGlobalRobots(new PRC_CartesianVals(PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_xval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_yval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_zval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_aval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_bval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_cval),0), PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(GH_previewMesh));
 
             // The axis is attached to a copy made from the input robot, so the upstream robot data
             // is left as it was.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Globalization;
 using System.Windows.Forms;
 
 using Grasshopper.GUI.Canvas;
@@ -178,7 +177,7 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
       // The current external axis count is passed so the new axes are numbered after any already
       // attached; the trailing 0 fills the last slot of the frame values.
-      List<PRC_ExtAxData> output = JallaRia.PRC_ExternalAxes.PRC_TTKP2HV500(new PRC_CartesianVals(ParseRootVal(root_xval), ParseRootVal(root_yval), ParseRootVal(root_zval), ParseRootVal(root_aval), ParseRootVal(root_bval), ParseRootVal(root_cval), 0), switchedes, infiniterot, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(geo_comb), prc_RoboticArm.externalaxes.Count);
+      List<PRC_ExtAxData> output = JallaRia.PRC_ExternalAxes.PRC_TTKP2HV500(new PRC_CartesianVals(PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_xval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_yval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_zval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_aval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_bval), PRC_GH_Methods.PRC_GH_Methods.PRC_ParseRootValue(root_cval), 0), switchedes, infiniterot, PRC_GH_Methods.PRC_GH_Methods.PRC_RHtoPRC_Mesh(geo_comb), prc_RoboticArm.externalaxes.Count);
 
       // Both returned axes are attached in list order, which fixes their order on the robot; the
       // code expects at least two entries.
@@ -190,10 +189,6 @@ namespace LorriLor.PRC_Components.PRC_ExternalAxes
 
     }
 
-    private static double ParseRootVal(string val)
-    {
-      return Convert.ToDouble(val.Replace(',', '.'), CultureInfo.InvariantCulture);
-    }
 
     public override GH_Exposure Exposure
     {
