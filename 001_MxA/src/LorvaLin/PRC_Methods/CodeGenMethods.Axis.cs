@@ -59,22 +59,23 @@ namespace LorvaLin.PRC_Methods
                     {
                         axisprog += String.Format("A6 {0:0.###},", currentcmd.PTPAxisMove.axisvals.a06_val);
                     }
-                    // NaN != NaN is true, so without the IsNaN checks an unused external axis
-                    // would count as changed on every move. The change is detected on the given
-                    // values, but the converted value is written.
-                    if (currentcmd.PTPAxisMove.axisvals.e01_val != prevcmd.PTPAxisMove.axisvals.e01_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e01_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e01_val))
+                    // NaN != NaN is true, so without the IsNaN check an unused external axis would
+                    // count as changed on every move. An axis that was unused before and is given
+                    // now counts as changed. The change is detected on the given values, but the
+                    // converted value is written.
+                    if (currentcmd.PTPAxisMove.axisvals.e01_val != prevcmd.PTPAxisMove.axisvals.e01_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e01_val))
                     {
                         axisprog += String.Format("E1 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e01_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e02_val != prevcmd.PTPAxisMove.axisvals.e02_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e02_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e02_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e02_val != prevcmd.PTPAxisMove.axisvals.e02_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e02_val))
                     {
                         axisprog += String.Format("E2 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e02_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e03_val != prevcmd.PTPAxisMove.axisvals.e03_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e03_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e03_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e03_val != prevcmd.PTPAxisMove.axisvals.e03_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e03_val))
                     {
                         axisprog += String.Format("E3 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e03_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e04_val != prevcmd.PTPAxisMove.axisvals.e04_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e04_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e04_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e04_val != prevcmd.PTPAxisMove.axisvals.e04_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e04_val))
                     {
                         axisprog += String.Format("E4 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e04_val));
                     }
@@ -194,21 +195,22 @@ namespace LorvaLin.PRC_Methods
                     {
                         axisprog += String.Format("A6 {0:0.###},", currentcmd.PTPAxisMove.axisvals.a06_val);
                     }
-                    // NaN != NaN is true, so without the IsNaN checks an unused external axis
-                    // would be written on every move. The converted value is written.
-                    if (currentcmd.PTPAxisMove.axisvals.e01_val != prevcmd.PTPAxisMove.axisvals.e01_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e01_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e01_val))
+                    // NaN != NaN is true, so without the IsNaN check an unused external axis would
+                    // be written on every move. An axis that was unused before and is given now is
+                    // written. The converted value is written.
+                    if (currentcmd.PTPAxisMove.axisvals.e01_val != prevcmd.PTPAxisMove.axisvals.e01_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e01_val))
                     {
                         axisprog += String.Format("E1 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e01_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e02_val != prevcmd.PTPAxisMove.axisvals.e02_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e02_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e02_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e02_val != prevcmd.PTPAxisMove.axisvals.e02_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e02_val))
                     {
                         axisprog += String.Format("E2 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e02_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e03_val != prevcmd.PTPAxisMove.axisvals.e03_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e03_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e03_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e03_val != prevcmd.PTPAxisMove.axisvals.e03_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e03_val))
                     {
                         axisprog += String.Format("E3 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e03_val));
                     }
-                    if (currentcmd.PTPAxisMove.axisvals.e04_val != prevcmd.PTPAxisMove.axisvals.e04_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e04_val) && !double.IsNaN(prevcmd.PTPAxisMove.axisvals.e04_val))
+                    if (currentcmd.PTPAxisMove.axisvals.e04_val != prevcmd.PTPAxisMove.axisvals.e04_val && !double.IsNaN(currentcmd.PTPAxisMove.axisvals.e04_val))
                     {
                         axisprog += String.Format("E4 {0:0.###},", AuxMethods.PRC_NaNtoZero(e.e04_val));
                     }

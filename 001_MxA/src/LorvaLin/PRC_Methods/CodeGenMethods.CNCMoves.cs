@@ -49,24 +49,24 @@ namespace LorvaLin.PRC_Methods
                         A1A7Only += string.Format("C {0:0.###},", currentcmd.LINPTPMove.cartesianvals.c_val);
 
                     // Change is judged on the raw axis values, but the written number is the
-                    // calibrated one. If either the current or previous value is NaN, the axis is
-                    // left out of the delta entirely.
-                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e01_val))
+                    // calibrated one. If the current value is NaN, the axis is left out of the
+                    // delta entirely; one unused before and given now is written.
+                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val))
                     {
                         if (currentcmd.LINPTPMove.axisvals.e01_val != prevcmd.LINPTPMove.axisvals.e01_val)
                             A1A7Only += string.Format("E1 {0:0.###},", AuxMethods.PRC_NaNtoZero(calibratedaxval.e01_val));
                     }
-                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e02_val))
+                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val))
                     {
                         if (currentcmd.LINPTPMove.axisvals.e02_val != prevcmd.LINPTPMove.axisvals.e02_val)
                             A1A7Only += string.Format("E2 {0:0.###},", AuxMethods.PRC_NaNtoZero(calibratedaxval.e02_val));
                     }
-                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e03_val))
+                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val))
                     {
                         if (currentcmd.LINPTPMove.axisvals.e03_val != prevcmd.LINPTPMove.axisvals.e03_val)
                             A1A7Only += string.Format("E3 {0:0.###},", AuxMethods.PRC_NaNtoZero(calibratedaxval.e03_val));
                     }
-                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e04_val))
+                    if (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val))
                     {
                         if (currentcmd.LINPTPMove.axisvals.e04_val != prevcmd.LINPTPMove.axisvals.e04_val)
                             A1A7Only += string.Format("E4 {0:0.###},", AuxMethods.PRC_NaNtoZero(calibratedaxval.e04_val));

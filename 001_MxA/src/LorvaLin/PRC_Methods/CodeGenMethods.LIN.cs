@@ -82,10 +82,10 @@ namespace LorvaLin.PRC_Methods
                     bool x = (currentcmd.LINPTPMove.cartesianvals.x_val == prevcmd.LINPTPMove.cartesianvals.x_val) ? false:true;
                     bool y = (currentcmd.LINPTPMove.cartesianvals.y_val == prevcmd.LINPTPMove.cartesianvals.y_val) ? false:true;
                     bool z = (currentcmd.LINPTPMove.cartesianvals.z_val == prevcmd.LINPTPMove.cartesianvals.z_val) ? false:true;
-                    bool e1 = (currentcmd.LINPTPMove.axisvals.e01_val == prevcmd.LINPTPMove.axisvals.e01_val) ? false : (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e01_val)) ? true : false;
-                    bool e2 = (currentcmd.LINPTPMove.axisvals.e02_val == prevcmd.LINPTPMove.axisvals.e02_val) ? false : (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e02_val)) ? true : false;
-                    bool e3 = (currentcmd.LINPTPMove.axisvals.e03_val == prevcmd.LINPTPMove.axisvals.e03_val) ? false : (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e03_val)) ? true : false;
-                    bool e4 = (currentcmd.LINPTPMove.axisvals.e04_val == prevcmd.LINPTPMove.axisvals.e04_val) ? false : (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e04_val)) ? true : false;
+                    bool e1 = (currentcmd.LINPTPMove.axisvals.e01_val == prevcmd.LINPTPMove.axisvals.e01_val) ? false : !double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val) ? true : false;
+                    bool e2 = (currentcmd.LINPTPMove.axisvals.e02_val == prevcmd.LINPTPMove.axisvals.e02_val) ? false : !double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val) ? true : false;
+                    bool e3 = (currentcmd.LINPTPMove.axisvals.e03_val == prevcmd.LINPTPMove.axisvals.e03_val) ? false : !double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val) ? true : false;
+                    bool e4 = (currentcmd.LINPTPMove.axisvals.e04_val == prevcmd.LINPTPMove.axisvals.e04_val) ? false : !double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val) ? true : false;
                     bool a = (currentcmd.LINPTPMove.cartesianvals.a_val == prevcmd.LINPTPMove.cartesianvals.a_val) ? false:true;
                     bool b = (currentcmd.LINPTPMove.cartesianvals.b_val == prevcmd.LINPTPMove.cartesianvals.b_val) ? false:true;
                     bool c = (currentcmd.LINPTPMove.cartesianvals.c_val == prevcmd.LINPTPMove.cartesianvals.c_val) ? false:true;

@@ -87,27 +87,28 @@ namespace LorvaLin.PRC_Methods
                     }
 
                     // External axes are compared on the virtual values but written as the real
-                    // values from realaxis. An axis is left out when either the current or the
-                    // previous value is NaN, so a NaN axis never appears in a delta line.
-                    if (currentcmd.LINPTPMove.axisvals.e01_val != prevcmd.LINPTPMove.axisvals.e01_val && (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e01_val)))
+                    // values from realaxis. An axis is left out when the current value is NaN, so a
+                    // NaN axis never appears in a delta line; one unused before and given now is
+                    // written.
+                    if (currentcmd.LINPTPMove.axisvals.e01_val != prevcmd.LINPTPMove.axisvals.e01_val && !double.IsNaN(currentcmd.LINPTPMove.axisvals.e01_val))
                     {
                         ptpString += string.Format("E1 {0:0.###},",
                             AuxMethods.PRC_NaNtoZero(realaxis.e01_val));
                     }
 
-                    if (currentcmd.LINPTPMove.axisvals.e02_val != prevcmd.LINPTPMove.axisvals.e02_val && (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e02_val)))
+                    if (currentcmd.LINPTPMove.axisvals.e02_val != prevcmd.LINPTPMove.axisvals.e02_val && !double.IsNaN(currentcmd.LINPTPMove.axisvals.e02_val))
                     {
                         ptpString += string.Format("E2 {0:0.###},",
                              AuxMethods.PRC_NaNtoZero(realaxis.e02_val));
                     }
 
-                    if (currentcmd.LINPTPMove.axisvals.e03_val != prevcmd.LINPTPMove.axisvals.e03_val && (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e03_val)))
+                    if (currentcmd.LINPTPMove.axisvals.e03_val != prevcmd.LINPTPMove.axisvals.e03_val && !double.IsNaN(currentcmd.LINPTPMove.axisvals.e03_val))
                     {
                         ptpString += string.Format("E3 {0:0.###},",
                              AuxMethods.PRC_NaNtoZero(realaxis.e03_val));
                     }
 
-                    if (currentcmd.LINPTPMove.axisvals.e04_val != prevcmd.LINPTPMove.axisvals.e04_val && (!double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val) & !double.IsNaN(prevcmd.LINPTPMove.axisvals.e04_val)))
+                    if (currentcmd.LINPTPMove.axisvals.e04_val != prevcmd.LINPTPMove.axisvals.e04_val && !double.IsNaN(currentcmd.LINPTPMove.axisvals.e04_val))
                     {
                         ptpString += string.Format("E4 {0:0.###},",
                              AuxMethods.PRC_NaNtoZero(realaxis.e04_val));
@@ -186,9 +187,9 @@ namespace LorvaLin.PRC_Methods
                 ptpString = ptpString + ", T 'B" + currentcmd.LINPTPMove.turnbit + "'";
             }
 
-            // C_SPL is added only when the interpolation is empty. Any other interpolation value
-            // is not written into the SPTP line.
-            if (currentcmd.LINPTPMove.interpolation.Equals(""))
+            // Any non-empty interpolation turns on C_SPL, as for SPTP from axis values. The
+            // interpolation value itself is not written into the SPTP line.
+            if (!currentcmd.LINPTPMove.interpolation.Equals(""))
             {
                 sptpString2 = "C_SPL";
             }
