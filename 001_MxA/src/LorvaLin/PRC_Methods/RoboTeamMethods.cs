@@ -116,17 +116,21 @@ namespace LorvaLin.PRC_Methods
 						// Example: the other marker is at 5 s, ours at 3 s, with no shift yet. A
 						// hold of the previous command goes in at 5 s and ownShift becomes 2. If
 						// the other's move lasts 4 s against our 3 s, the move is stretched by 1
-						// and ownShift becomes 3.
+						// and ownShift becomes 3. A marker on the first command has no previous
+						// command to hold, so only the shift is applied.
 						if (otherStart > cmds[n].timestamp + ownShift)
 						{
 							double wait = otherStart - (cmds[n].timestamp + ownShift);
-							LorvaLin.PRC_Classes.PRC_CommandData hold = new LorvaLin.PRC_Classes.PRC_CommandData(cmds[n - 1]);
-							hold.timestamp = cmds[n].timestamp + wait + ownShift;
-							// Each inserted hold raises idShift, so the ids of later copied
-							// commands move up by one.
-							idShift++;
-							hold.cmdid += idShift;
-							result.Add(hold);
+							if (n > 0)
+							{
+								LorvaLin.PRC_Classes.PRC_CommandData hold = new LorvaLin.PRC_Classes.PRC_CommandData(cmds[n - 1]);
+								hold.timestamp = cmds[n].timestamp + wait + ownShift;
+								// Each inserted hold raises idShift, so the ids of later copied
+								// commands move up by one.
+								idShift++;
+								hold.cmdid += idShift;
+								result.Add(hold);
+							}
 							ownShift += wait;
 						}
 						else
