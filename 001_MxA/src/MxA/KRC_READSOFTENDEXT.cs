@@ -94,8 +94,6 @@ namespace MxA
       //-----------------------------------------------------------------------------------------------------------
       public void OnCycle()
       {
-         // This is cleared every cycle, so ERRORID reads 0 on cycles where no data comes back,
-         // while ERROR and the limits keep their last values.
          ERRORID = 0;
          // Only axis groups 1 to 5 are accepted. Zero, negative values and anything above 5 skip
          // the command and report 506.
@@ -113,15 +111,15 @@ namespace MxA
             // cycle.
             MXA_EXECUTECOMMAND_1.OnCycle();
             bool rtrn = MXA_EXECUTECOMMAND_1.READCMDDATARET;
-            // DONE, the error and all twelve limits are refreshed only on cycles where the command
-            // has data to read back. Otherwise they hold their previous values.
+            DONE = MXA_EXECUTECOMMAND_1.DONE;
+            ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
+            // Any positive code counts as an error. Zero or a negative code clears it.
+            if (ERRORID > 0) ERROR = true;
+            else ERROR = false;
+            // The twelve limits are refreshed only on cycles where the command has data to read
+            // back. Otherwise they hold their previous values.
             if (rtrn)
             {
-               DONE = MXA_EXECUTECOMMAND_1.DONE;
-               ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
-               // Any positive code counts as an error. Zero or a negative code clears it.
-               if (ERRORID > 0) ERROR = true;
-               else ERROR = false;
                E1_MIN = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[1];
                E1_MAX = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[2];
                E2_MIN = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[3];

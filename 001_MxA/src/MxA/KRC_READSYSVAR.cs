@@ -83,8 +83,6 @@ namespace MxA
       //-----------------------------------------------------------------------------------------------------------
       public void OnCycle()
       {
-         // This is reset each cycle, so it stays 0 on cycles with no data read back, while ERROR
-         // keeps its last value.
          ERRORID = 0;
           // Only axis groups 1 to 5 are accepted. Other values skip the command and report 506.
           if (AXISGROUPIDX > 0 && AXISGROUPIDX <= 5)
@@ -107,15 +105,14 @@ namespace MxA
             if (cprm) GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].COMMAND.CMDPARINT[1] = GLOBAL.INT_TO_DINT(INDEX);
 
             bool rtrn = MXA_EXECUTECOMMAND_1.READCMDDATARET;
-            // The values, DONE and ERROR are refreshed only when data comes back. Otherwise the
-            // previous values remain.
+            DONE = MXA_EXECUTECOMMAND_1.DONE;
+            ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
+            if (ERRORID > 0) ERROR = true;
+            else ERROR = false;
+            // The values are refreshed only when data comes back. Otherwise the previous values
+            // remain.
             if (rtrn)
             {
-               DONE = MXA_EXECUTECOMMAND_1.DONE;
-               ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
-               if (ERRORID > 0) ERROR = true;
-               else ERROR = false;
-
                VALUE1 = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[1];
                VALUE2 = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[2];
                VALUE3 = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[3];

@@ -72,13 +72,12 @@ namespace MxA
             if (cprm == true) GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].COMMAND.CMDPARINT[1] = GLOBAL.INT_TO_DINT(TOOLNO);
 
             bool rtrn = MXA_EXECUTECOMMAND_1.READCMDDATARET;
+            DONE = MXA_EXECUTECOMMAND_1.DONE;
+            ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
+            if (ERRORID > 0) ERROR = true;
+            else ERROR = false;
             if (rtrn == true)
             {
-               DONE = MXA_EXECUTECOMMAND_1.DONE;
-               ERRORID = MXA_EXECUTECOMMAND_1.ERRORID;
-               if (ERRORID > 0) ERROR = true;
-               else ERROR = false;
-
                // These assignments go straight into _TOOLDATA through the getter.
                TOOLDATA.X = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[1];
                TOOLDATA.Y = GLOBAL.KRC_AXISGROUPREFARR[AXISGROUPIDX].CMDSTATE.CMDDATARETURN[2];

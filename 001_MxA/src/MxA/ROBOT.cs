@@ -24,13 +24,13 @@ namespace MxA
 		public IPEndPoint destination = null;
 		public ROBOT()
 		{
-			// IpRecvPort is still 0 here, so the system binds the socket to any free local port.
-			_rcvSocket = new UdpClient((int)IpRecvPort);
 		}
 		public async Task OnCycleRead(CancellationToken ct)
 		{
 			try
 			{
+				// The receive socket is bound on the first read, once IpRecvPort is set.
+				if (_rcvSocket == null) _rcvSocket = new UdpClient((int)IpRecvPort);
 				if (_rcvSocket != null)
 				{
 					UdpReceiveResult result = await _rcvSocket.ReceiveAsync().WithCancellation(ct);
@@ -62,15 +62,15 @@ namespace MxA
 		}
 		private int AfterReadInputs()
 		{
-			// Both blocks run before the new index and buffer are assigned, so each cycle works on
-			// the values set in the previous call. The read block goes first: it sets READDONE,
-			// which the initialisation order needs in the same cycle.
-			_rag.OnCycle();
-			_init.OnCycle();
-
+			// Index and buffer are set before both blocks run, so each cycle decodes the datagram
+			// just received. The read block goes first: it sets READDONE, which the
+			// initialisation order needs in the same cycle.
 			_init.AXISGROUPIDX = AXISGROUPIDX;
 			_rag.KRC4_INPUT = _inputBuffer;
 			_rag.AXISGROUPIDX = AXISGROUPIDX;
+
+			_rag.OnCycle();
+			_init.OnCycle();
 
 			return 0;
 		}

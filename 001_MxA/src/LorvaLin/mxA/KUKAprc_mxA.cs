@@ -138,9 +138,6 @@ namespace LorvaLin.mxA
                 IpSendPort = (ushort)settings.robotport,
                 IpRecvPort = (ushort)settings.localport
             };
-            // The constructor bound the receive socket before the port was known.
-            robot._rcvSocket.Dispose();
-            robot._rcvSocket = new UdpClient(settings.localport);
             robot._sndSocket = new UdpClient();
             robot.destination = new IPEndPoint(robot.IpSendAddr, robot.IpSendPort);
             cts = new CancellationTokenSource();
