@@ -437,6 +437,12 @@ namespace LorriLor
                     }
                 }
             }
+            else
+            {
+                // An emptied input leaves no collision meshes to check against.
+                meshhashbuffer = 0;
+                collmeshbuffer.Clear();
+            }
 
             //Finally, to do the actual calculation, transfer everything to the core calculation class
             if (!double.IsNaN(prc_plotsimpos))

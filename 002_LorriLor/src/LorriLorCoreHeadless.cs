@@ -220,9 +220,7 @@ namespace LorriLor
                             hash = hash + Convert.ToInt32(i.Faces.Count + i.Vertices.First().X + i.Vertices.First().Y + i.Vertices.First().Z + i.Vertices.Last().X + i.Vertices.Last().Y + i.Vertices.Last().Z);
                         }
                         // Collision meshes are converted to the core mesh type only when the
-                        // fingerprint changes. When the input list is empty, the buffer and
-                        // fingerprint are left untouched, so the previously converted meshes are
-                        // still passed to the core.
+                        // fingerprint changes.
                         if(hash != meshhashbuffer)
                         {
                             meshhashbuffer = hash;
@@ -234,7 +232,12 @@ namespace LorriLor
                             }
                         }
                     }
-                    
+                    else
+                    {
+                        // An emptied input leaves no collision meshes to check against.
+                        meshhashbuffer = 0;
+                        collmeshbuffer.Clear();
+                    }
                 }
 
                 CORE.InputSimulationSlider = sliderdouble;

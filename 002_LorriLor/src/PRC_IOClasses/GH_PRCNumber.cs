@@ -62,26 +62,21 @@ namespace LorriLor.PRC_IOClasses
         protected override GH_GetterResult Prompt_Plural(ref List<GH_PRCNumber> values)
         {
             GetNumber getnumb = new GetNumber();
-            // AcceptNothing lets Enter finish the prompt without a number; that path is handled
-            // below.
+            // AcceptNothing lets Enter finish the prompt without a number; the values set before
+            // are then kept.
             getnumb.SetCommandPrompt("Set Simulation position (0.0 - 0.1");
             getnumb.AcceptNothing(true);
 
             switch (getnumb.Get())
             {
                 case GetResult.Cancel:
+                case GetResult.Nothing:
                     return GH_GetterResult.cancel;
                 case GetResult.Number:
                     // A plural prompt still sets exactly one value, replacing anything set before.
                     values.Clear();
                     values.Add(new GH_PRCNumber() { Value = getnumb.Number() });
                     return GH_GetterResult.accept;
-                // Enter with no input still stores getnumb.Number() but returns success, not
-                // accept.
-                case GetResult.Nothing:
-                    values.Clear();
-                    values.Add(new GH_PRCNumber() { Value = getnumb.Number() });
-                    return GH_GetterResult.success;
                 default:
                     return GH_GetterResult.cancel;
             }
@@ -96,15 +91,13 @@ namespace LorriLor.PRC_IOClasses
             switch (getnumb.Get())
             {
                 case GetResult.Cancel:
+                // Enter without a number keeps the value set before.
+                case GetResult.Nothing:
                     return GH_GetterResult.cancel;
                 case GetResult.Number:
                     GH_Number gH_Number = new GH_Number(getnumb.Number());
                     value = new GH_PRCNumber(gH_Number);
                     return GH_GetterResult.accept;
-                case GetResult.Nothing:
-                    GH_Number gH_Number1 = new GH_Number(getnumb.Number());
-                    value = new GH_PRCNumber(gH_Number1);
-                    return GH_GetterResult.success;
                 default:
                     return GH_GetterResult.cancel;
             }

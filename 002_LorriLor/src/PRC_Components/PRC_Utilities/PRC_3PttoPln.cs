@@ -68,10 +68,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
 
                 Vector3d vecX = Point3d.Subtract(orientPoints[i], basePoints[i]);
                 Vector3d vecXpo = p_out.XAxis;
-                // The default X axis is reversed before the angle is measured. The rotation
-                // therefore turns the default -X onto the orient direction, and after rotating, +X
-                // points away from the orient point.
-                vecXpo.Reverse();
+                // The rotation turns the default X axis onto the orient direction, so after
+                // rotating, +X points toward the orient point.
                 // The angle is measured in the plane, so it is signed about Z and lies between 0
                 // and 2π.
                 double angle = Vector3d.VectorAngle(vecXpo, vecX, p_out);
