@@ -83,9 +83,9 @@ namespace JallaRia
 
             Vector3d offset_vec = new Vector3d(xval, yval, zval);
 
-            // These indices point into the flattened newcmds list. Later they are used to index
-            // outCommands, which is not flattened, so they refer to the same command only when
-            // nothing before the first motion was a CMDCOL.
+            // These indices point into the flattened newcmds list, which is not the layout of
+            // outCommands; the first motion is edited through tempcmds, which holds the same
+            // objects.
             List<int> geo_tp_index = new List<int>();
 
             for (int cmd_tp_counter = 0; cmd_tp_counter < newcmds.Count; cmd_tp_counter++)
@@ -102,9 +102,7 @@ namespace JallaRia
             }
 
 
-            // The retreat move is appended before the approach move is inserted at index 0. Doing
-            // it in this order keeps geo_tp_index[0] valid against outCommands while the first
-            // motion's speed is set below.
+            // The retreat move is appended before the approach move is inserted at index 0.
             if (endbool)
             {
                 Plane toolplane_last = new Plane();
@@ -185,22 +183,19 @@ namespace JallaRia
 
                 // The first motion's speed is only overridden when a speed was actually given. For
                 // spline and circular commands, only the first point's speed is changed.
-                if (offsetspeed[1] != -1)
+                if (offsetspeed[1] != -1 && tempcmds.Count > 0)
                 {
-                    // geo_tp_index is empty when the input has no motions, so indexing it here
-                    // fails if a speed was given.
-                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LIN || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.PTP)
+                    if (tempcmds[0].cmdtype == PRC_CommandType.LIN || tempcmds[0].cmdtype == PRC_CommandType.PTP)
                     {
-                        outCommands[geo_tp_index[0]].LINPTPMove.speed = offsetspeed[1];
+                        tempcmds[0].LINPTPMove.speed = offsetspeed[1];
                     }
-                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPL || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIR)
+                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPL || tempcmds[0].cmdtype == PRC_CommandType.CIR)
                     {
-                        outCommands[geo_tp_index[0]].SPLCIRmove.speed[0] = offsetspeed[1];
+                        tempcmds[0].SPLCIRmove.speed[0] = offsetspeed[1];
                     }
                 }
 
-                // Inserting at the front shifts every original command up by one. This is why the
-                // override above must run before the insert.
+                // Inserting at the front shifts every original command up by one.
                 outCommands.Insert(0, new PRC_CommandData(PRC_CommandType.LIN, ptps_f, -1024));
             }
 
@@ -320,17 +315,15 @@ namespace JallaRia
                 toolplane_first_l.Transform(offsT);
                 PRC_CartesianVals xyzabc_final = CodeGenMethods.PRC_PLNtoXYZABC(toolplane_first_l, true);
 
-                // The override runs before the approach is inserted at index 0, so geo_tp_index[0]
-                // still lines up with outCommands.
-                if (offsetspeed != -1)
+                if (offsetspeed != -1 && tempcmds.Count > 0)
                 {
-                    if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.LIN || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.PTP)
+                    if (tempcmds[0].cmdtype == PRC_CommandType.LIN || tempcmds[0].cmdtype == PRC_CommandType.PTP)
                     {
-                        outCommands[geo_tp_index[0]].LINPTPMove.speed = offsetspeed;
+                        tempcmds[0].LINPTPMove.speed = offsetspeed;
                     }
-                    else if (outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.SPL || outCommands[geo_tp_index[0]].cmdtype == PRC_CommandType.CIR)
+                    else if (tempcmds[0].cmdtype == PRC_CommandType.SPL || tempcmds[0].cmdtype == PRC_CommandType.CIR)
                     {
-                        outCommands[geo_tp_index[0]].SPLCIRmove.speed[0] = offsetspeed;
+                        tempcmds[0].SPLCIRmove.speed[0] = offsetspeed;
                     }
                 }
 

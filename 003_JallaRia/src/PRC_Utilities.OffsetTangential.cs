@@ -88,6 +88,11 @@ namespace JallaRia
                     pln_toolprev = SideActions[last].SPLCIRmove.pln_tool[SideActions[last].SPLCIRmove.pln_tool.Count - 1];
                     IOland = SideActions[last].SPLCIRmove.iostate;
                 }
+                else if (SideActions.Count == 1)
+                {
+                    // A lone LIN/PTP motion gives no direction for a lead-out either.
+                    return cmds;
+                }
 
 
                 // Direction runs from the second-to-last point to the last, so the lead-out
@@ -162,11 +167,9 @@ namespace JallaRia
             }
             else if (SideActions.Count == 1)
             {
-                // A lone motion that is neither LIN, PTP, SPL nor CIR-first cannot reach here;
-                // with exactly one LIN/PTP motion the whole result, including any lead-out already
-                // added, is discarded and an empty list returned.
-                offsetcmds = new List<PRC_CommandData>();
-                return offsetcmds;
+                // A lone LIN/PTP motion gives no direction for a lead-in or a lead-out, so the
+                // commands are returned as they came.
+                return cmds;
             }
 
 
@@ -184,7 +187,7 @@ namespace JallaRia
             PRC_CartesianVals p3 = CodeGenMethods.PRC_PLNtoXYZABC(SidePLN1, true);
 
             // -1.0 is the default and leaves the first motion's speed unchanged on this path.
-            if (offsetspeed != -1.0)
+            if (offsetspeed != -1.0 && SideActionsInt.Count > 0)
             {
                 if (offsetcmds[SideActionsInt[0]].cmdtype == PRC_CommandType.LIN || offsetcmds[SideActionsInt[0]].cmdtype == PRC_CommandType.PTP)
                 {
