@@ -56,6 +56,7 @@ namespace Tests
             string src = Read(krl, "job.src");
             Assert.StartsWith("DEF job ( )", src);
             Assert.Contains("SPTP {X 450, Y 0, Z 300", src);
+            Assert.Contains("T 'B010010'} WITH $VEL_AXIS[1] = SVEL_JOINT(20) C_SPL", src);    // C_PTP approximates the spline PTP
             Assert.Contains("SLIN {X 500, Y 100, Z 300", src);
 
             var plain = new PRC_GUISettings(true) { krlusespl = false, cncon = true };
@@ -68,13 +69,26 @@ namespace Tests
             var spare = new PRC_GUISettings(true) { krlusespl = false, krlsavespace = true };
             Generate(PRC_Robots.PRC_KR6R700(), spare, program[0], PRC_Commands.PRC_PTPMove(new Plane(new Point3d(450, 0, 300), new Vector3d(0, 0, -1), new Vector3d(-1, 0, 0)), 20, "010", "C_PTP"));
             Assert.Contains("PTP {A -90, S 'B010'} C_PTP", Read(spare, "job.src"));
+            // an external axis unused before and given now is written
+            var axes = new[] { PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 90, 0, 20, ""), PRC_Commands.PRC_AXISMove(0, -90, 90, 0, 90, 0, 500, double.NaN, double.NaN, double.NaN, 20, ""), program[0] };
+            Generate(PRC_Robots.PRC_KR6R700(), spare, axes);
+            Assert.Contains("PTP {E1 500} ", Read(spare, "job.src"));
+            Generate(PRC_Robots.PRC_KR6R700(), spare, program[0], PRC_Commands.PRC_PTPMove(Down(450, 0, 300), 500, double.NaN, double.NaN, double.NaN, 20, "010", "C_PTP"),
+                program[1], PRC_Commands.PRC_LINMove(Down(450, 200, 300), 500, double.NaN, double.NaN, double.NaN, 0.2, "C_DIS"));
+            Assert.Contains("PTP {E1 500, S 'B010'} C_PTP", Read(spare, "job.src"));
+            Assert.Contains("LIN {Y 200,E1 500} C_DIS", Read(spare, "job.src"));
+            var spareSpline = new PRC_GUISettings(true) { krlsavespace = true };
+            Generate(PRC_Robots.PRC_KR6R700(), spareSpline, axes);
+            Assert.Contains("SPTP {E1 500} ", Read(spareSpline, "job.src"));
 
             var camrob = new PRC_GUISettings(true) { camrobon = true };
             Assert.Equal(new[] { "CRjob0.csv", "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), camrob, program));
             Assert.Contains("CR_PROCESS_FILE(\"CRjob0.csv\"", Read(camrob, "job.src"));
             Assert.Contains("$OUT[3]=TRUE", Read(camrob, "job.src"));        // the lone LIN is an ordinary LIN
             Assert.Contains("$VEL.CP=0.15", Read(camrob, "job.src"));
-            Assert.Equal(3, File.ReadAllLines(Path.Combine(camrob.savedir, "CRjob0.csv")).Count(l => l.Length > 0));
+            var rows = File.ReadAllLines(Path.Combine(camrob.savedir, "CRjob0.csv")).Where(l => l.Length > 0).ToList();
+            Assert.Equal(3, rows.Count);
+            Assert.All(rows, r => Assert.Equal(29, r.Split(';').Length));    // E4 and I/O 1 are two columns
 
             var sunrise = new PRC_GUISettings(true) { krlon = false, sunriseon = true };
             Assert.Equal(new[] { "job.xml" }, Generate(PRC_Robots.PRC_LBR14R820("iiwa_mfel"), sunrise, program));
@@ -126,6 +140,14 @@ namespace Tests
             Sync(104, 103, Timeline(0, -1, 2), 44, out done);
             Sync(103, 104, Timeline(0, -1, 2, -2, 3), 33, out done);
             Assert.False(done);                                  // RunPRC logs the sync error then
+
+            // a move sync on the first command, the other robot's later: the move waits for it
+            var lead = Timeline(-1, 3, 5);
+            var late = Timeline(0, 2, -2, 4);
+            lead[0].RoboTeamCMD.synctype = late[2].RoboTeamCMD.synctype = PRC_RTSyncType.MOVE;
+            Sync(105, 106, lead, 55, out done);
+            Sync(106, 105, late, 66, out done);
+            Assert.Equal(new double[] { 4, 6 }, Sync(105, 106, lead, 55, out done).Select(c => c.timestamp));   // one second later
         }
 
         /// <summary>

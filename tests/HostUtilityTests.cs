@@ -103,6 +103,7 @@ namespace Tests
             Assert.Equal(50, ((GH_Plane)Host.Output(frame, 1).Single()).Value.Origin.Z, 6);
             var p3 = ((GH_Plane)Host.Output(threePoints, 0).Single()).Value;
             Assert.Equal(1, p3.ZAxis.Z, 6);
+            Assert.Equal(1, p3.XAxis.X, 6);                        // toward the orient point
             var po = ((GH_Plane)Host.Output(orient, 0).Single()).Value;
             Assert.Equal(-1, po.XAxis.Y, 6);
             Assert.Contains("0.6", ((GH_String)Host.Output(iiqka, 0).Single()).Value);           // metres

@@ -1,3 +1,6 @@
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using MxA;
 using Xunit;
 
@@ -84,6 +87,62 @@ namespace Tests
             Assert.Equal(400f, System.BitConverter.ToSingle(output, 136));      // REAL slot 1
             Assert.Equal(-150f, System.BitConverter.ToSingle(output, 140));
             Assert.Equal(output[62], output[196]);
+        }
+
+        [Fact]
+        public void CommandBlocksWriteParametersOnRequestAndReportEachCycle()
+        {
+            const short grp = 4;
+            var g = GLOBAL.KRC_AXISGROUPREFARR[grp];
+            g.ONLINE = true; g.INITIALIZED = true; g.READDONE = true; g.READAXISGROUPINIT = true;
+
+            // another command still holds the group's command slot: its parameters stay
+            g.COMMAND.ORDERID = 99; g.COMMAND.COMMANDID = 1; g.COMMAND.CMDPARINT[1] = 7;
+            var del = new KRC_CONVDELWPS { AXISGROUPIDX = grp, EXECUTECMD = true, CONVEYORNUMBER = 2 };
+            del.OnCyle();
+            Assert.Equal(7, g.COMMAND.CMDPARINT[1]);
+            g.COMMAND.ORDERID = 0; g.COMMAND.COMMANDID = 0;
+            del.OnCyle();
+            Assert.Equal(69, g.COMMAND.COMMANDID);
+            Assert.Equal(2, g.COMMAND.CMDPARINT[1]);
+
+            g.COMMAND.ORDERID = 0; g.COMMAND.COMMANDID = 0;
+            var soft = new KRC_READSOFTENDEXT { AXISGROUPIDX = grp, EXECUTECMD = true };
+            soft.OnCycle();
+            g.CMDSTATE.ORDERIDRET = g.LASTORDERID; g.CMDSTATE.CMDIDRET = 18; g.CMDSTATE.CMDDATARETURN[3] = -40f;
+            soft.OnCycle();
+            Assert.True(soft.DONE);
+            Assert.Equal(-40f, soft.E2_MIN);
+            soft.EXECUTECMD = false;
+            soft.OnCycle();
+            Assert.False(soft.DONE);                              // DONE falls with EXECUTECMD
+            g.READDONE = false;
+            soft.EXECUTECMD = true;
+            soft.OnCycle();
+            Assert.True(soft.ERROR);                              // a failure without data is reported
+            Assert.Equal(507, soft.ERRORID);
+            var sys = new KRC_READSYSVAR { AXISGROUPIDX = grp, EXECUTECMD = true };
+            var tool = new KRC_READTOOLDATA { AXISGROUPIDX = grp, EXECUTECMD = true };
+            sys.OnCycle();
+            tool.OnCycle();
+            Assert.Equal(507, sys.ERRORID);
+            Assert.True(tool.ERROR);
+        }
+
+        [Fact]
+        public async Task RobotDecodesEachDatagramOnItsReceivePort()
+        {
+            var robot = new ROBOT { AXISGROUPIDX = 5, IpRecvPort = 47615 };
+            using (var cts = new CancellationTokenSource(2000))
+            using (var sender = new UdpClient())
+            {
+                var read = robot.OnCycleRead(cts.Token);
+                var image = StatusImage(9, 1, 42, new float[] { 250f });
+                sender.Send(image, image.Length, "127.0.0.1", 47615);
+                await read;
+            }
+            robot._rcvSocket.Dispose();
+            Assert.Equal(250f, GLOBAL.KRC_AXISGROUPREFARR[5].KRCSTATE.POSACT.X);
         }
 
         [Fact]

@@ -98,6 +98,13 @@ namespace Tests
             Near(new Point3d(600, 100, 350), Target(cart[4]));
             Assert.Equal(0.5, cart[0].LINPTPMove.speed);
 
+            // the first motion behind a collector gets the first-motion speed; no motion, no speed to set
+            var grouped = new List<PRC_CommandData> { PRC_Utilities.PRC_Group(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1), PRC_Commands.PRC_Wait(1) }) };
+            grouped.AddRange(Path3());
+            var afterGroup = PRC_Utilities.PRC_OffsetCartesian(grouped, 0, 0, 50, true, true, new List<double> { 0.5, 0.1, 0.5 });
+            Assert.Equal(new[] { 0.5, -1, 0.1, 0.2, 0.2, 0.5 }, afterGroup.Select(c => c.LINPTPMove?.speed ?? -1));
+            Assert.Equal(3, PRC_Utilities.PRC_OffsetCartesian(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1) }, 0, 0, 50, true, true, new List<double> { 0.5 }).Count);
+
             var safe = PRC_Utilities.PRC_OffsetSafePlane(Path3(), new Plane(new Point3d(0, 0, 800), Vector3d.ZAxis), true, false);
             Assert.Equal(4, safe.Count);
             Near(new Point3d(500, 0, 800), Target(safe[0]));
@@ -105,6 +112,8 @@ namespace Tests
             var tangential = PRC_Utilities.PRC_OffsetTangential(Path3(), 50);
             Near(new Point3d(450, 0, 300), Target(tangential[0]));
             Near(new Point3d(600, 150, 300), Target(tangential[tangential.Count - 1]));
+            var lone = PRC_Utilities.PRC_OffsetTangential(Path3().Take(1).ToList(), 50);   // no direction: the move stays, alone
+            Near(new Point3d(500, 0, 300), Target(lone.Single()));
 
             var toolaxis = PRC_Utilities.PRC_OffsetToolAxis(Path3(), 50, false, true);
             Assert.Equal(4, toolaxis.Count);
