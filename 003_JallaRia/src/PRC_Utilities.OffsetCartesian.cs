@@ -83,11 +83,6 @@ namespace JallaRia
 
             Vector3d offset_vec = new Vector3d(xval, yval, zval);
 
-            // These indices point into the flattened newcmds list, which is not the layout of
-            // outCommands; the first motion is edited through tempcmds, which holds the same
-            // objects.
-            List<int> geo_tp_index = new List<int>();
-
             for (int cmd_tp_counter = 0; cmd_tp_counter < newcmds.Count; cmd_tp_counter++)
             {
                 PRC_CommandData cmd = newcmds[cmd_tp_counter];
@@ -96,7 +91,6 @@ namespace JallaRia
                 // command type is ignored when looking for the first and last motion.
                 if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
-                    geo_tp_index.Add(cmd_tp_counter);
                     tempcmds.Add(cmd);
                 }
             }
@@ -238,15 +232,12 @@ namespace JallaRia
 
             Vector3d offset_vec = new Vector3d(xval, yval, zval);
 
-            List<int> geo_tp_index = new List<int>();
-
             for (int cmd_tp_counter = 0; cmd_tp_counter < newcmds.Count; cmd_tp_counter++)
             {
                 PRC_CommandData cmd = newcmds[cmd_tp_counter];
 
                 if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.CIR || cmd.cmdtype == PRC_CommandType.SPL)
                 {
-                    geo_tp_index.Add(cmd_tp_counter);
                     tempcmds.Add(cmd);
                 }
             }

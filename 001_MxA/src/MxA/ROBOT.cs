@@ -31,17 +31,14 @@ namespace MxA
 			{
 				// The receive socket is bound on the first read, once IpRecvPort is set.
 				if (_rcvSocket == null) _rcvSocket = new UdpClient((int)IpRecvPort);
-				if (_rcvSocket != null)
+				UdpReceiveResult result = await _rcvSocket.ReceiveAsync().WithCancellation(ct);
+				byte[] buffer = result.Buffer;
+				// Datagrams shorter than 256 bytes are ignored; longer ones are kept whole and
+				// replace the input buffer reference.
+				if (buffer != null && buffer.Length >= PD_BUFLEN)
 				{
-					UdpReceiveResult result = await _rcvSocket.ReceiveAsync().WithCancellation(ct);
-					byte[] buffer = result.Buffer;
-					// Datagrams shorter than 256 bytes are ignored; longer ones are kept whole and
-					// replace the input buffer reference.
-					if (buffer != null && buffer.Length >= PD_BUFLEN)
-					{
-						_inputBuffer = buffer;
-						AfterReadInputs();
-					}
+					_inputBuffer = buffer;
+					AfterReadInputs();
 				}
 			}
 			catch (System.OperationCanceledException err)
