@@ -151,10 +151,9 @@ namespace JallaRia
                 {
                     if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // This sets the speed on the first motion object even when offsetspeed[1]
-                        // is -1. It is the same object held in outCommands, so a -1 here replaces
-                        // any speed it had.
-                        tempcmds[0].LINPTPMove.speed = offsetspeed[1];
+                        // This is the same object held in outCommands, so a given speed replaces
+                        // the one it had; -1 leaves it.
+                        if (offsetspeed[1] != -1) tempcmds[0].LINPTPMove.speed = offsetspeed[1];
                         toolplane_first = tempcmds[0].LINPTPMove.pln_tool;
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;
@@ -286,9 +285,8 @@ namespace JallaRia
                 {
                     if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // Even when offsetspeed is -1, that value is written onto the first
-                        // LIN/PTP motion.
-                        tempcmds[0].LINPTPMove.speed = offsetspeed;
+                        // A given speed is written onto the first LIN/PTP motion; -1 leaves it.
+                        if (offsetspeed != -1) tempcmds[0].LINPTPMove.speed = offsetspeed;
                         toolplane_first = tempcmds[0].LINPTPMove.pln_tool;
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;

@@ -81,10 +81,10 @@ namespace JallaRia
                     }
                     else if (offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.CIR | offsetmoves[offsetmoves.Count - 1].cmdtype == PRC_CommandType.SPL)
                     {
-                        // The retract is placed above the last tool plane of the arc, but it takes
-                        // axis values from entry 0.
+                        // The retract is placed above the last tool plane of the arc, with its last
+                        // axis values.
                         lastpln = offsetmoves[offsetmoves.Count - 1].SPLCIRmove.pln_tool[offsetmoves[offsetmoves.Count - 1].SPLCIRmove.pln_tool.Count - 1];
-                        lastax = new PRC_AxVals(offsetmoves[offsetmoves.Count - 1].SPLCIRmove.axisvals[0]);
+                        lastax = new PRC_AxVals(offsetmoves[offsetmoves.Count - 1].SPLCIRmove.axisvals[offsetmoves[offsetmoves.Count - 1].SPLCIRmove.axisvals.Count - 1]);
                         lastio = offsetmoves[offsetmoves.Count - 1].SPLCIRmove.iostate;
                     }
                 }
@@ -111,9 +111,9 @@ namespace JallaRia
                     //If the First command is a LIN, PTP, SPLCIR or CIRC grab the tool and settings
                     if (offsetmoves[0].cmdtype == PRC_CommandType.PTP | offsetmoves[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // The LIN/PTP speed is written here before the override check below, so a
-                        // -1 third speed entry still becomes the first move's speed here.
-                        offsetmoves[0].LINPTPMove.speed = offsetspeed[1];
+                        // The LIN/PTP speed is written here before the override check below; a
+                        // -1 first-motion entry leaves the move's own speed.
+                        if (offsetspeed[1] != -1) offsetmoves[0].LINPTPMove.speed = offsetspeed[1];
                         firstpln = offsetmoves[0].LINPTPMove.pln_tool;
                         firstax = new PRC_AxVals(offsetmoves[0].LINPTPMove.axisvals);
                         firstio = offsetmoves[0].LINPTPMove.iostate;
@@ -136,7 +136,7 @@ namespace JallaRia
                 PRC_LINPTPmove firstoffset = new PRC_LINPTPmove(true, offsetpln, "", "", "",offsetspeed[0], safevalue, firstax, firstio, null);
 
                 //Set the speed of the first move after the Safe Move
-                if (offsetspeed[1] != -1)
+                if (offsetspeed[1] != -1 && offsetmoves.Count > 0)
                 {
                     // The list holds references to the input commands, so changing the speed here
                     // changes the caller's command objects as well.

@@ -113,9 +113,9 @@ namespace JallaRia
                 {
                     firPln = flatlist[0].LINPTPMove.pln_tool;
                     firAxes = new PRC_AxVals(flatlist[0].LINPTPMove.axisvals);
-                    // The flattened entry's speed is set to the first-move speed even when that
-                    // speed is -1.
-                    flatlist[0].LINPTPMove.speed = offsetspeed[1];
+                    // The flattened entry's speed is set to the first-move speed when one is
+                    // given.
+                    if (offsetspeed[1] != -1) flatlist[0].LINPTPMove.speed = offsetspeed[1];
                     firIO = flatlist[0].LINPTPMove.iostate;
                 }
                 if (flatlist[0].cmdtype == PRC_CommandType.CIR || flatlist[0].cmdtype == PRC_CommandType.SPL)
@@ -138,11 +138,10 @@ namespace JallaRia
 
             PRC_LINPTPmove normalPlnMoveObj = new PRC_LINPTPmove(true, normalPlnHoldEndPln, "", "", "", offsetspeed[0], normalPlnHoldCartVals, firAxes, firIO, null);
 
-            if (offsetspeed[1] != -1)
+            if (offsetspeed[1] != -1 && flatlist.Count > 0)
             {
-                // Only applies when a speed override was given. The index is taken from the
-                // flattened command list and used against the returned list.
-                PRC_CommandData cmd = returnlist[lineararray[0]];
+                // Only applies when a speed override was given, to the first move itself.
+                PRC_CommandData cmd = flatlist[0];
                 if (cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP)
                 {
                     cmd.LINPTPMove.speed = offsetspeed[1];
@@ -253,7 +252,7 @@ namespace JallaRia
                     // A point counts as kept by the polyline reduction only if it lies within
                     // 0.0001 of a reduced vertex. Start and end points of the reduced polyline
                     // always match, so they are always added.
-                    if (xptn.DistanceTo(toleranceptns[closeidx]) < 0.0001) // 0.0001 is the value to be sure to always add start and end points of the cartesian remapped polyline
+                    if (closeidx >= 0 && xptn.DistanceTo(toleranceptns[closeidx]) < 0.0001) // 0.0001 is the value to be sure to always add start and end points of the cartesian remapped polyline
                     {
                         addhit += 1;
                     }

@@ -465,10 +465,9 @@ namespace JallaRia
                                     // converted to binary text. Convert.ToInt32 parses with the
                                     // current culture and throws if the value is not an integer.
                                     string status = Convert.ToString(Convert.ToInt32(dat_line.Replace("S", string.Empty).Replace("'", string.Empty).Replace("B", string.Empty)), 2);
-                                    // The first two binary digits are dropped, so 6 gives "110"
-                                    // and then "0". A value below 2 gives a string shorter than
-                                    // two characters, and Substring(2) throws on it.
-                                    status = status.Substring(2);
+                                    // The binary text is padded to three digits, so 6 gives "110"
+                                    // and 2 gives "010".
+                                    status = status.PadLeft(3, '0');
                                     LINtarget.statusbit = status;
                                 }
 

@@ -23,8 +23,8 @@ namespace JallaRia.Win.GUI
         /// </summary>
         public string configdat;
         /// <summary>
-        /// These are the dialog's results. Only confirm_Click writes them, and callers read them
-        /// after ShowDialog.
+        /// These are the dialog's results. Only confirm_Click writes them, and tool_Updated hands
+        /// them on.
         /// </summary>
         public double toolx = 0.0;
         public double tooly = 0.0;
@@ -87,6 +87,7 @@ namespace JallaRia.Win.GUI
                 if ((tool_xval.Text.ToString() + tool_yval.Text.ToString() + tool_zval.Text.ToString() + tool_aval.Text.ToString() + tool_bval.Text.ToString() + tool_cval.Text.ToString()).Contains(","))
                 {
                     System.Windows.Forms.MessageBox.Show("Comma detected. Please check the values carefully an only use the dot as a decimal separator!", "KUKA|prc", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                    return;
                 }
             }
             catch (Exception f)
@@ -105,13 +106,15 @@ namespace JallaRia.Win.GUI
                 toolc = 0;
                 System.Windows.Forms.MessageBox.Show("Invalid input found, resetting values to 0.", "Invalid Input", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
-            // This runs even after the reset in catch, so OK always closes the dialog with true,
-            // including after invalid input.
+            // This runs even after the reset in catch, so OK hands the values on and hides the
+            // window after invalid input too. After a comma the window stays open for a check.
             toolid = toolnrint.SelectedIndex;
             tool_Updated?.Invoke(this, new PRC_ToolUpdatedEventArgs { toolVals = new PRC_CartesianVals(toolx, tooly, toolz, toola, toolb, toolc, toolid), configdat = configdat, isExternal = isExternal });
             if (this.Visibility == Visibility.Visible)
             {
-                this.DialogResult = true;
+                // The component shows this window with Show, where DialogResult throws; hidden, it
+                // can be shown again.
+                this.Hide();
             }
 
         }
@@ -195,7 +198,7 @@ namespace JallaRia.Win.GUI
         {
             if (this.Visibility == Visibility.Visible)
             {
-                this.DialogResult = false;
+                this.Hide();
             }
 
         }

@@ -457,6 +457,10 @@ namespace LorvaLin.PRC_Methods
                         currentvals.e02_val = GUIsettings.linax_fixed_val;
                         prevvals.e02_val = GUIsettings.linax_fixed_val;
                     }
+                    else if (GUIsettings.linax_asprev)
+                    {
+                        currentvals.e02_val = prevvals.e02_val;
+                    }
                 }
                 else if (axnum == 2)
                 {

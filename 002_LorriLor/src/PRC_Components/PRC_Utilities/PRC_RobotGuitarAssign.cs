@@ -820,8 +820,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
         /// Builds one pluck as KRL. The integer part of input chooses the case, and the fractional
         /// part is the wait in seconds before the pulse. Example: input 3.25 waits 0.25 s, sets
         /// $OUT[103] FALSE, waits solenoiddown seconds, then sets 101 to 106 TRUE again. Case 7
-        /// drives 101 to 107 FALSE together. An integer part outside 0 to 7 returns an empty
-        /// command object.
+        /// drives 101 to 107 FALSE together and sets all seven TRUE again. An integer part outside
+        /// 0 to 7 returns an empty command object.
         /// </summary>
         public static PRC_CommandData GuitarSolenoid(double input, double solenoiddown)
         {
@@ -959,7 +959,8 @@ namespace LorriLor.PRC_Components.PRC_Utilities
                         "$OUT[103] = TRUE" + Environment.NewLine +
                         "$OUT[104] = TRUE" + Environment.NewLine +
                         "$OUT[105] = TRUE" + Environment.NewLine +
-                        "$OUT[106] = TRUE");
+                        "$OUT[106] = TRUE" + Environment.NewLine +
+                        "$OUT[107] = TRUE");
                     return str1;
             }
             return str1;
