@@ -80,6 +80,10 @@ namespace Tests
             var spareSpline = new PRC_GUISettings(true) { krlsavespace = true };
             Generate(PRC_Robots.PRC_KR6R700(), spareSpline, axes);
             Assert.Contains("SPTP {E1 500} ", Read(spareSpline, "job.src"));
+            // neither dynamic nor fixed: an unset second linear axis takes the previous value
+            var now = new PRC_AxVals(0, -90, 90, 0, 90, 0, 0, double.NaN, 0, 0, 0);
+            KinematicMethods.PRC_CalculateLinearAxis(Plane.Unset, PRC_Robots.PRC_KR6R700(), new PRC_AxVals(0, -90, 90, 0, 90, 0, 0, 300, 0, 0, 0), now, new PRC_GUISettings(true), 1);
+            Assert.Equal(300, now.e02_val);
 
             var camrob = new PRC_GUISettings(true) { camrobon = true };
             Assert.Equal(new[] { "CRjob0.csv", "job.src" }, Generate(PRC_Robots.PRC_KR6R700(), camrob, program));

@@ -113,6 +113,7 @@ namespace Tests
             var fingers = Commands(guitar, 0);
             Assert.Contains(fingers, x => x.cmdtype == PRC_CommandType.PTP && Math.Abs(x.LINPTPMove.pln_tool.Origin.Z - 200) < 1e-6);
             Assert.Contains(Commands(guitar, 1), x => x.cmdtype == PRC_CommandType.LIN);
+            Assert.EndsWith("$OUT[107] = TRUE", PRC_RobotGuitarAssign.GuitarSolenoid(7.25, 0.1).customkrl.krlcmd);   // all seven back to idle
         }
 
         [Fact]

@@ -87,6 +87,8 @@ namespace Tests
             Assert.Equal(PRC_CommandType.LIN, both.cmdtype);
             Assert.Equal(0.2, both.LINPTPMove.speed);
             Near(new Point3d(100, 0, 500), Target(both));
+            string dat6 = Temp(".dat", "DECL E6POS XP1={X 100,Y 0,Z 500,A 0,B 90,C 0,S 6,T 35,E1 0,E2 0,E3 0,E4 0}");
+            Assert.Equal("110", PRC_Utilities.PRC_ImportKRL(dat6).Single().LINPTPMove.statusbit);
         }
 
         [Fact]
@@ -104,10 +106,18 @@ namespace Tests
             var afterGroup = PRC_Utilities.PRC_OffsetCartesian(grouped, 0, 0, 50, true, true, new List<double> { 0.5, 0.1, 0.5 });
             Assert.Equal(new[] { 0.5, -1, 0.1, 0.2, 0.2, 0.5 }, afterGroup.Select(c => c.LINPTPMove?.speed ?? -1));
             Assert.Equal(3, PRC_Utilities.PRC_OffsetCartesian(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1) }, 0, 0, 50, true, true, new List<double> { 0.5 }).Count);
+            // without a first-motion speed the first motion keeps its own
+            Assert.Equal(0.2, PRC_Utilities.PRC_OffsetCartesian(Path3())[1].LINPTPMove.speed);
+            Assert.Equal(0.2, PRC_Utilities.PRC_OffsetCartesianLEGACY(Path3())[1].LINPTPMove.speed);
 
             var safe = PRC_Utilities.PRC_OffsetSafePlane(Path3(), new Plane(new Point3d(0, 0, 800), Vector3d.ZAxis), true, false);
             Assert.Equal(4, safe.Count);
             Near(new Point3d(500, 0, 800), Target(safe[0]));
+            Assert.Equal(0.2, safe[1].LINPTPMove.speed);
+            var arcEnd = Path3();
+            arcEnd.Add(PRC_Commands.PRC_CIRMoveEXT(At(600, 100, 300), At(650, 150, 300), At(600, 200, 300), new List<double> { 0, 0, 200 }, null, null, null, 0.2, "C_DIS"));
+            Assert.Equal(200, PRC_Utilities.PRC_OffsetSafePlane(arcEnd, new Plane(new Point3d(0, 0, 800), Vector3d.ZAxis), false, true)[4].LINPTPMove.axisvals.e01_val);
+            Assert.Equal(3, PRC_Utilities.PRC_OffsetSafePlane(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1) }, Plane.WorldXY, true, true, new List<double> { 0.5 }).Count);
 
             var tangential = PRC_Utilities.PRC_OffsetTangential(Path3(), 50);
             Near(new Point3d(450, 0, 300), Target(tangential[0]));
@@ -119,6 +129,12 @@ namespace Tests
             Assert.Equal(4, toolaxis.Count);
             var last = toolaxis[3].LINPTPMove.pln_tool;
             Near(new Point3d(600, 100, 300) + Path3()[2].LINPTPMove.pln_tool.ZAxis * 50, last.Origin);
+            Assert.Equal(0.2, toolaxis[0].LINPTPMove.speed);
+            grouped = new List<PRC_CommandData> { PRC_Utilities.PRC_Group(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1), PRC_Commands.PRC_Wait(1) }) };
+            grouped.AddRange(Path3());
+            var axisAfterGroup = PRC_Utilities.PRC_OffsetToolAxis(grouped, 50, true, true, new List<double> { 0.5, 0.1, 0.5 });
+            Assert.Equal(new[] { 0.5, -1, 0.1, 0.2, 0.2, 0.5 }, axisAfterGroup.Select(c => c.LINPTPMove?.speed ?? -1));
+            Assert.Equal(3, PRC_Utilities.PRC_OffsetToolAxis(new List<PRC_CommandData> { PRC_Commands.PRC_Wait(1) }, 50, true, true, new List<double> { 0.5 }).Count);
         }
 
         [Fact]
@@ -128,6 +144,8 @@ namespace Tests
             path.Insert(1, PRC_Commands.PRC_LINMove(At(550, 0, 300), 0.2, "C_DIS"));
             Assert.Equal(3, PRC_Utilities.PRC_ReduceToolpath(path, 0.1, 0).Count);
             Assert.Equal(4, PRC_Utilities.PRC_ReduceToolpath(path, 0, 0).Count);
+            var ptps = new List<PRC_CommandData> { PRC_Commands.PRC_PTPMove(At(500, 0, 300), 20, "010", "C_PTP"), PRC_Commands.PRC_PTPMove(At(600, 0, 300), 30, "010", "C_PTP") };
+            Assert.Single(PRC_Utilities.PRC_ReduceToolpath(ptps, 0.1, 0));      // no LIN vertex: only the speed change stays
 
             var oriented = PRC_Utilities.PRC_OrientPlane(new Plane(new Point3d(100, 0, 0), Vector3d.ZAxis), new Point3d(100, 500, 0));
             Assert.True((oriented.XAxis + new Vector3d(0, 1, 0)).Length < 1e-9, oriented.XAxis.ToString());
