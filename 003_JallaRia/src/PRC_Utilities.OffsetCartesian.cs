@@ -151,9 +151,6 @@ namespace JallaRia
                 {
                     if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // This is the same object held in outCommands, so a given speed replaces
-                        // the one it had; -1 leaves it.
-                        if (offsetspeed[1] != -1) tempcmds[0].LINPTPMove.speed = offsetspeed[1];
                         toolplane_first = tempcmds[0].LINPTPMove.pln_tool;
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;
@@ -285,8 +282,6 @@ namespace JallaRia
                 {
                     if (tempcmds[0].cmdtype == PRC_CommandType.PTP || tempcmds[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // A given speed is written onto the first LIN/PTP motion; -1 leaves it.
-                        if (offsetspeed != -1) tempcmds[0].LINPTPMove.speed = offsetspeed;
                         toolplane_first = tempcmds[0].LINPTPMove.pln_tool;
                         axval_first = new PRC_AxVals(tempcmds[0].LINPTPMove.axisvals);
                         iostate_first = tempcmds[0].LINPTPMove.iostate;

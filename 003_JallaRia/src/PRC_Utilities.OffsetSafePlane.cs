@@ -111,9 +111,6 @@ namespace JallaRia
                     //If the First command is a LIN, PTP, SPLCIR or CIRC grab the tool and settings
                     if (offsetmoves[0].cmdtype == PRC_CommandType.PTP | offsetmoves[0].cmdtype == PRC_CommandType.LIN)
                     {
-                        // The LIN/PTP speed is written here before the override check below; a
-                        // -1 first-motion entry leaves the move's own speed.
-                        if (offsetspeed[1] != -1) offsetmoves[0].LINPTPMove.speed = offsetspeed[1];
                         firstpln = offsetmoves[0].LINPTPMove.pln_tool;
                         firstax = new PRC_AxVals(offsetmoves[0].LINPTPMove.axisvals);
                         firstio = offsetmoves[0].LINPTPMove.iostate;

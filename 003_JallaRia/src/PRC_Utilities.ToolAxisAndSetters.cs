@@ -35,7 +35,6 @@ namespace JallaRia
             List<PRC_CommandData> returnlist = new List<PRC_CommandData>();
             List<PRC_CommandData> flatlist = new List<PRC_CommandData>();
             List<PRC_CommandData> outcmds = new List<PRC_CommandData>();
-            List<int> lineararray = new List<int>();
 
             for (int i = 0; i < cmdsin.Count; i++)
             {
@@ -59,7 +58,6 @@ namespace JallaRia
                 if ((cmd.cmdtype == PRC_CommandType.LIN || cmd.cmdtype == PRC_CommandType.PTP || cmd.cmdtype == PRC_CommandType.SPL || cmd.cmdtype == PRC_CommandType.CIR))
                 {
                     flatlist.Add(cmd);
-                    lineararray.Add(j);
                 }
             }
 
@@ -113,9 +111,6 @@ namespace JallaRia
                 {
                     firPln = flatlist[0].LINPTPMove.pln_tool;
                     firAxes = new PRC_AxVals(flatlist[0].LINPTPMove.axisvals);
-                    // The flattened entry's speed is set to the first-move speed when one is
-                    // given.
-                    if (offsetspeed[1] != -1) flatlist[0].LINPTPMove.speed = offsetspeed[1];
                     firIO = flatlist[0].LINPTPMove.iostate;
                 }
                 if (flatlist[0].cmdtype == PRC_CommandType.CIR || flatlist[0].cmdtype == PRC_CommandType.SPL)
